@@ -1,0 +1,184 @@
+using EscapeEngine;
+using UnityEngine;
+
+public class UIChangeLocationButtonController : MonoBehaviour
+{
+	public enum ChangeLocationButtonType
+	{
+		LeftButton,
+		RightButton
+	}
+
+	public ChangeLocationButtonType buttonType;
+
+	private LocationManager _locationManager;
+
+	private GameManager manager;
+
+	private bool wasInit;
+
+	/// <summary>
+	/// Subscribed in Awake because the handler is what re-shows the button while it is inactive.
+	/// </summary>
+	public void Awake()
+	{
+		_locationManager = LocationManager.Instance;
+		_locationManager.OnSwitchLocationEvent += HandleOnSwitchLocationEvent;
+	}
+
+	/// <summary>
+	/// Sets the first state from the root location.
+	/// </summary>
+	private void Start()
+	{
+		Init();
+		CheckLocationButtonState(_locationManager.rootLocation);
+	}
+
+	private void OnEnable()
+	{
+		Init();
+		CheckAdDY();
+	}
+
+	public void OnDestroy()
+	{
+		if (_locationManager != null)
+		{
+			_locationManager.OnSwitchLocationEvent -= HandleOnSwitchLocationEvent;
+		}
+		if (manager != null && !manager.Equals(null))
+		{
+			manager.OnAdChanged -= CheckAdDY;
+		}
+	}
+
+	/// <summary>
+	/// Moves to this side's transition if the current location defines one. Otherwise, including
+	/// with no current location or no transition controller, the click goes back through
+	/// PopLocation.
+	/// </summary>
+	public void OnClick()
+	{
+		Debug.Log("OnClick");
+		if (_locationManager.currentLocation != null)
+		{
+			LocationTransitionController component = _locationManager.currentLocation.gameObject.GetComponent<LocationTransitionController>();
+			if (component != null && buttonType == ChangeLocationButtonType.LeftButton && component.IsLeftButtonUsed() && component.GetLeftButtonTransition() != null)
+			{
+				GameManager.Instance.AudioManager.PlaySound("Tap the screen");
+				_locationManager.PushLocation(component.GetLeftButtonTransition().GetComponent<GameLocation>(), true, false);
+				return;
+			}
+			if (component != null && buttonType == ChangeLocationButtonType.RightButton && component.IsRightButtonUsed() && component.GetRightButtonTransition() != null)
+			{
+				GameManager.Instance.AudioManager.PlaySound("Tap the screen");
+				_locationManager.PushLocation(component.GetRightButtonTransition().GetComponent<GameLocation>(), true, false);
+				return;
+			}
+		}
+		_locationManager.PopLocation();
+	}
+
+	/// <summary>
+	/// Locations with a transition controller use their own left and right settings. Elsewhere only
+	/// the left button shows, and only away from the root.
+	/// </summary>
+	private void HandleOnSwitchLocationEvent(Location location)
+	{
+		if (location.gameObject.GetComponent<LocationTransitionController>() != null)
+		{
+			CheckLocationButtonState(location);
+			return;
+		}
+		if (buttonType == ChangeLocationButtonType.RightButton)
+		{
+			base.gameObject.SetActive(value: false);
+			return;
+		}
+		if (location.IsRoot)
+		{
+			base.gameObject.SetActive(value: false);
+			return;
+		}
+		if (!base.gameObject.activeSelf)
+		{
+			base.gameObject.SetActive(value: true);
+		}
+	}
+
+	/// <summary>
+	/// A null location leaves the button as it is. A location without a transition controller hides
+	/// it.
+	/// </summary>
+	private void CheckLocationButtonState(Location location)
+	{
+		if (location == null)
+		{
+			return;
+		}
+		LocationTransitionController component = location.gameObject.GetComponent<LocationTransitionController>();
+		if (component != null)
+		{
+			if (buttonType == ChangeLocationButtonType.LeftButton)
+			{
+				if (component.IsLeftButtonUsed())
+				{
+					base.gameObject.SetActive(value: true);
+				}
+				else
+				{
+					base.gameObject.SetActive(value: false);
+				}
+			}
+			if (buttonType == ChangeLocationButtonType.RightButton)
+			{
+				if (component.IsRightButtonUsed())
+				{
+					base.gameObject.SetActive(value: true);
+				}
+				else
+				{
+					base.gameObject.SetActive(value: false);
+				}
+			}
+		}
+		else
+		{
+			base.gameObject.SetActive(value: false);
+		}
+	}
+
+	/// <summary>
+	/// One ad subscription, whichever of Start or OnEnable runs first.
+	/// </summary>
+	private void Init()
+	{
+		if (!wasInit)
+		{
+			manager = GameManager.Instance;
+			manager.OnAdChanged += CheckAdDY;
+			wasInit = true;
+		}
+	}
+
+	/// <summary>
+	/// Puts the bottom edge 10 units up and the top one child-sprite height above it, so a 60-high
+	/// sprite spans 10 to 70. Skipped only when ads are off and the object is inactive.
+	/// </summary>
+	private void CheckAdDY()
+	{
+		UIWidget component = base.gameObject.GetComponent<UIWidget>();
+		UISprite componentInChildren = component.gameObject.GetComponentInChildren<UISprite>();
+		if (GameManager.Instance.bIsAdsEnabled)
+		{
+			component.bottomAnchor.absolute = 10;
+			component.topAnchor.absolute = component.bottomAnchor.absolute + componentInChildren.height;
+		}
+		else if (base.gameObject.activeSelf)
+		{
+			component.bottomAnchor.absolute = 10;
+			component.topAnchor.absolute = component.bottomAnchor.absolute + componentInChildren.height;
+		}
+	}
+}

@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+
+namespace EscapeEngine
+{
+    // ! Changes target rotation by "RotationDegrees"
+
+    [Serializable]
+    public class ChangeGameplayObjectRotationByAction : GameplayAction
+    {
+        [SerializeField]
+        public GameplayObject ActionObject;
+        [SerializeField]
+        public int RotationDegrees;
+        [SerializeField]
+        public bool IsGroupAction;
+        [SerializeField]
+        public string GroupName;
+        [SerializeField]
+        public GroupManager LevelGroupManager;
+
+        public override bool Invoke()
+        {
+            if (!IsGroupAction)
+            {
+                if (ActionObject != null && !ActionObject.Equals(null))
+                {
+                    Debug.Log("ACTION! Change rotation by: " + ActionObject.ID.Name);
+                    ActionObject.Rotation += RotationDegrees;
+                }
+            }
+            else
+            {
+                // Throws if the group manager is unassigned or no group is returned for the name.
+                Group group = LevelGroupManager.GetGroup(GroupName);
+                for (int i = 0; i < group.Members.Count; i++)
+                {
+                    GameplayObject goToAct = group.Members[i];
+
+                    if (goToAct != null && !goToAct.Equals(null))
+                    {
+                        Debug.Log("ACTION! Change rotation by: " + goToAct.ID.Name);
+                        goToAct.Rotation += RotationDegrees;
+                    }
+                }
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace EscapeEngine
+{
+	/// <summary>
+	/// Restores normal touch input in the NGUI camera globally.
+	/// </summary>
+	[Serializable]
+	public class DeactivateInverseCameraTouches : GameplayAction
+	{
+		public override bool Invoke()
+		{
+			UnityEngine.Debug.Log ("ACTION! Activate inverse touches on camera");
+			UICamera.IsInverseTouchActive = false;
+			return true;
+		}
+	}
+}

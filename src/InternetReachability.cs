@@ -1,0 +1,52 @@
+using System;
+using UnityEngine;
+public static class InternetReachability
+{
+	public static event Action<bool> InternetReachabilityChange;
+	/// <summary>
+	/// Creates one helper on first use; DontDestroyOnLoad keeps it alive across scene loads.
+	/// </summary>
+	private static void Init()
+	{
+		if (InternetReachability._helper != null)
+		{
+			return;
+		}
+		GameObject gameObject = new GameObject("InternetReachabilityHelper");
+		InternetReachability._helper = gameObject.AddComponent<InternetReachabilityHelper>();
+		InternetReachability._helper.InternetAvailable = new Action(InternetReachability.InternetAvailable);
+		InternetReachability._helper.InternetIsNotAvailable = new Action(InternetReachability.InternetIsNotAvailable);
+		UnityEngine.Object.DontDestroyOnLoad(gameObject);
+	}
+	public static void Activate(float delay = 0f)
+	{
+		InternetReachability.Init();
+		// If a check is already running, the new delay is ignored.
+		if (!InternetReachability._helper.enabled)
+		{
+			InternetReachability._helper.delay = delay;
+			InternetReachability._helper.enabled = true;
+		}
+	}
+	private static void InternetAvailable()
+	{
+		InternetReachability.OnInternetReachabilityChange(true);
+	}
+	private static void InternetIsNotAvailable()
+	{
+		InternetReachability.OnInternetReachabilityChange(false);
+	}
+	private static void OnInternetReachabilityChange(bool available)
+	{
+		// Disabling first disposes the pings, so each activation reports exactly one result before
+		// subscribers run.
+		InternetReachability._helper.enabled = false;
+		Action<bool> internetReachabilityChange = InternetReachability.InternetReachabilityChange;
+		if (internetReachabilityChange != null)
+		{
+			internetReachabilityChange(available);
+		}
+	}
+	public const float WAIT_TIME = 30f;
+	private static InternetReachabilityHelper _helper;
+}

@@ -1,0 +1,20 @@
+using EscapeEngine;
+using UnityEngine;
+
+public class ItemsMenuCaptionController : MonoBehaviour
+{
+	/// <summary>
+	/// Re-read on every enable so the caption matches the current collected state.
+	/// </summary>
+	private void OnEnable()
+	{
+		if (GameManager.Instance.IsItemCollected)
+		{
+			base.gameObject.GetComponent<UILabel>().text = Localization.Get("items_collected");
+		}
+		else
+		{
+			base.gameObject.GetComponent<UILabel>().text = Localization.Get("buy_to_unlock");
+		}
+	}
+}

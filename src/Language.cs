@@ -1,0 +1,73 @@
+using System.Xml;
+using System.Xml.Serialization;
+using System.Xml.Schema;
+
+/// <summary>
+/// One language's layouts for the four button kinds.
+/// </summary>
+[System.Serializable]
+[XmlRoot("Language")]
+public class Language : IXmlSerializable
+{
+    private string language;
+    private BaseButtonConfig baseButtonConfig;
+    private SpecialButton1Config specialButton1Config;
+    private SpecialButton2Config specialButton2Config;
+    private BigButtonConfig bigButtonConfig;
+
+    public BaseButtonConfig UIBaseButtonConfig { get { return baseButtonConfig; } }
+    public SpecialButton1Config UISpecialButton1Config { get { return specialButton1Config; } }
+    public SpecialButton2Config UISpecialButton2Config { get { return specialButton2Config; } }
+    public BigButtonConfig UIBigButtonConfig { get { return bigButtonConfig; } }
+
+    public XmlSchema GetSchema()
+    {
+        return null;
+    }
+
+    public void ReadXml(XmlReader reader)
+    {
+        // Read before moving on, because the reader leaves the Language element's attributes after
+        // this.
+        language = reader.GetAttribute("language");
+
+        // Everything before the first BaseButton descendant is skipped.
+        reader.ReadToFollowing("BaseButton");
+
+        // The four configs are read in document order, BaseButton, SpecialButton1, SpecialButton2
+        // and then BigButton, each starting where the previous one left the reader; reordering the
+        // elements in the file breaks the read.
+        XmlSerializer serializer = new XmlSerializer(typeof(BaseButtonConfig));
+        baseButtonConfig = (BaseButtonConfig)serializer.Deserialize(reader);
+
+        XmlSerializer serializer2 = new XmlSerializer(typeof(SpecialButton1Config));
+        specialButton1Config = (SpecialButton1Config)serializer2.Deserialize(reader);
+
+        XmlSerializer serializer3 = new XmlSerializer(typeof(SpecialButton2Config));
+        specialButton2Config = (SpecialButton2Config)serializer3.Deserialize(reader);
+
+        XmlSerializer serializer4 = new XmlSerializer(typeof(BigButtonConfig));
+        bigButtonConfig = (BigButtonConfig)serializer4.Deserialize(reader);
+    }
+
+    public void WriteXml(XmlWriter writer)
+    {
+        // The serializer has already opened the Language element, so attributes written here land
+        // on it.
+        writer.WriteAttributeString("language", language);
+
+        XmlSerializer serializer = new XmlSerializer(typeof(BaseButtonConfig));
+        serializer.Serialize(writer, baseButtonConfig);
+
+        XmlSerializer serializer2 = new XmlSerializer(typeof(SpecialButton1Config));
+        serializer2.Serialize(writer, specialButton1Config);
+
+        XmlSerializer serializer3 = new XmlSerializer(typeof(SpecialButton2Config));
+        serializer3.Serialize(writer, specialButton2Config);
+
+        XmlSerializer serializer4 = new XmlSerializer(typeof(BigButtonConfig));
+        serializer4.Serialize(writer, bigButtonConfig);
+
+        writer.WriteEndElement();
+    }
+}

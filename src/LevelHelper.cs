@@ -1,0 +1,208 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using EscapeEngine.UILogic;
+
+public class LevelHelper
+{
+    private GameLevel _nextLevel;
+    private GamePack _nextPack;
+
+    private AlertUIController _alertUIController;
+
+    #region Lifecycle
+
+    public LevelHelper()
+    {
+    }
+
+    #endregion
+
+    /// <summary>
+    /// Restarts the level at the saved current index.
+    /// </summary>
+    public void StartLevel()
+    {
+        StartLevel(PackConfigManager.Instance.ActualLevelIndex);
+    }
+
+    /// <summary>
+    /// Moves to the next level in this pack or the first level of the next pack. Ends the game
+    /// after the last pack, stops at a locked pack, and calls failHandler when the target level is
+    /// still closed.
+    /// </summary>
+    public void LoadNextLevel(Action winGameHandler, Action lockPackHandler, Action failHandler, GameObject loadLevelPrefab)
+    {
+		int currentLevelIndex = PackConfigManager.Instance.ActualLevelIndex;
+		
+        Action showAdCallback = null;
+        if(PackConfigManager.Instance.GetActualPack() != null &&
+           currentLevelIndex < PackConfigManager.Instance.GetActualPack().GetLevelsCount() - 1) // if not last level in pack
+        {
+            // The level is captured now, but its state is checked only when the callback runs,
+            // which may be after an ad.
+            GameLevel currentLevel = PackConfigManager.Instance.GetActualPack().GetLevelByIndex(currentLevelIndex + 1);
+			
+            showAdCallback = () =>
+            {
+                if (currentLevel.CurrentLevelState == LevelState.Level_Complete ||
+                    currentLevel.CurrentLevelState == LevelState.Level_Open)
+                {
+                    PackConfigManager.Instance.ActualLevelIndex = currentLevelIndex + 1;
+
+                    loadLevelPrefab.SetActive(true);
+                    SceneManager.LoadScene(currentLevel.LevelSceneName);
+                }
+                else
+                {
+                    if(failHandler != null)
+                    {
+                        failHandler();
+                    }
+                }
+            };
+        }
+        else // if last level in pack
+        {
+            // The winGameHandler branch applies only to the last level of the last pack.
+            if(PackConfigManager.Instance.ActualPackIndex == PackConfigManager.Instance.GetPacksCount() - 1) // last level in last pack
+            {
+                if(winGameHandler != null)
+                {
+                    winGameHandler();
+                }
+                loadLevelPrefab.SetActive(false);
+                return;
+            }
+
+            if(!PackConfigManager.Instance.GetPackByIndex(PackConfigManager.Instance.ActualPackIndex + 1).IsPackOpen)
+            {
+                if(lockPackHandler != null)
+                {
+                    lockPackHandler();
+                }
+                loadLevelPrefab.SetActive(false);
+                return;
+            }
+
+            showAdCallback = () =>
+            {
+                // Recomputed inside the callback, so the pack index is read when it runs.
+                GameLevel nextLevel = PackConfigManager.Instance.GetPackByIndex(PackConfigManager.Instance.ActualPackIndex + 1).GetLevelByIndex(0);
+                if (nextLevel.CurrentLevelState == LevelState.Level_Complete ||
+                   nextLevel.CurrentLevelState == LevelState.Level_Open)
+                {
+                    // The level index is set before the pack is advanced, and that level index is
+                    // also saved to user data.
+                    PackConfigManager.Instance.ActualLevelIndex = 0;
+                    PackConfigManager.Instance.ActualPackIndex = PackConfigManager.Instance.ActualPackIndex + 1;
+                    loadLevelPrefab.SetActive(true);
+					SceneManager.LoadScene(nextLevel.LevelSceneName);
+                }
+                else
+                {
+                    if(failHandler != null)
+                    {
+                        failHandler();
+                    }
+                }
+            };
+		}
+        
+        Debug.Log("currentLevelIndex  " + currentLevelIndex + "\nActualPackIndex " + PackConfigManager.Instance.ActualPackIndex);
+		// No ad is shown before the fifth level of the first pack; every later move goes through
+		// the ad first.
+		if (currentLevelIndex >= 4 || PackConfigManager.Instance.ActualPackIndex > 0)
+        {
+			GameManager.Instance.ShowUnityAds(showAdCallback);
+		}
+        else
+        {
+			showAdCallback();
+		}
+    }
+
+    
+    #region Miscellaneous
+
+    private void LoadSceneAtPackFromGame()
+    {
+        DownloadPack.LoadSceneAtPackFromGame(_nextPack, _nextLevel.LevelSceneName, null, _alertUIController);
+    }
+
+    private void ApplicationLoadLevel()
+    {
+        Application.LoadLevel(_nextLevel.LevelSceneName);
+    }
+
+    /// <summary>
+    /// Sets and saves the level index first, because the scene name is read from the current level;
+    /// throws if no pack is selected.
+    /// </summary>
+    public void StartLevel(int index)
+    {
+        PackConfigManager.Instance.ActualLevelIndex = index;
+        Debug.Log("start level with level index = " + index);
+        GameManager.Instance.SwitchToGameTransitionState(GameTransitionState.OnLevel);
+        Application.LoadLevel(PackConfigManager.Instance.GetActualLevel().LevelSceneName);
+    }
+
+    public void WinLevel()
+    {
+        WinLevel(PackConfigManager.Instance.ActualLevelIndex);
+    }
+
+    /// <summary>
+    /// The index argument is not used; CompleteLevel works on the current pack and level.
+    /// </summary>
+    public void WinLevel(int index)
+    {
+        PackConfigManager.Instance.CompleteLevel();
+    }
+
+    /// <summary>
+    /// Restores only the level index and collected item count; the pack index stays as it was.
+    /// </summary>
+    public void LoadUserData()
+    {
+        UserData userSettings = (UserData)SettingsSystem.UserSettings.Get(typeof(UserData));
+
+        int currentLevelIndex = userSettings.SavedLevelIndex;
+        PackConfigManager.Instance.ActualLevelIndex = currentLevelIndex;
+        GameManager.Instance.CollectedItemsCount = userSettings.CollectedItems;
+    }
+
+    public void SaveUserData()
+    {
+        UserData userSettings = (UserData)SettingsSystem.UserSettings.Get(typeof(UserData));
+
+        userSettings.SavedLevelIndex = PackConfigManager.Instance.ActualLevelIndex;
+        
+        SettingsSystem.UserSettings.Set(userSettings);
+    }
+
+    public void TryToRestoreLevelData(int index)
+    {
+        
+    }
+
+    public void RestoreLevelData()
+    {
+
+        Debug.Log("restore");
+    }
+
+
+
+    public void SaveLevelData()
+    {
+       
+    }
+
+    public void RemoveLevelData()
+    {
+        
+    }
+
+    #endregion
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class LoadingScreenController : MonoBehaviour
+{
+	private void OnEnable()
+	{
+		// Moves under whichever camera FindObjectOfType returns, 50 units above its centre, at
+		// unit scale.
+		base.transform.parent = Object.FindObjectOfType<Camera>().transform;
+		base.transform.localPosition = Vector3.zero + Vector3.up * 50f;
+		base.transform.localScale = Vector3.one;
+	}
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class UIProportionController : MonoBehaviour
+{
+	public enum ResolutionType
+	{
+		resolutionByWidthHeight,
+		resolutionByWidthOnly
+	}
+
+	public ResolutionType currentUIResolution;
+
+	public UIPanel startPanel;
+
+	public float baseWidth = 960f;
+
+	public float baseHeight = 640f;
+
+	private void Awake()
+	{
+		UIRoot component = base.gameObject.GetComponent<UIRoot>();
+		component.scalingStyle = UIRoot.Scaling.FixedSize;
+		if (currentUIResolution == ResolutionType.resolutionByWidthHeight)
+		{
+			SetResolutionByWidthHeight(component);
+		}
+		else
+		{
+			SetResolutionByWidthOnly(component);
+		}
+		// Refreshes the start panel so it lays out with the new root size.
+		if (startPanel != null)
+		{
+			startPanel.Update();
+		}
+	}
+
+	private void SetResolutionByWidthHeight(UIRoot root)
+	{
+		root.scalingStyle = UIRoot.Scaling.FixedSize;
+		root.manualHeight = (int)baseHeight;
+		root.maximumHeight = (int)baseHeight;
+		root.minimumHeight = (int)baseHeight;
+		// Screens narrower than the base aspect get a taller virtual height so the full base width
+		// fits. A 4:3 screen gives 3/4 * 960 = 720.
+		if ((float)Screen.width / (float)Screen.height < baseWidth / baseHeight)
+		{
+			float num = (float)Screen.height / (float)Screen.width * baseWidth;
+			root.manualHeight = (int)num;
+		}
+	}
+
+	private void SetResolutionByWidthOnly(UIRoot root)
+	{
+		// Always keeps the virtual width at baseWidth. A 16:9 screen gives 9/16 * 960 = 540.
+		float num = (float)Screen.height / (float)Screen.width * baseWidth;
+		root.manualHeight = (int)num;
+	}
+}

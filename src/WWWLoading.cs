@@ -1,0 +1,125 @@
+using System;
+using System.Net;
+using System.Threading;
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// One-shot loader. CreateLoading makes a GameObject kept across scene loads, and DownloadObject
+/// destroys it after the callback.
+/// </summary>
+public class WWWLoading : MonoBehaviour 
+{
+    protected string _key;
+
+    public static WWWLoading CreateLoading()
+    {
+        return new GameObject("WWWLoading", typeof (WWWLoading)).GetComponent<WWWLoading>();
+    }
+
+    public void Start()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
+    public void DownloadObject(string link, Action<WWWLoadingObject, string> callBack, string key = "")
+    {
+        // An empty key means the link itself becomes the key.
+        if (key == "")
+        {
+            _key = link;
+        }
+        else
+        {
+            _key = key;
+        }
+        StartCoroutine(DownloadCoroutine(link, callBack));
+    }
+
+    IEnumerator DownloadCoroutine(string link, Action<WWWLoadingObject, string> callBack)
+    {
+        WWW www = new WWW(link);
+        yield return www;
+        ObjectLoaded(www, callBack);
+    }
+
+    private void ObjectLoaded(WWW www, Action<WWWLoadingObject, string> callBack)
+    {
+        WWWLoadingObject loadingObject = default(WWWLoadingObject);
+        loadingObject.key = _key;
+        loadingObject.www = www;
+        loadingObject.error = WWWLoadingError.None;
+        if (www.error != null)
+        {
+            loadingObject.error = WWWLoadingError.WWWError;
+        }
+
+        if (callBack != null)
+        {
+            callBack.Invoke(loadingObject, _key);
+        }
+
+        Destroy(gameObject);
+    }
+
+    public void DownloadBytes(string link, Action<byte[], string> callBack, string key = "") 
+	{
+		if (key == "")
+        {
+			_key = link;
+		}
+        else
+        {
+			_key = key;
+		}
+
+        StartCoroutine(DownloadCoroutine(link, callBack));
+    }
+
+    /// <summary>
+    /// Downloads on a background thread with WebClient and retries every 100 ms until data arrives.
+    /// The coroutine polls once per frame, then calls back on the main thread.
+    /// </summary>
+    IEnumerator DownloadCoroutine(string link, Action<byte[], string> callBack)
+    {
+       
+        bool isLoaded = false;
+        byte[] loadedData = new byte[0];
+        // isLoaded and loadedData are shared between this thread and the coroutine.
+        var thread = new Thread(() =>
+        {
+            Debug.Log("WWWLoading.DownloadCoroutine loading from link [" + link +  "] starded.");
+            while(!isLoaded)
+            {
+                using (var cl = new WebClient())
+                {
+                    try
+                    {
+                        loadedData = cl.DownloadData(new Uri(link));
+                        isLoaded = true;
+                    }
+                    catch (Exception)
+                    {
+                        isLoaded = false;
+                        Thread.Sleep(100);
+                    }
+                    
+                }
+            }
+            Debug.Log("WWWLoading.DownloadCoroutine loading from link [" + link + "] done.");
+        });
+        
+        
+        thread.Start();
+        
+        while(!isLoaded)
+        {
+            yield return 0;
+        }
+        
+        // This overload passes link to the callback, not _key.
+        callBack(loadedData, link);
+        
+        yield return 0;
+    }
+}
