@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using NEPEnums;
+using EscapeEngine;
 using System;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using EscapeEngine;
 using EscapeEngine.UILogic;
 
 public class LevelHelper

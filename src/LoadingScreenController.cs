@@ -1,13 +1,16 @@
 using UnityEngine;
 
-public class LoadingScreenController : MonoBehaviour
+namespace EscapeEngine.UILogic
 {
-	private void OnEnable()
+	public class LoadingScreenController : MonoBehaviour
 	{
-		// Moves under whichever camera FindObjectOfType returns, 50 units above its centre, at
-		// unit scale.
-		base.transform.parent = Object.FindObjectOfType<Camera>().transform;
-		base.transform.localPosition = Vector3.zero + Vector3.up * 50f;
-		base.transform.localScale = Vector3.one;
+		private void OnEnable()
+		{
+			// Moves under whichever camera FindObjectOfType returns, 50 units above its centre, at
+			// unit scale.
+			base.transform.parent = Object.FindObjectOfType<Camera>().transform;
+			base.transform.localPosition = Vector3.zero + Vector3.up * 50f;
+			base.transform.localScale = Vector3.one;
+		}
 	}
 }

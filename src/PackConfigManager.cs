@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using EscapeEngine;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -27,18 +27,18 @@ public class PurchaseProvider
         switch (purchase)
         {
             case PurchaseIDType.Pack1:
-                EscapeEngine.PackConfigManager.Instance.UnlockPack(1);
+                PackConfigManager.Instance.UnlockPack(1);
                 break;
             case PurchaseIDType.Pack2:
-                EscapeEngine.PackConfigManager.Instance.UnlockPack(2);
+                PackConfigManager.Instance.UnlockPack(2);
                 break;
             case PurchaseIDType.Pack3:
-                EscapeEngine.PackConfigManager.Instance.UnlockPack(3);
+                PackConfigManager.Instance.UnlockPack(3);
                 break;
             case PurchaseIDType.AllPacks:
-                EscapeEngine.PackConfigManager.Instance.UnlockPack(1);
-                EscapeEngine.PackConfigManager.Instance.UnlockPack(2);
-                EscapeEngine.PackConfigManager.Instance.UnlockPack(3);
+                PackConfigManager.Instance.UnlockPack(1);
+                PackConfigManager.Instance.UnlockPack(2);
+                PackConfigManager.Instance.UnlockPack(3);
                 EscapeEngine.GameManager.Instance.bIsAdsEnabled = false;
                 break;
             case PurchaseIDType.RemoveAds:

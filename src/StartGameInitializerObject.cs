@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using NEPEnums;
+using EscapeEngine;
 using UnityEngine.Advertisements;
 
 /// <summary>

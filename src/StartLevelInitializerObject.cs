@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using NEPEnums;
+using EscapeEngine;
 
 /// <summary>
 /// Creates the singletons on level load and resets the inventory for the new level.

@@ -1,4 +1,3 @@
-using EscapeEngine.Constants;
 using UnityEngine;
 
 namespace EscapeEngine

@@ -70,8 +70,8 @@ namespace EscapeEngine
 
 		void OnPress (bool pressed)
 		{
-            // A node in the Free state ignores presses and drags entirely.
-            if (_nTransform.State == nTransform.nTransformState.Free){
+            // An object on no node (None) ignores presses and drags entirely.
+            if (_nTransform.State == nTransform.nTransformState.None){
                 return;
             }
 
@@ -101,7 +101,7 @@ namespace EscapeEngine
 
 		void OnDrag (Vector2 delta)
 		{
-            if (_nTransform.State == nTransform.nTransformState.Free){
+            if (_nTransform.State == nTransform.nTransformState.None){
                 return;
             }
 

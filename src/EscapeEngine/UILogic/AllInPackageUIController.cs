@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using EscapeEngine.SettingsSystem;
 
 namespace EscapeEngine.UILogic
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using EscapeEngine.JSonData;
-using EscapeEngine.ManagerLogic;
 
 namespace EscapeEngine.UILogic
 {

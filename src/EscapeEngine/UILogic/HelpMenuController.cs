@@ -1,6 +1,4 @@
 using UnityEngine;
-using EscapeEngine.JSonData;
-using EscapeEngine.ManagerLogic;
 using System;
 using UnityEngine.SceneManagement;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EscapeEngine.GameLogic.Level;
 
 namespace EscapeEngine.UILogic
 {
@@ -7,14 +6,14 @@ namespace EscapeEngine.UILogic
 		public AlertUIController alert = null;
 		[SerializeField] ItemsBuyMenuController controller = null;
 		
-		UIPackageInState packageState = null;
+		UIPackageInState packageState;
 		[SerializeField] ItemsOpeningUIController itemsOpening = null;
 
 		public void OnClick()
 		{
 			GameManager.Instance.AudioManager.PlaySound("Tap the screen");
 
-			alert.purchaseType = GameLogic.PurchaseIDType.BuyItem;
+			alert.purchaseType = PurchaseIDType.BuyItem;
 			alert.SetAlertState(UIMiniMenuState.state_Loading);
 
 			// StartPurchase runs only after the connection check succeeds; otherwise the alert
@@ -31,22 +30,22 @@ namespace EscapeEngine.UILogic
 		{
 			// An earlier purchase skips the store: the pack is unlocked again locally and the same
 			// success path runs.
-			if (GameManager.Instance.IsProductPurchased(GameLogic.PurchaseIDType.BuyItem))
+			if (GameManager.Instance.IsProductPurchased(PurchaseIDType.BuyItem))
 				{
 					alert.SetAlertState(UIMiniMenuState.state_Close);
 					
-					PackConfigManager.Instance.UnlockPack(GameLogic.PurchaseIDType.BuyItem);
+					PackConfigManager.Instance.UnlockPack(PurchaseIDType.BuyItem);
 					SuccessPurchase();
 					return;
 				}
 			
-			GameManager.Instance.PurchaseHelper.MakePurchase(GameLogic.PurchaseIDType.BuyItem, SuccessPurchase, ErrorPurchase, CancelCallback);
+			GameManager.Instance.PurchaseHelper.MakePurchase(PurchaseIDType.BuyItem, SuccessPurchase, ErrorPurchase, CancelCallback);
 			
 		}
 		
 		void SuccessPurchase()
 		{
-			alert.purchaseType = GameLogic.PurchaseIDType.BuyItem;
+			alert.purchaseType = PurchaseIDType.BuyItem;
 			alert.SetAlertState(UIMiniMenuState.state_Purchased);
 
 

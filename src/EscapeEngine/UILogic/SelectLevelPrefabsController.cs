@@ -1,5 +1,4 @@
 using UnityEngine;
-using EscapeEngine.GameLogic.Level;
 
 namespace EscapeEngine.UILogic
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using EscapeEngine.SettingsSystem;
 
 namespace EscapeEngine.UILogic
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using VideoProcessState = VideoAd.VideoProcessState;
 
-using EscapeEngine.SettingsSystem;
 
 namespace EscapeEngine.UILogic
 {	

@@ -110,7 +110,7 @@ namespace EscapeEngine.Minigame.WinRules.StateRule
         {
             // The index is -1 for fail objects and for objects not in the blocks, so they always
             // count as out of order.
-            var index = Array.FindIndex(StateBlocks, block => block.gameplayObject == sender);
+            var index = Array.FindIndex(StateBlocks, stateBlock => stateBlock.gameplayObject == sender);
             // A change out of order is a fail unless it is within the first skipFirstFailEvent
             // skips. With 3 blocks, no step yet and a skip of 1, one stray change is tolerated; a
             // skip that reaches the block count fails at once.

@@ -1,0 +1,8 @@
+namespace EscapeEngine
+{
+    public enum GameTransitionState
+    {
+        MainMenu,
+        OnLevel
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace EscapeEngine
+{
+    /// <summary>
+    /// The guide's "continue" caption, shown together with the continue button.
+    /// </summary>
+    public class MentorContinueLabel : MonoBehaviour
+    {
+        public void Activate()
+        {
+            gameObject.SetActive(true);
+        }
+
+        public void Deactivate()
+        {
+            gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// Copies this label's shown state onto other (the right copy onto the left one).
+        /// </summary>
+        public void SetSameValue(MentorContinueLabel other)
+        {
+            if (other != null)
+            {
+                other.gameObject.SetActive(gameObject.activeSelf);
+            }
+        }
+    }
+}

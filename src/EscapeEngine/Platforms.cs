@@ -1,0 +1,7 @@
+namespace EscapeEngine
+{
+    public enum Platforms
+    {
+        Android
+    }
+}

@@ -1,0 +1,4 @@
+namespace NotificationScripts
+{
+    public delegate void NotificationDelegate(Notification notification);
+}

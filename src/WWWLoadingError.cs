@@ -1,0 +1,5 @@
+public enum WWWLoadingError
+{
+    None,
+    WWWError
+}
