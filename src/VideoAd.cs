@@ -36,9 +36,14 @@ internal class VideoAd : MonoBehaviour
 	{
 		_callback = callback;
 		
+		// OnEnable ran the flow before the callback was stored, so it runs again now.
 		if (!manager.bIsAdsEnabled)
 		{
 			ReturnToLastMenu();
+		}
+		else
+		{
+			ShowVideoAdIfNeed();
 		}
 	}
 	
@@ -48,6 +53,7 @@ internal class VideoAd : MonoBehaviour
 		{
 			manager = EscapeEngine.GameManager.Instance;
 		}
+		audioManager = manager.AudioManager;
 	}
 	
 	void OnDestroy()
@@ -109,11 +115,13 @@ internal class VideoAd : MonoBehaviour
 	
 	private void ShowVideoAdIfNeed()
 	{
-	
+		// No video ad network is built in, so every ad counts as unavailable.
+		OnVideoAdUnavailable();
 	}
 	
 	private void OnVideoAdUnavailable()
 	{
+		ReturnToLastMenu();
 	}
 	
 	public void StopShowAd()
