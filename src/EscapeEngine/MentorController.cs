@@ -161,9 +161,8 @@ namespace EscapeEngine
 
 		#region PUBLIC_METHODS
 		/// <summary>
-		/// If the panel is already shown only the text is replaced; otherwise the flag is set
-		/// before ShowMentor, whose own guard then returns at once, so gameObject.SetActive is
-		/// skipped on this path.
+		/// If the panel is already shown only the text is replaced; otherwise ShowMentor shows
+		/// the panel first.
 		/// </summary>
 		public void ShowMentor(string instructionText)
 		{
@@ -173,7 +172,6 @@ namespace EscapeEngine
 				return;
 			}
 			
-			_isMentorActive = true;
 			ShowMentor();
 			ShowInstructionText(instructionText);
 			lockScreen.Activate();

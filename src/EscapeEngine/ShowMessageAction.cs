@@ -10,8 +10,8 @@ namespace EscapeEngine{
 		public override bool Invoke ()
 		{
 			Debug.Log (string.Format ("Show message: key: {0}, txt: {1} ", MessageKey, Localization.Get (MessageKey)));
-			// The text shown is the localized value for MessageKey, not the key itself.
-			MentorController.ShowInstruction(Localization.Get (MessageKey));
+			// The key is passed on; ShowInstructionText localizes it.
+			MentorController.ShowInstruction(MessageKey);
 			return true;
 		}
 	}

@@ -42,10 +42,6 @@ namespace EscapeEngine
 				// disabled.
 				particleController.removeWhenDisable = removeWhenDisable;
 
-				if(moveWithActionObject){
-					particleController.removeWhenDisable = removeWhenDisable;
-			}
-
 				particle.Play();
 				
 				return true;}
