@@ -42,6 +42,10 @@ namespace EscapeEngine
 				// disabled.
 				particleController.removeWhenDisable = removeWhenDisable;
 
+				if(moveWithActionObject){
+					particleController.removeWhenDisable = removeWhenDisable;
+			}
+
 				particle.Play();
 				
 				return true;}
