@@ -117,8 +117,7 @@ public class WWWLoading : MonoBehaviour
             yield return 0;
         }
         
-        // This overload passes link to the callback, not _key.
-        callBack(loadedData, link);
+        callBack(loadedData, _key);
         
         yield return 0;
     }
