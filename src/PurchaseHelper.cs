@@ -60,14 +60,21 @@ public class PurchaseHelper
 
     public void MakePurchase(PurchaseIDType purchaseID, Action successAction, Action failAction, Action cancelAction = null)
     {
-        // An owned product returns here without running any action.
+        // An owned product is not bought again; it counts as a success at once.
         if (IsProductPurchased(purchaseID))
+        {
+            successAction?.Invoke();
             return;
+        }
 
         // Null when no registered product matches.
         IapProduct prod = getIapProductFromProductId(GetIDFromPurchaseIDType(purchaseID));
 
-        _purchaser.BuyProduct(prod, successAction,failAction);
+        _purchaser.BuyProduct(prod, () =>
+        {
+            OnPurchaseCompleteEvent?.Invoke(prod.productID);
+            successAction?.Invoke();
+        }, failAction, cancelAction);
     }
 
     public void RestorePurchases()

@@ -11,6 +11,7 @@ namespace UnityIapCore
         private string actualProductId;
         private Action onPurchaseSuccess;
         private Action onPurchaseFailed;
+        private Action onPurchaseCancelled;
 
         public bool IsPurchaseInProgress { get; private set; }
 
@@ -19,7 +20,7 @@ namespace UnityIapCore
             InitializePurchasing(products);
         }                
 
-        public void BuyProduct(IapProduct iapProduct, Action successCallback, Action failedCallback)
+        public void BuyProduct(IapProduct iapProduct, Action successCallback, Action failedCallback, Action cancelledCallback = null)
         {
             if (!IsInitialized())
             {                
@@ -51,6 +52,7 @@ namespace UnityIapCore
                 actualProductId = product.definition.id;
                 onPurchaseSuccess = successCallback;
                 onPurchaseFailed = failedCallback;
+                onPurchaseCancelled = cancelledCallback;
 
                 m_StoreController.InitiatePurchase(product);                    
             }            
@@ -68,6 +70,7 @@ namespace UnityIapCore
             if (!IsInitialized())
             {                
                 Debug.Log("RestorePurchases FAIL. Not initialized.");
+                callback?.Invoke(false);
                 return;
             }
 
@@ -164,7 +167,10 @@ namespace UnityIapCore
             Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
             
             IsPurchaseInProgress = false;
-            onPurchaseFailed?.Invoke();
+            if (failureReason == PurchaseFailureReason.UserCancelled && onPurchaseCancelled != null)
+                onPurchaseCancelled();
+            else
+                onPurchaseFailed?.Invoke();
         }
 
         #endregion

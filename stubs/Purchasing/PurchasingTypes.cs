@@ -13,11 +13,13 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// Why a purchase failed. The stand-in store answers PaymentDeclined.
+    /// Why a purchase failed. The stand-in store answers PaymentDeclined, or UserCancelled after
+    /// StandInStore.CancelPurchase.
     /// </summary>
     public enum PurchaseFailureReason
     {
-        PaymentDeclined
+        PaymentDeclined,
+        UserCancelled
     }
 
     /// <summary>

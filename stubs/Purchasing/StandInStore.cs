@@ -15,6 +15,7 @@ namespace UnityEngine.Purchasing
         private static readonly object gate = new object();
         private static readonly HashSet<string> owned = new HashSet<string>(StringComparer.Ordinal);
         private static readonly HashSet<string> allowed = new HashSet<string>(StringComparer.Ordinal);
+        private static readonly HashSet<string> cancelled = new HashSet<string>(StringComparer.Ordinal);
 
         /// <summary>
         /// From now on the product with this id reports hasReceipt = true (until Reset).
@@ -51,7 +52,24 @@ namespace UnityEngine.Purchasing
         }
 
         /// <summary>
-        /// Forgets every owned and allowed id: all products, existing or new, report
+        /// The next declined purchase of this id is declined as cancelled by the user
+        /// (UserCancelled). One purchase only; the product gets no receipt.
+        /// </summary>
+        public static void CancelPurchase(string productId)
+        {
+            if (productId == null)
+            {
+                throw new ArgumentNullException("productId");
+            }
+
+            lock (gate)
+            {
+                cancelled.Add(productId);
+            }
+        }
+
+        /// <summary>
+        /// Forgets every owned, allowed and cancelled id: all products, existing or new, report
         /// hasReceipt = false and every purchase is declined again.
         /// </summary>
         public static void Reset()
@@ -60,6 +78,7 @@ namespace UnityEngine.Purchasing
             {
                 owned.Clear();
                 allowed.Clear();
+                cancelled.Clear();
             }
         }
 
@@ -68,6 +87,17 @@ namespace UnityEngine.Purchasing
             lock (gate)
             {
                 return productId != null && owned.Contains(productId);
+            }
+        }
+
+        /// <summary>
+        /// Uses up a cancel set by CancelPurchase for this id; false if none was set.
+        /// </summary>
+        internal static bool TryCancelPurchase(string productId)
+        {
+            lock (gate)
+            {
+                return productId != null && cancelled.Remove(productId);
             }
         }
 

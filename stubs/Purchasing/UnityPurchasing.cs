@@ -1,6 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): UnityPurchasing.Initialize and the store behind it.
 // The store contacts nothing and answers synchronously: it initialises at once, declines every
-// purchase (PaymentDeclined) unless StandInStore.AllowPurchase was called for that id, and its Apple
+// purchase (PaymentDeclined, or UserCancelled after StandInStore.CancelPurchase) unless
+// StandInStore.AllowPurchase was called for that id, and its Apple
 // restore reports success without restoring anything. Written from the game's calls only.
 using System;
 using System.Linq;
@@ -53,7 +54,8 @@ namespace UnityEngine.Purchasing
         /// <summary>
         /// If StandInStore.AllowPurchase was called for this id since its last purchase, the product
         /// gets a receipt and listener.ProcessPurchase is called; otherwise listener.OnPurchaseFailed
-        /// is called with PaymentDeclined. Both happen before this returns.
+        /// is called with PaymentDeclined (UserCancelled after StandInStore.CancelPurchase). Both
+        /// happen before this returns.
         /// </summary>
         public void InitiatePurchase(Product product)
         {
@@ -68,7 +70,7 @@ namespace UnityEngine.Purchasing
             }
             else
             {
-                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                listener.OnPurchaseFailed(product, StandInStore.TryCancelPurchase(product.definition.id) ? PurchaseFailureReason.UserCancelled : PurchaseFailureReason.PaymentDeclined);
             }
         }
     }
