@@ -10,7 +10,7 @@ namespace EscapeEngine
 	{
 		public override bool Invoke()
 		{
-			UnityEngine.Debug.Log ("ACTION! Activate inverse touches on camera");
+			UnityEngine.Debug.Log ("ACTION! Deactivate inverse touches on camera");
 			UICamera.IsInverseTouchActive = false;
 			return true;
 		}

@@ -352,8 +352,9 @@ namespace EscapeEngine
             }
 
             // Equals(null) catches the case where an operation above destroyed this object;
-            // touching IsSelected on it would throw.
-            if ((!this.Equals(null))&&(!isSomethingApplied) && (securedGameplayObject != this))
+            // touching IsSelected on it would throw. With a location selection, ProcessOperations
+            // has already moved or cleared it, as InventoryObject.OnClick leaves it.
+            if ((!this.Equals(null))&&(!isSomethingApplied) && (securedGameplayObject == null))
             {
                 IsSelected = !IsSelected;
             }
