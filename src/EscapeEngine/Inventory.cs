@@ -63,15 +63,17 @@ namespace EscapeEngine
         /// <summary>
         /// Возвращает объекты инвентаря в первоначальное состояние
         /// </summary>
-        public void Reinit()
+        protected override void Init()
         {
             // FindObjectsOfTypeAll also returns inactive and hidden objects, so items not yet
-            // shown are included. Calling this again subscribes the handlers a second time.
+            // shown are included. Calling this again (Reinit) does not subscribe twice.
             _inventoryObjects = new List<InventoryObject>(
                                 Resources.FindObjectsOfTypeAll(typeof(InventoryObject))
                                                             as InventoryObject[]);
             foreach (InventoryObject item in _inventoryObjects)
             {
+                item.SelectionChanged -= ItemSelectionChanged;
+                item.Removing -= ItemRemoving;
                 item.SelectionChanged += ItemSelectionChanged;
                 item.Removing += ItemRemoving;
             }
