@@ -48,6 +48,8 @@ public class Language : IXmlSerializable
 
         XmlSerializer serializer4 = new XmlSerializer(typeof(BigButtonConfig));
         bigButtonConfig = (BigButtonConfig)serializer4.Deserialize(reader);
+        // Leaves the reader on the next Language or the end of the list.
+        reader.ReadEndElement();
     }
 
     public void WriteXml(XmlWriter writer)

@@ -38,6 +38,7 @@ namespace EscapeEngine.UILogic
 		public void OnContinueButtonClick()
 		{
 			GameManager.Instance.AudioManager.PlaySound("Tap the screen");
+			GameManager.Instance.lastTransition[TransitionMenuType.transition_Bonus] = "SelectLevelMenu";
 			Application.LoadLevel("BonusMenu");
 		}
 		

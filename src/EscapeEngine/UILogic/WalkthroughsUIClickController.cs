@@ -41,7 +41,10 @@ namespace EscapeEngine.UILogic
                     GameManager.Instance.GameMenuController.MakeTransition("BonusMenu");
 
                 else if(gameObject.GetComponent<WalkthroughsUIController>().GetWalkthroughsState() == UIWalkthroughsState.walkthroughs_Hidden)
+                {
+                    GameManager.Instance.lastTransition[TransitionMenuType.transition_SecretRoom] = "WalkthroughsMenu";
                     GameManager.Instance.GameMenuController.MakeTransition("ItemCollectionStatus");
+                }
 
                 else if (gameObject.GetComponent<WalkthroughsUIController>().GetWalkthroughsState() != UIWalkthroughsState.walkthroughs_Close)
                 {
@@ -59,7 +62,10 @@ namespace EscapeEngine.UILogic
                     SceneManager.LoadScene("BonusMenu");
 
                 else if (gameObject.GetComponent<WalkthroughsUIController>().GetWalkthroughsState() == UIWalkthroughsState.walkthroughs_Hidden)
+                {
+                    GameManager.Instance.lastTransition[TransitionMenuType.transition_SecretRoom] = "WalkthroughsMenu";
                     SceneManager.LoadScene("ItemCollectionStatus");
+                }
 
                 else if (gameObject.GetComponent<WalkthroughsUIController>().GetWalkthroughsState() != UIWalkthroughsState.walkthroughs_Close)
                 {

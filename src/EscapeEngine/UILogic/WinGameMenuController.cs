@@ -33,7 +33,7 @@ namespace EscapeEngine.UILogic
 		/// </summary>
 		void OnDestroy()
 		{
-			if (manager != null || !manager.Equals(null))
+			if (manager != null && !manager.Equals(null))
 			{
 				manager = null;
 			}
