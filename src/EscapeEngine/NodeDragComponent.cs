@@ -140,13 +140,13 @@ namespace EscapeEngine
                     }
 
                     // On the first movement from a fixed node, the object picks the linked
-                    // non-free node whose direction is closest in angle to the drag and enters
+                    // free node whose direction is closest in angle to the drag and enters
                     // Transit toward it. If none qualifies, Node2 is left null.
                     if (_nTransform.State == nTransform.nTransformState.Fixed){
                         Node minAngleNodeOnConnector = null;
                         float minAngle = float.MaxValue;
                         foreach (var linkedNode in _nTransform.CurrentNode.RelatedNodes){
-                            if (linkedNode == null || linkedNode.State == Node.NodeState.Free)
+                            if (linkedNode == null || linkedNode.State != Node.NodeState.Free)
                                 continue;
 
                             var dir = linkedNode.transform.position - _nTransform.CurrentNode.transform.position;
