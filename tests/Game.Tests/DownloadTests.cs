@@ -282,6 +282,7 @@ namespace Game.Tests
             Boot();
             SceneManager.LoadScene("StartMenu");
             Host.Frame();
+            UiRoot();
             PackConfigManager.Instance.ActualPackIndex = 0;
             PackConfigManager.Instance.ActualLevelIndex = 2;
             return PackConfigManager.Instance.GetPackByIndex(index);
@@ -332,6 +333,8 @@ namespace Game.Tests
             AlertUIController[] alerts = Resources.FindObjectsOfTypeAll<AlertUIController>();
             Assert.Single(alerts);
             Assert.Equal(UIMiniMenuState.state_DownloadPackError, alerts[0].MenuState);
+            Assert.True(alerts[0].gameObject.activeSelf);
+            Assert.Equal("Download failed", alerts[0].transform.Find("Caption").GetComponent<UILabel>().text);
             Assert.Equal(callersAlert ? 10 : 11, alerts[0].GetComponent<UIPanel>().depth);
         }
 

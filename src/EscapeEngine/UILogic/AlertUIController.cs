@@ -59,6 +59,7 @@ namespace EscapeEngine.UILogic
 				gameObject.SetActive(true);
 				BlackoutController.SetEnableBlackout(true, this.gameObject);
 				break;
+			case UIMiniMenuState.state_DownloadPackError:
 			case UIMiniMenuState.state_Error:
 				background.spriteName = "alert_error_tile";
 				background.width = 315;
@@ -70,7 +71,7 @@ namespace EscapeEngine.UILogic
 				rightBackground.spriteName = "alert_error_side";
 				rightBackground.width = 14;
 				rightBackground.height = 180;
-				resultCaption.text = Localization.Get ("purchase_wrong");
+				resultCaption.text = Localization.Get (menuState == UIMiniMenuState.state_DownloadPackError ? "downloading_fail" : "purchase_wrong");
 				resultCaption.transform.localPosition = new Vector3 (0f, 50f, 0f);
 				text.text = "";
 				gameObject.SetActive(true);
@@ -154,7 +155,7 @@ namespace EscapeEngine.UILogic
 		/// </summary>
 		void	OnClick()
 		{
-			if (menuState == UIMiniMenuState.state_Purchased || menuState== UIMiniMenuState.state_Error || menuState == UIMiniMenuState.state_InternetError)
+			if (menuState == UIMiniMenuState.state_Purchased || menuState== UIMiniMenuState.state_Error || menuState == UIMiniMenuState.state_InternetError || menuState == UIMiniMenuState.state_DownloadPackError)
 			{
 				SetAlertState(UIMiniMenuState.state_Close);
 			}
@@ -164,7 +165,7 @@ namespace EscapeEngine.UILogic
 		{
 			if(Input.GetKeyDown(KeyCode.Escape))
 			{
-				if (menuState == UIMiniMenuState.state_Purchased || menuState == UIMiniMenuState.state_Error || menuState == UIMiniMenuState.state_InternetError)
+				if (menuState == UIMiniMenuState.state_Purchased || menuState == UIMiniMenuState.state_Error || menuState == UIMiniMenuState.state_InternetError || menuState == UIMiniMenuState.state_DownloadPackError)
 				{
 					SetAlertState(UIMiniMenuState.state_Close);
 				}
