@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's WWW (file:// read from disk, http:// fetched with HttpClient, in the
 // background; yieldable in a coroutine), AssetBundle, Ping and AndroidJavaClass.
 // Ping never sends to the address the code names: it pings the host named by the
-// UNITY_PING_HOST environment variable, this machine (127.0.0.1) by default.
+// UNITY_PING_HOST environment variable, this machine (127.0.0.1) by default, and fails while the
+// host reports no network (Application.internetReachability).
 // AndroidJavaClass is a device stand-in: it answers the native calls the game makes from a small
 // table, with the device's SDK level taken from UNITY_ANDROID_SDK (default 21).
 using System;
@@ -163,7 +164,8 @@ namespace UnityEngine
             {
                 host = "127.0.0.1";
             }
-            reply = Task.Run(() => Send(host));
+            // A device with no network reaches nothing.
+            reply = Application.internetReachability == NetworkReachability.NotReachable ? Task.FromResult(-1L) : Task.Run(() => Send(host));
         }
 
         private static long Send(string host)

@@ -417,6 +417,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACheckAfterTheNetworkIsLostTimesOutAsNotAvailable()
+        {
+            Boot();
+            bool? answer = null;
+            GameManager.Instance.IsInternetAvailable(() => answer = true, () => answer = false);
+            AwaitInternet();
+            Assert.True(answer);
+
+            Application.internetReachability = NetworkReachability.NotReachable;
+            GameManager.Instance.IsInternetAvailable(() => answer = true, () => answer = false);
+            AwaitInternet();
+            Assert.False(answer);
+        }
+
+        [Fact]
         public void RateOpensTheStorePageRemembersItAndSkipReturns()
         {
             Boot();
