@@ -32,9 +32,7 @@ namespace EscapeEngine
             get { return Prefs.MuteMusic; }
             set
             {
-                UserPrefs prefs = Prefs;
-                prefs.MuteMusic = value;
-                SettingsSystem.UserSettings.Set(prefs);
+                SavePrefs(prefs => prefs.MuteMusic = value);
                 if (value)
                 {
                     _music.Pause();
@@ -51,9 +49,7 @@ namespace EscapeEngine
             get { return Prefs.MuteSFX; }
             set
             {
-                UserPrefs prefs = Prefs;
-                prefs.MuteSFX = value;
-                SettingsSystem.UserSettings.Set(prefs);
+                SavePrefs(prefs => prefs.MuteSFX = value);
                 if (value)
                 {
                     foreach (SoundHandler handler in _playingHandlers.ToArray())
@@ -67,6 +63,13 @@ namespace EscapeEngine
         private static UserPrefs Prefs
         {
             get { return (UserPrefs)SettingsSystem.UserSettings.Get(typeof(UserPrefs)); }
+        }
+
+        private static void SavePrefs(System.Action<UserPrefs> change)
+        {
+            UserPrefs prefs = Prefs;
+            change(prefs);
+            SettingsSystem.UserSettings.Set(prefs);
         }
 
         /// <summary>
