@@ -11,10 +11,13 @@ public class LevelHelper
 
     private AlertUIController _alertUIController;
 
+    private LevelSettingsHandler _levelSettingsHandler;
+
     #region Lifecycle
 
     public LevelHelper()
     {
+        _levelSettingsHandler = new LevelSettingsHandler();
     }
 
     #endregion
@@ -154,10 +157,15 @@ public class LevelHelper
     }
 
     /// <summary>
-    /// The index argument is not used; CompleteLevel works on the current pack and level.
+    /// The index only decides whether the level's saved data is removed, which is checked before
+    /// CompleteLevel opens the next level; CompleteLevel works on the current pack and level.
     /// </summary>
     public void WinLevel(int index)
     {
+        if (CanHandleLevelData(index))
+        {
+            RemoveLevelData();
+        }
         PackConfigManager.Instance.CompleteLevel();
     }
 
@@ -182,27 +190,54 @@ public class LevelHelper
         SettingsSystem.UserSettings.Set(userSettings);
     }
 
+    /// <summary>
+    /// Saved data belongs to the last opened level of the current pack; with no pack selected (the
+    /// secret room) there is none.
+    /// </summary>
+    private bool CanHandleLevelData(int index)
+    {
+        return PackConfigManager.Instance.GetActualPack() != null && _levelSettingsHandler.CanHandleLevelDataForLevel(index);
+    }
+
     public void TryToRestoreLevelData(int index)
     {
-        
+        if (CanHandleLevelData(index))
+        {
+            RestoreLevelData();
+        }
     }
 
     public void RestoreLevelData()
     {
-
+        _levelSettingsHandler.LoadMinigamesData();
+        _levelSettingsHandler.LoadGameplayObjectData();
+        _levelSettingsHandler.LoadInventoryData();
         Debug.Log("restore");
     }
 
 
 
+    /// <summary>
+    /// The previous save is removed first, so objects removed since then have no file and are
+    /// removed again on restore.
+    /// </summary>
     public void SaveLevelData()
     {
-       
+        if (CanHandleLevelData(PackConfigManager.Instance.ActualLevelIndex))
+        {
+            RemoveLevelData();
+            _levelSettingsHandler.SaveMinigameData();
+            _levelSettingsHandler.SaveGameplayObjectsData();
+            _levelSettingsHandler.SaveInventoryData();
+        }
     }
 
     public void RemoveLevelData()
     {
-        
+        _levelSettingsHandler.RemoveFilesOfContainingFolder("Minigames");
+        _levelSettingsHandler.RemoveFilesOfContainingFolder("GameplayObjects");
+        _levelSettingsHandler.RemoveFilesOfContainingFolder("Inventory");
+        _levelSettingsHandler.RemoveFilesOfContainingFolder("InventoryObjects");
     }
 
     #endregion

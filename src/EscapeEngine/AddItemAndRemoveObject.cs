@@ -66,6 +66,7 @@ namespace EscapeEngine
 	        }
 
 	        manager = GameManager.Instance;
+	        manager.onItemsCollected += RemoveObject;
         }
 
         void OnDestroy()

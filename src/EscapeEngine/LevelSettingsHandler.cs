@@ -179,6 +179,8 @@ namespace EscapeEngine
 			{
 				Debug.Log("path = " + inventoryPath + " do not exist!");
 			}
+
+			LoadInventoryObjectsData();
 		}
 
 		/// <summary>

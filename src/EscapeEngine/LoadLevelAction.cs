@@ -68,6 +68,8 @@ namespace EscapeEngine
                     // StartMenu.
                     if (obtainedLvl.CurrentLevelState == LevelState.Level_Complete || obtainedLvl.CurrentLevelState == LevelState.Level_Open)
                     {
+                        PackConfigManager.Instance.SetActualPackByFullIndex(packLevelCounter);
+                        PackConfigManager.Instance.SetActualIndexByFull(packLevelCounter);
                         loadScreenPrefab.SetActive(true);
                         Application.LoadLevel(LevelName);
                     }
