@@ -96,16 +96,6 @@ namespace Game.Tests
         /// <summary>
         /// Runs frames, letting real time pass for the background loads, until done or 10 s.
         /// </summary>
-        private static void Until(Func<bool> done)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!done() && clock.ElapsedMilliseconds < 10000)
-            {
-                Host.Frame();
-                Thread.Sleep(5);
-            }
-        }
-
         private static byte[] Png(int width, int height)
         {
             byte[] png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 0, 0, 0, 0, 0, 8, 6, 0, 0, 0 };
@@ -161,7 +151,7 @@ namespace Game.Tests
                 Action tap;
                 UITexture banner = PromoBanner(moreGames, out tap);
 
-                Until(() => banner.mainTexture != null);
+                FramesUntil(() => banner.mainTexture != null);
 
                 Assert.Equal(200, banner.mainTexture.width);
                 Assert.Equal(2f, banner.aspectRatio);
@@ -195,7 +185,7 @@ namespace Game.Tests
                     server.Gate.Set();
                 }
 
-                Until(() => UnityEngine.Object.FindObjectOfType<WWWLoading>() == null);
+                FramesUntil(() => UnityEngine.Object.FindObjectOfType<WWWLoading>() == null);
                 for (int i = 0; i < 20; i++)
                 {
                     Host.Frame();
@@ -223,7 +213,7 @@ namespace Game.Tests
 
                 WWWLoading.CreateLoading().DownloadObject(server.Root + "a.txt", (o, key) => { loaded = o; objectKey = key; }, "text");
                 WWWLoading.CreateLoading().DownloadBytes(server.Root + "a.txt", (b, key) => { bytes = b; bytesKey = key; }, "raw");
-                Until(() => loaded != null && bytes != null);
+                FramesUntil(() => loaded != null && bytes != null);
 
                 Assert.Equal("text", objectKey);
                 Assert.Equal("text", loaded.Value.key);
@@ -241,7 +231,7 @@ namespace Game.Tests
             {
                 WWWLoadingObject? loaded = null;
                 WWWLoading.CreateLoading().DownloadObject(server.Root + "missing.xml", (o, key) => loaded = o);
-                Until(() => loaded != null);
+                FramesUntil(() => loaded != null);
                 Host.Frame();
 
                 Assert.Equal(WWWLoadingError.WWWError, loaded.Value.error);
@@ -302,7 +292,7 @@ namespace Game.Tests
             UILabel[] labels = GameObject.Find("DownloadPack(Clone)").GetComponentsInChildren<UILabel>(true);
             Assert.Equal(Localization.Get("download"), labels[0].text);
             Assert.Equal(Localization.Get(pack.PackName), labels[1].text);
-            Until(() => calls.Count > 0);
+            FramesUntil(() => calls.Count > 0);
             Host.Frame();
 
             Assert.Single(calls);
@@ -325,7 +315,7 @@ namespace Game.Tests
             List<object[]> calls = new List<object[]>();
 
             LoadPack("LoadSceneAtPackFromSelectMenu", pack, calls, alert);
-            Until(() => calls.Count > 0);
+            FramesUntil(() => calls.Count > 0);
             Host.Frame();
 
             Assert.NotNull(calls[0][3]);
@@ -345,11 +335,11 @@ namespace Game.Tests
             WriteBundle(pack.PackName);
             List<object[]> calls = new List<object[]>();
             LoadPack("LoadPackFromBonusMenu", pack, calls);
-            Until(() => calls.Count > 0);
+            FramesUntil(() => calls.Count > 0);
             File.Delete(Path.Combine(DataFolder, "Packs", pack.PackName + ".unity3d"));
 
             LoadPack("LoadSceneAtPackFromSelectMenu", pack, calls);
-            Until(() => calls.Count > 1);
+            FramesUntil(() => calls.Count > 1);
             Host.Frame();
 
             Assert.Null(calls[1][3]);

@@ -90,11 +90,7 @@ namespace Game.Tests
         private static void AwaitInternet()
         {
             InternetReachabilityHelper helper = Object.FindObjectOfType<InternetReachabilityHelper>();
-            for (int i = 0; i < 200 && helper.enabled; i++)
-            {
-                Thread.Sleep(5);
-                Host.Frame();
-            }
+            FramesUntil(() => !helper.enabled);
         }
 
         /// <summary>

@@ -96,11 +96,7 @@ namespace Game.Tests
                 case "items": items.OnClick(); break;
                 case "restore": menu.OnRestoreButtonClick(); break;
             }
-            for (int i = 0; i < 100 && alert.MenuState == UIMiniMenuState.state_Loading; i++)
-            {
-                Thread.Sleep(10);
-                Host.Frame();
-            }
+            FramesUntil(() => alert.MenuState != UIMiniMenuState.state_Loading);
         }
 
         /// <summary>
