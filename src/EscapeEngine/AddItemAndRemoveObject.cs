@@ -31,7 +31,7 @@ namespace EscapeEngine
                 UserData data = (UserData)SettingsSystem.UserSettings.Get(typeof(UserData));
                 // Clamped so the stored count never exceeds the level's maximum, e.g. 10 collected
                 // of 10 stays 10.
-                data.CollectedItems =  Mathf.Clamp(GameManager.Instance.CollectedItemsCount + 1, 0,
+                data.CollectedItems =  Mathf.Clamp(data.CollectedItems + 1, 0,
                 						GameManager.Instance.MaxItemsCount);
                 SettingsSystem.UserSettings.Set(data);
                 

@@ -84,6 +84,8 @@ namespace Game.Tests
         public void ACollectedItemIsSavedFliesToTheCornerAndRaisesTheCount()
         {
             Set(scarab, "operationsList", new System.Collections.Generic.List<GameplayOperation> { Op(GameplayEvent.SimpleClick, Item(scarab)) });
+            GameplayObject beetle = Piece("Beetle", room, -200, 100);
+            Set(beetle, "operationsList", new System.Collections.Generic.List<GameplayOperation> { Op(GameplayEvent.SimpleClick, Item(beetle)) });
             Play();
             Assert.Equal("0 00000", count.text + " " + Slots());
             int id = scarab.ID.ID;
@@ -98,10 +100,12 @@ namespace Game.Tests
             Assert.Equal(0, GameManager.Instance.CollectedItemsCount);
             Assert.NotNull(sign);
 
+            Tap(beetle);
+            Assert.Contains("collecteditemscount=\"2\"", ReadSaved("UserSettings/UserData.xml"));
             Host.Run(1.1f);
             Assert.True(sign == null);
-            Assert.Equal(1, GameManager.Instance.CollectedItemsCount);
-            Assert.Equal("1 10000", count.text + " " + Slots());
+            Assert.Equal(2, GameManager.Instance.CollectedItemsCount);
+            Assert.Equal("2 11000", count.text + " " + Slots());
         }
 
         [Theory]
