@@ -234,10 +234,10 @@ public class LevelHelper
 
     public void RemoveLevelData()
     {
-        _levelSettingsHandler.RemoveFilesOfContainingFolder("Minigames");
-        _levelSettingsHandler.RemoveFilesOfContainingFolder("GameplayObjects");
-        _levelSettingsHandler.RemoveFilesOfContainingFolder("Inventory");
-        _levelSettingsHandler.RemoveFilesOfContainingFolder("InventoryObjects");
+        _levelSettingsHandler.RemoveFilesOfContainingFolder(GameConstants.kMinigamesFolder);
+        _levelSettingsHandler.RemoveFilesOfContainingFolder(GameConstants.kGameplayObjectsFolder);
+        _levelSettingsHandler.RemoveFilesOfContainingFolder(GameConstants.kInventoryFolder);
+        _levelSettingsHandler.RemoveFilesOfContainingFolder(GameConstants.kInventoryObjectsFolder);
     }
 
     #endregion
