@@ -138,11 +138,6 @@ namespace EscapeEngine
                 if (operation.LocationEvent != locationEvent)
                     continue;
                 GameplayAction action = operation.LocationAction;
-                if (action == null)
-                {
-                    Debug.LogWarning("Location operation without action: " + name);
-                    continue;
-                }
                 var actionType = action.GetType();
                 if (actionType == typeof(ExchangePosition))
                 {

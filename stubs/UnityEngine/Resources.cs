@@ -76,18 +76,20 @@ namespace UnityEngine
                 return asset;
             }
             string basePath = Path.Combine(Folder, path);
+            string textFile = FindFile(basePath, TextExtensions);
+            string imageFile = FindFile(basePath, ImageExtensions);
             if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)) && File.Exists(basePath + ".prefab"))
             {
                 asset = LoadPrefab(basePath + ".prefab");
             }
-            else if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && FindFile(basePath, TextExtensions) != null)
+            else if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && textFile != null)
             {
-                asset = new TextAsset(File.ReadAllBytes(FindFile(basePath, TextExtensions)));
+                asset = new TextAsset(File.ReadAllBytes(textFile));
             }
-            else if (systemTypeInstance.IsAssignableFrom(typeof(Texture2D)) && FindFile(basePath, ImageExtensions) != null)
+            else if (systemTypeInstance.IsAssignableFrom(typeof(Texture2D)) && imageFile != null)
             {
                 Texture2D texture = new Texture2D(2, 2);
-                texture.LoadImage(File.ReadAllBytes(FindFile(basePath, ImageExtensions)));
+                texture.LoadImage(File.ReadAllBytes(imageFile));
                 asset = texture;
             }
             if (asset == null)
