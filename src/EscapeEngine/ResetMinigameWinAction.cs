@@ -22,11 +22,11 @@ namespace EscapeEngine{
 		{
             if (!IsGroupAction)
             {
-                // Single mode only logs; no minigame is reset.
                 if (ActionObject != null && !ActionObject.Equals(null))
                 {
                     Debug.Log("ACTION! Minigame!!!: " + ActionObject.ID.Name);
                 }
+                MinigameToReset.ResetMinigame();
             }
             else
             {

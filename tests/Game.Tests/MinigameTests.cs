@@ -219,11 +219,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DraggingThePieceHomeWinsAndThePopupClosesItself()
+        public void DraggingThePieceHomeAfterAResetWinsAndThePopupClosesItself()
         {
             GameplayObject marker = Piece("Marker", room, -300f, 0f);
             Puzzle game = Game(true, On(MinigameEvent.WinMinigame, Hide(marker)));
             GameplayObject piece = Piece("Piece", game);
+            GameplayObject reset = Piece("Reset", game, -200f, 0f, Op(GameplayEvent.SimpleClick, Act<ResetMinigameWinAction>(a => a.MinigameToReset = game)));
             piece.gameObject.AddComponent<DragComponent>();
             Set(game, "_winRule", At(piece, 5f, 100, 0));
             game.showContentAfterWin = false;
@@ -236,7 +237,8 @@ namespace Game.Tests
             Assert.False(game.IsWin);
             Assert.True(marker.IsVisible);
 
-            Drag(Screen(piece), new Vector2(38f, 0f));
+            UICamera.Click(Screen(reset));
+            Drag(Screen(piece), new Vector2(98f, 0f));
             Assert.True(game.IsWin);
             Assert.False(marker.IsVisible);
             Assert.Same(room, LocationManager.Instance.currentLocation);
@@ -326,7 +328,7 @@ namespace Game.Tests
         [InlineData("AB", 0, "W")]
         [InlineData("BA", 0, "F")]
         [InlineData("X", 0, "F")]
-        [InlineData("F", 1, "")]
+        [InlineData("FAB", 1, "W")]
         public void SequenceStateRuleWinsWhenTheBlocksReachTheirStatesInOrder(string taps, int skip, string results)
         {
             Puzzle game = Game(false);
@@ -428,8 +430,10 @@ namespace Game.Tests
             Assert.Equal(new Vector2i(0, 0), piece.Position);
         }
 
-        [Fact]
-        public void ResetMinigameWinActionPutsTheGroupsMinigamesBack()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ResetMinigameWinActionPutsItsMinigameOrTheGroupsMinigamesBack(bool groupAction)
         {
             Puzzle game = Game(false);
             GameplayObject piece = Piece("Piece", game), other = Piece("Other", game, 200f);
@@ -438,7 +442,7 @@ namespace Game.Tests
             Group group = Set(new Group(), "groupName", "pieces");
             Set(group, "members", new List<GameplayObject> { piece, other });
             Set(groups, "groupsList", new List<Group> { group });
-            GameplayObject button = Piece("Button", room, -300f, 0f, Op(GameplayEvent.SimpleClick, Act<ResetMinigameWinAction>(a => { a.IsGroupAction = true; a.GroupName = "pieces"; a.LevelGroupManager = groups; })));
+            GameplayObject button = Piece("Button", room, -300f, 0f, Op(GameplayEvent.SimpleClick, Act<ResetMinigameWinAction>(a => { a.IsGroupAction = groupAction; a.MinigameToReset = game; a.GroupName = "pieces"; a.LevelGroupManager = groups; })));
             Play();
             Open(game);
             piece.Position = new Vector2i(100, 0);

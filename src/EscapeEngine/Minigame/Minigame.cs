@@ -156,6 +156,12 @@ namespace EscapeEngine.Minigame
                     resettableObject.Reset();
                 }
             }
+
+            // A reset while a round runs starts the check again.
+            if (_isStartedMinigame)
+            {
+                _winRule.StartCheck();
+            }
         }
 
         /// <summary>

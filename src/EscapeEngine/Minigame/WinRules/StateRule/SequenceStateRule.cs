@@ -114,7 +114,7 @@ namespace EscapeEngine.Minigame.WinRules.StateRule
             // A change out of order is a fail unless it is within the first skipFirstFailEvent
             // skips. With 3 blocks, no step yet and a skip of 1, one stray change is tolerated; a
             // skip that reaches the block count fails at once.
-            if (nextCheckIndex != index && firstFailEvent == 0)
+            if (nextCheckIndex != index)
             {
                 // имутируем первый переход оюъекат, если объект сдвинулся не правильно.
                 if (skipFirstFailEvent > 0 && firstFailEvent == 0)
@@ -127,27 +127,6 @@ namespace EscapeEngine.Minigame.WinRules.StateRule
                     }
                 }
                 else if (skipFirstFailEvent > firstFailEvent)
-                {
-                    firstFailEvent++;
-                    if (firstFailEvent + nextCheckIndex >= StateBlocks.Length)
-                    {
-                        OnCheckWinCompleted(false);
-                        return;
-                    }
-                }
-                else
-                {
-                    OnCheckWinCompleted(false);
-                }
-
-                return;
-            }
-
-            // After one skip, every later change counts against the remaining skips, even an
-            // in-order one.
-            if (firstFailEvent > 0)
-            {
-                if (skipFirstFailEvent > firstFailEvent)
                 {
                     firstFailEvent++;
                     if (firstFailEvent + nextCheckIndex >= StateBlocks.Length)
