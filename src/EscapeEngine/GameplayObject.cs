@@ -323,15 +323,15 @@ namespace EscapeEngine
             if (OnGameplayObjectClickEvent != null)
                 OnGameplayObjectClickEvent(this);
             bool isSomethingApplied = false;
-            // Both the selected inventory item and the location's selected object are tried; when
-            // both exist, the second result overwrites the first.
+            // The held inventory item is tried alone; the location's selected object only when no
+            // item is held.
             InventoryObject securedInventoryObject = Inventory.Instance.SelectedObject;
             if (securedInventoryObject != null)
                 isSomethingApplied = ProcessOperations(securedInventoryObject);
             // _myLocation is set in Awake from a parent Location, so an object outside any
             // Location fails here.
             GameplayObject securedGameplayObject = _myLocation.SelectedObject;
-            if (securedGameplayObject != null)
+            if (securedInventoryObject == null && securedGameplayObject != null)
                 isSomethingApplied = ProcessOperations(securedGameplayObject);
             if (securedInventoryObject == null && securedGameplayObject == null)
             {
@@ -353,7 +353,7 @@ namespace EscapeEngine
 
             // Equals(null) catches the case where an operation above destroyed this object;
             // touching IsSelected on it would throw. With a location selection, ProcessOperations
-            // has already moved or cleared it, as InventoryObject.OnClick leaves it.
+            // has already moved or cleared it, or it stays while an item is held.
             if ((!this.Equals(null))&&(!isSomethingApplied) && (securedGameplayObject == null))
             {
                 IsSelected = !IsSelected;

@@ -44,7 +44,7 @@ namespace EscapeEngine
         #endregion
 
         /// <summary>
-        /// Not read anywhere in the shown code.
+        /// Set by the add actions; the cell selects the item once, when it lands, and clears it.
         /// </summary>
         public bool selectWhenFinish;
 

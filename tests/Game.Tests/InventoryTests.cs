@@ -194,11 +194,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OnlyTheHeldKeyOpensTheDoorAndIsUsedUp()
+        public void OnlyTheHeldKeyOpensTheDoorAndIsUsedUpAndTheItemMovedUpStaysUnselected()
         {
             InventoryObject key = Item("Key");
             InventoryObject coin = Item("Coin");
-            GameplayObject shelf = Piece("Shelf", room, 0f, 0f, Take(key), Take(coin));
+            GameplayObject shelf = Piece("Shelf", room, 0f, 0f, Take(key), Take(coin, true));
             GameplayObject door = Piece("Door", room, 200f, 0f);
             Set(door, "operationsList", new List<GameplayOperation>
             {
@@ -209,7 +209,6 @@ namespace Game.Tests
             Tap(shelf);
             Host.Run(0.5f);
 
-            Tap(coin);
             Tap(door);
             Assert.True(door.IsVisible);
             Assert.Same(coin, Inventory.Instance.SelectedObject);
@@ -218,23 +217,29 @@ namespace Game.Tests
             Tap(door);
             Assert.False(door.IsVisible);
             Assert.False(key.IsVisible);
-            Assert.Null(Inventory.Instance.SelectedObject);
             Assert.Equal(new[] { coin }, Inventory.Instance.AddedInventoryObjects);
             Assert.Equal(new[] { "cell_empty_tile", "cell_full_tile" }, new[] { Look(0), Look(1) });
+            Host.Run(0.5f);
+            AssertInCell(coin, 0);
+            Assert.Null(Inventory.Instance.SelectedObject);
+            Assert.Equal("cell_full_tile", Look(0));
         }
 
-        [Fact]
-        public void CombiningTwoItemsMakesANewOneThatMovesUpToTheFirstCell()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void CombiningTwoItemsMakesANewOneInTheGapAndKeepsTheItemBelowInItsCell(bool needAnimation)
         {
             InventoryObject key = Item("Key");
             InventoryObject goldKey = Item("GoldKey");
             InventoryObject coin = Item("Coin");
+            InventoryObject gem = Item("Gem");
             Set(coin, "operationsList", new List<GameplayOperation>
             {
-                Op(GameplayEvent.ClickWithInventoryObject, Act<RemoveObjectAndAddObjectToInventory>(a => { a.RemoveObject = coin; a.AddObject = goldKey; }), withItem: key),
+                Op(GameplayEvent.ClickWithInventoryObject, Act<RemoveObjectAndAddObjectToInventory>(a => { a.RemoveObject = coin; a.AddObject = goldKey; a.needAnimation = needAnimation; }), withItem: key),
                 Op(GameplayEvent.ClickWithInventoryObject, Act<RemoveObjectFromInventory>(a => a.ActionObject = key), withItem: key)
             });
-            GameplayObject shelf = Piece("Shelf", room, 0f, 0f, Take(key), Take(coin));
+            GameplayObject shelf = Piece("Shelf", room, 0f, 0f, Take(key), Take(coin), Take(gem));
             Play();
             Tap(shelf);
             Host.Run(0.5f);
@@ -244,12 +249,14 @@ namespace Game.Tests
             Host.Frame();
 
             Assert.True(coin == null);
-            Assert.Equal(new[] { goldKey }, Inventory.Instance.AddedInventoryObjects);
+            Assert.Equal(new[] { gem, goldKey }, Inventory.Instance.AddedInventoryObjects);
             Assert.Null(Inventory.Instance.SelectedObject);
             Assert.Same(goldKey, Cell(1).GetObjectFromCell());
             Host.Run(1f);
-            AssertInCell(goldKey, 0);
-            Assert.Equal(new[] { "cell_full_tile", "cell_empty_tile" }, new[] { Look(0), Look(1) });
+            int first = needAnimation ? 0 : 1;
+            AssertInCell(goldKey, first);
+            AssertInCell(gem, first + 1);
+            Assert.Equal(new[] { "cell_full_tile", "cell_empty_tile" }, new[] { Look(first + 1), Look(first + 2) });
         }
 
         [Theory]

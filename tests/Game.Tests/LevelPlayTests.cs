@@ -117,6 +117,26 @@ namespace Game.Tests
             Assert.Null(room.SelectedObject);
             Assert.False(gearOutline.enabled);
         }
+
+        [Fact]
+        public void WithAnObjectSelectedAHeldItemIsTriedAloneAndEachOperationRunsOnce()
+        {
+            GameLocation room = Location<GameLocation>("Room", null, true);
+            InventoryObject key = Make("Key", level.transform, typeof(UISprite), typeof(InventoryObject)).GetComponent<InventoryObject>();
+            GameplayObject counter = Piece("Counter", room, 300);
+            Outline(Piece("Gear", room, -200));
+            Piece("Door", room, 0, 0,
+                Op(GameplayEvent.AnyClick, Moves(counter, 1)),
+                Op(GameplayEvent.ClickWithInventoryObject, Moves(counter, 10), false, key),
+                Op(GameplayEvent.ClickWithGameplayObject, Moves(counter, 100)));
+            Play();
+            Click(-200, 0);
+            Tap(key);
+
+            Click(0, 0);
+
+            Assert.Equal(311, counter.Position.x);
+        }
         [Fact]
         public void ActionsShowHideActivateMoveAndRemoveSingleObjectsAndGroups()
         {

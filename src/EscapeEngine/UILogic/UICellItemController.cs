@@ -57,6 +57,8 @@ namespace EscapeEngine.UILogic
 				return;
 			}
 			callbackPutObjectInInventory = callbackHandler;
+			// UnlockCell and the completion callbacks read this field, so it is set before either runs.
+			inventoryObjectInCell = item;
 			MoveHelper itemMoveHelper = item.GetComponent<MoveHelper> ();	
 			if ((item.NeedAnimation) && (itemMoveHelper != null) && (activatingObject != null)) {
 				itemMoveHelper.StartMoveAnimation (activatingObject.transform.position, gameObject.transform.position, moveTime, UnlockCell);
@@ -68,6 +70,7 @@ namespace EscapeEngine.UILogic
 				item.transform.position = gameObject.transform.position;
 				SetCellState (CellVisualState.cell_full);
 				if (item.selectWhenFinish) {
+					item.selectWhenFinish = false;
 					item.IsSelected = true;
 					SetCellState (CellVisualState.cell_selected);
 				}
@@ -75,16 +78,13 @@ namespace EscapeEngine.UILogic
 					callbackHandler ();
 				}
 			}
-
-			// UnlockCell reads this field, so the move's completion callback must not run before
-			// this assignment.
-			inventoryObjectInCell = item;
 		}
 
 		private void UnlockCell ()
 		{
 			SetCellState (CellVisualState.cell_full);
 			if (inventoryObjectInCell.selectWhenFinish) {
+				inventoryObjectInCell.selectWhenFinish = false;
 				inventoryObjectInCell.IsSelected = true;
 				SetCellState(CellVisualState.cell_selected);
 			}
