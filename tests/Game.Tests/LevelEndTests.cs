@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.RegularExpressions;
 using EscapeEngine;
 using EscapeEngine.UILogic;
@@ -10,8 +9,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// A level whose door finishes it (LoadLevelAction) and its in-game menu with the rate window
-    /// and the lock-next-level and win-game panels. Pack 0 has six levels here: Level1-Level3,
-    /// Extra1-Extra3.
+    /// and the lock-next-level and win-game panels, over the shipped packs.
     /// </summary>
     public class LevelEndTests : LevelTest
     {
@@ -22,15 +20,6 @@ namespace Game.Tests
 
         public LevelEndTests()
         {
-            string packs = File.ReadAllText(Path.Combine(Resources.Folder, "UserSettings/PackConfig.xml"));
-            string extra = "";
-            for (int i = 1; i <= 3; i++)
-            {
-                extra += "<Level localizationNameKey=\"extra\" sceneName=\"Extra" + i + "\" iconName=\"\" currentLevelState=\"Level_Close\" />";
-            }
-            Directory.CreateDirectory(Path.Combine(DataFolder, "UserSettings"));
-            File.WriteAllText(Path.Combine(DataFolder, "UserSettings/PackConfig.xml"), packs.Insert(packs.IndexOf("</PackLevelsList>"), extra));
-
             room = Location<GameLocation>("Room", null, true);
             InGameMenuController menu = Make("Menu", level.transform).AddComponent<InGameMenuController>();
             Set(menu, "backgroundPanel", Panel("Background", menu).GetComponent<UIPanel>());
@@ -71,31 +60,31 @@ namespace Game.Tests
         [Fact]
         public void FinishingALevelSavesItsCompletionRatesThenLoadsTheNextLevel()
         {
-            PackConfigManager.Instance.GetPackByIndex(0).GetLevelByIndex(1).CurrentLevelState = LevelState.Level_Open;
-            GameManager.Instance.NeedRate = true;
+            PackConfigManager.Instance.GetPackByIndex(0).GetLevelByIndex(3).CurrentLevelState = LevelState.Level_Open;
+            Make("Hud", level.transform, typeof(UIGamePlayPanelControllerWithRate));
 
-            Finish(0, 1, "[Next Level]");
+            Finish(0, 3, "[Next Level]");
             Host.Frame();
 
-            Assert.Equal("Level_Complete Level_Open", SavedState("Level2") + " " + SavedState("Level3"));
+            Assert.Equal("Level_Complete Level_Open", SavedState("Level12") + " " + SavedState("Level13"));
             Assert.True(ratePanel.activeSelf);
-            Assert.Contains("lastratelevel=\"1\"", ReadSaved("UserSettings/UserPrefs.xml"));
-            Assert.NotEqual("Level3", SceneManager.GetActiveScene().name);
+            Assert.Contains("lastratelevel=\"3\"", ReadSaved("UserSettings/UserPrefs.xml"));
+            Assert.NotEqual("Level13", SceneManager.GetActiveScene().name);
 
             ratePanel.GetComponent<RateMenuController>().OnSkipButtonClick();
             Assert.Equal(UIMiniMenuState.state_Loading, Object.FindObjectOfType<AlertUIController>().MenuState);
             Host.Frame();
 
-            Assert.Equal("Level3", SceneManager.GetActiveScene().name);
-            Assert.Equal(2, PackConfigManager.Instance.ActualLevelIndex);
+            Assert.Equal("Level13", SceneManager.GetActiveScene().name);
+            Assert.Equal(4, PackConfigManager.Instance.ActualLevelIndex);
         }
 
         [Theory]
-        [InlineData(0, 3, 0, "[Next Level]", "Extra2", false, "0,4")]
-        [InlineData(0, 4, 0, "[Next Level]", "Extra3", true, "0,5")]
+        [InlineData(0, 3, 0, "[Next Level]", "Level13", false, "0,4")]
+        [InlineData(0, 4, 0, "[Next Level]", "Level14", true, "0,5")]
         [InlineData(1, 0, 1, "[Next Level]", "Level5", true, "1,1")]
-        [InlineData(0, 5, 1, "[Next Level]", "Level4", true, "1,0")]
-        [InlineData(0, 5, 0, "[Next Level]", "LockNextLevelMenu", false, "0,5")]
+        [InlineData(0, 7, 1, "[Next Level]", "Level4", true, "1,0")]
+        [InlineData(0, 7, 0, "[Next Level]", "LockNextLevelMenu", false, "0,7")]
         [InlineData(4, 1, 4, "[Next Level]", "WinGameMenu", false, "4,1")]
         [InlineData(0, 0, 0, "[Win all Game]", "WinGameMenu", false, "0,0")]
         [InlineData(0, 2, 1, "Level4", "Level4", false, "1,0")]

@@ -194,9 +194,9 @@ namespace Game.Tests
             Assert.Equal("False True", Arrows());
             menu.OnRightButtonClick();
             menu.OnRightButtonClick();
-            Assert.Equal(new[] { "Level3 close_level_tile - Room 3", "Level4 close_level_tile lock Room 4", "Level5 close_level_tile lock Room 5" }, cards.Take(3).Select(Shown));
+            Assert.Equal(new[] { "Level3 close_level_tile - Room 3", "Level12 close_level_tile lock Room 12", "Level13 close_level_tile - Room 13" }, cards.Take(3).Select(Shown));
             Assert.Equal("True True", Arrows());
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < 12; i++)
             {
                 menu.OnRightButtonClick();
             }
@@ -209,7 +209,7 @@ namespace Game.Tests
         [Theory]
         [InlineData(-1, 5, 5)]
         [InlineData(4, 5, 4)]
-        [InlineData(10, 0, 8)]
+        [InlineData(15, 0, 13)]
         public void LevelSelectStartsAtTheForcedIndexOnceElseAtTheLastCompletedLevel(int forced, int completed, int start)
         {
             Boot();
@@ -232,8 +232,8 @@ namespace Game.Tests
         public void ALevelCardTapGoesWhereItsStateSays(LevelState state, string scene, string bonusBack)
         {
             Boot();
-            PackConfigManager.Instance.GetFullLevelList()[3].CurrentLevelState = state;
-            GameManager.Instance.forcedUIStartLevelIndex = 3;
+            PackConfigManager.Instance.GetFullLevelList()[8].CurrentLevelState = state;
+            GameManager.Instance.forcedUIStartLevelIndex = 8;
             GameObject[] cards = Carousel(false);
             Host.Frame();
 
@@ -311,6 +311,7 @@ namespace Game.Tests
         [InlineData(typeof(SelectLevelMenuController), "OnSecretRoomButtonClick", "ItemCollectionStatus", typeof(SecretRoomMenuController), "OnBackButtonClick", "SelectLevelMenu")]
         [InlineData(typeof(OptionsMenuController), "OnBonusButtonClick", "BonusMenu", null, null, "OptionsMenu")]
         [InlineData(typeof(LockNextLevelMenuController), "OnContinueButtonClick", "BonusMenu", null, null, "SelectLevelMenu")]
+        [InlineData(typeof(WalkthroughsMenuController), "OnBonusMenuClick", "BonusMenu", typeof(BonusMenuController), "OnBackButtonClick", "WalkthroughsMenu")]
         public void OutsideALevelEachMenuReturnsToTheSceneThatOpenedIt(Type opener, string button, string to, Type target, string back, string from)
         {
             Boot();
@@ -328,26 +329,29 @@ namespace Game.Tests
             Assert.Equal(from, Scene);
         }
 
-        [Fact]
-        public void TheHintVideoOpensTheWalkthroughOfTheLevelAndReturnsToHelp()
+        [Theory]
+        [InlineData(false, 1, 1, 9, "walk05")]
+        [InlineData(true, 0, -1, 16, "walk12")]
+        public void TheHintVideoOpensTheWalkthroughOfTheLevelOrSecretRoomAndReturnsToHelp(bool secretRoom, int pack, int levelIndex, int video, string link)
         {
             LevelMenus();
             Play();
-            PackConfigManager.Instance.ActualPackIndex = 1;
-            PackConfigManager.Instance.ActualLevelIndex = 1;
+            GameManager.Instance.IsSecretRoom = secretRoom;
+            PackConfigManager.Instance.ActualPackIndex = pack;
+            PackConfigManager.Instance.ActualLevelIndex = levelIndex;
             hud.OnHintButtonClick();
 
             panels["HelpMenu"].SendMessage("OnWatchButtonClick");
             AwaitInternet();
 
-            Assert.Equal(4, GameManager.Instance.CurrentVideoIndex);
-            Assert.Equal(new[] { "http://youtu.be/walk05" }, Application.openedURLs);
+            Assert.Equal(video, GameManager.Instance.CurrentVideoIndex);
+            Assert.Equal(new[] { "http://youtu.be/" + link }, Application.openedURLs);
             Assert.Equal("HelpMenu Background", Visible());
         }
 
         [Theory]
         [InlineData(0, 0, "Level1 base_level_tile - Room 1", "walk01")]
-        [InlineData(9, 2, "SecretRoom close_level_tile lock Secret room", "walk12")]
+        [InlineData(14, 2, "SecretRoom close_level_tile lock Secret room", "walk12")]
         public void AWalkthroughTileOpensItsVideoAndTheMenuComesBack(int pages, int card, string shown, string link)
         {
             Boot();
@@ -531,14 +535,14 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(UIMiniMenuState.state_Purchased, "Purchase successful|You just bought bonus pack 2|alert_success_tile", true)]
+        [InlineData(UIMiniMenuState.state_Purchased, "Purchase successful|You just bought bonus pack 4|alert_success_tile", true)]
         [InlineData(UIMiniMenuState.state_Error, "Purchase failed||alert_error_tile", true)]
         [InlineData(UIMiniMenuState.state_InternetError, "No internet connection||alert_error_tile", true)]
         [InlineData(UIMiniMenuState.state_Loading, "Loading...||alert_default_tile", false)]
         public void AnAlertShowsItsStateOverTheBlackoutAndATapClosesAllButLoading(UIMiniMenuState state, string shown, bool tapCloses)
         {
             AlertUIController alert = Alert();
-            alert.purchaseType = PurchaseIDType.Pack2;
+            alert.purchaseType = PurchaseIDType.Pack4;
 
             alert.SetAlertState(state);
             UISprite blackout = alert.transform.Find("Blackout").GetComponent<UISprite>();

@@ -157,6 +157,7 @@ namespace Game.Tests
             Assert.Equal(shown, alert.MenuState);
             Assert.Equal(text, Get<UILabel>(alert, "text").text);
             Assert.Equal(saved, Saved());
+            Assert.Equal(saved[3] == '1' ? UIPackState.pack_Purchased : UIPackState.pack_Lock, Get<PackUIController>(menu, "pack4Item").GetPackState());
         }
 
         [Theory]

@@ -134,6 +134,9 @@ namespace EscapeEngine.UILogic
 			case PurchaseIDType.Pack3:
 				text.text = Localization.Get("alert_you_just_bought_bonus_pack3");
 				break;
+			case PurchaseIDType.Pack4:
+				text.text = Localization.Get("alert_you_just_bought_bonus_pack4");
+				break;
 			case PurchaseIDType.RemoveAds:
 				text.text = Localization.Get("alert_remove_ads_purchased");
 				break;

@@ -66,7 +66,7 @@ namespace EscapeEngine.UILogic
         #region Check State Methods
         public void CheckSceneState()
         {
-            // Pack indexes 1, 2 and 3 map to pack1Item, pack2Item and pack3Item.
+            // Pack indexes 1, 2, 3 and 4 map to pack1Item, pack2Item, pack3Item and pack4Item.
             if (PackConfigManager.Instance.GetPackByIndex(1).IsPackOpen)
             {
                 pack1Item.SetPackState(UIPackState.pack_Purchased);
@@ -92,6 +92,15 @@ namespace EscapeEngine.UILogic
             else
             {
                 pack3Item.SetPackState(UIPackState.pack_Lock);
+            }
+
+            if (PackConfigManager.Instance.GetPackByIndex(4).IsPackOpen)
+            {
+                pack4Item.SetPackState(UIPackState.pack_Purchased);
+            }
+            else
+            {
+                pack4Item.SetPackState(UIPackState.pack_Lock);
             }
             // The all-in package shows as bought only when all three packs are open and ads are
             // off.

@@ -42,8 +42,9 @@ namespace EscapeEngine.UILogic
         private void StartWatchVideo()
         {
             GameManager.Instance.AudioManager.PlaySound("Tap the screen");
-            // The video is chosen from the current pack and level indexes.
-            GameManager.Instance.CurrentVideoIndex = PackConfigManager.Instance.GetFullIndex(PackConfigManager.Instance.ActualPackIndex, PackConfigManager.Instance.ActualLevelIndex);
+            // The video is chosen from the current pack and level indexes; the secret room's is
+            // the one after the last level's.
+            GameManager.Instance.CurrentVideoIndex = GameManager.Instance.IsSecretRoom ? PackConfigManager.Instance.GetFullLevelList().Count : PackConfigManager.Instance.GetFullIndex(PackConfigManager.Instance.ActualPackIndex, PackConfigManager.Instance.ActualLevelIndex);
             Action openVideoMenu = null;
             if (GameManager.Instance.GameMenuController != null)
             {

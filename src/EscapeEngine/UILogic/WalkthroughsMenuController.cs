@@ -87,6 +87,7 @@ namespace EscapeEngine.UILogic
 		public void OnBonusMenuClick()
 		{
 			GameManager.Instance.AudioManager.PlaySound("Tap the screen");
+			GameManager.Instance.lastTransition[TransitionMenuType.transition_Bonus] = "WalkthroughsMenu";
 			if (GameManager.Instance.GameMenuController != null)
 			{
 				GameManager.Instance.GameMenuController.MakeTransition("BonusMenu");
