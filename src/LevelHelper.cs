@@ -96,6 +96,14 @@ public class LevelHelper
                 if (nextLevel.CurrentLevelState == LevelState.Level_Complete ||
                    nextLevel.CurrentLevelState == LevelState.Level_Open)
                 {
+                    _nextPack = PackConfigManager.Instance.GetPackByIndex(PackConfigManager.Instance.ActualPackIndex + 1);
+                    _nextLevel = nextLevel;
+                    if (_nextPack.IsHostedContent)
+                    {
+                        // The download moves the pack and level indexes and loads the scene.
+                        LoadSceneAtPackFromGame();
+                        return;
+                    }
                     // The level index is set before the pack is advanced, and that level index is
                     // also saved to user data.
                     PackConfigManager.Instance.ActualLevelIndex = 0;

@@ -28,12 +28,6 @@ namespace Game.Tests
         private static readonly Type DownloadPackType = typeof(WWWLoading).Assembly.GetType("DownloadPack");
         private static readonly Type PackComponentType = typeof(WWWLoading).Assembly.GetType("DownloadPackComponent");
 
-        public DownloadTests()
-        {
-            // The packs already loaded in this process: a fresh install has none.
-            ((HashSet<string>)PackComponentType.GetField("_loadedGamePack", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        }
-
         /// <summary>
         /// An http server on 127.0.0.1 serving Files by path (404 otherwise); a request waits while
         /// Gate is reset.
@@ -244,7 +238,7 @@ namespace Game.Tests
         /// Calls a DownloadPack entry point (the game's, bonus menu's or level select's) for the
         /// pack, with its first level's scene; the callback's arguments go to calls.
         /// </summary>
-        private static void LoadPack(string entry, GamePack pack, List<object[]> calls, AlertUIController alert = null)
+        private static void LoadPack(string entry, GamePack pack, List<object[]> calls)
         {
             Type done = PackComponentType.GetNestedType("DownloadPackDoneDelegate");
             ParameterExpression[] args = Array.ConvertAll(done.GetMethod("Invoke").GetParameters(), p => Expression.Parameter(p.ParameterType));
@@ -252,15 +246,9 @@ namespace Game.Tests
             Delegate callback = Expression.Lambda(done, Expression.Call(Expression.Constant(calls), "Add", null, Expression.NewArrayInit(typeof(object), boxed)), args).Compile();
             MethodInfo method = DownloadPackType.GetMethod(entry);
             object[] arguments = method.GetParameters().Length == 4
-                ? new object[] { pack, pack.GetLevelByIndex(0).LevelSceneName, callback, alert }
-                : new object[] { pack, callback, alert };
+                ? new object[] { pack, pack.GetLevelByIndex(0).LevelSceneName, callback, null }
+                : new object[] { pack, callback, null };
             method.Invoke(null, arguments);
-        }
-
-        private static void WriteBundle(string pack)
-        {
-            Directory.CreateDirectory(Path.Combine(DataFolder, "Packs"));
-            File.WriteAllText(Path.Combine(DataFolder, "Packs", pack + ".unity3d"), "bundle of " + pack);
         }
 
         /// <summary>
@@ -278,43 +266,13 @@ namespace Game.Tests
             return PackConfigManager.Instance.GetPackByIndex(index);
         }
 
-        [Theory]
-        [InlineData("LoadSceneAtPackFromGame", "Level4")]
-        [InlineData("LoadSceneAtPackFromSelectMenu", "Level4")]
-        [InlineData("LoadPackFromBonusMenu", "StartMenu")]
-        public void PackBundleLoadsAndOpensTheLevelScene(string entry, string scene)
-        {
-            GamePack pack = BootAtPack(1);
-            WriteBundle(pack.PackName);
-            List<object[]> calls = new List<object[]>();
-
-            LoadPack(entry, pack, calls);
-            UILabel[] labels = GameObject.Find("DownloadPack(Clone)").GetComponentsInChildren<UILabel>(true);
-            Assert.Equal(Localization.Get("download"), labels[0].text);
-            Assert.Equal(Localization.Get(pack.PackName), labels[1].text);
-            FramesUntil(() => calls.Count > 0);
-            Host.Frame();
-
-            Assert.Single(calls);
-            Assert.Equal(pack.PackName, calls[0][1]);
-            Assert.Null(calls[0][3]);
-            Assert.Equal(scene, SceneManager.GetActiveScene().name);
-            bool fromGame = entry == "LoadSceneAtPackFromGame";
-            Assert.Equal(fromGame ? 1 : 0, PackConfigManager.Instance.ActualPackIndex);
-            Assert.Equal(fromGame ? 0 : 2, PackConfigManager.Instance.ActualLevelIndex);
-            Assert.Null(GameObject.Find("AlertPrefab(Clone)"));
-        }
-
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void MissingPackBundleSetsTheDownloadErrorAlertAndStays(bool callersAlert)
+        [Fact]
+        public void MissingPackBundleSetsTheDownloadErrorAlertAndStays()
         {
             GamePack pack = BootAtPack(2);
-            AlertUIController alert = callersAlert ? ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Alerts/AlertPrefab", typeof(GameObject)))).GetComponent<AlertUIController>() : null;
             List<object[]> calls = new List<object[]>();
 
-            LoadPack("LoadSceneAtPackFromSelectMenu", pack, calls, alert);
+            LoadPack("LoadSceneAtPackFromGame", pack, calls);
             FramesUntil(() => calls.Count > 0);
             Host.Frame();
 
@@ -325,14 +283,14 @@ namespace Game.Tests
             Assert.Equal(UIMiniMenuState.state_DownloadPackError, alerts[0].MenuState);
             Assert.True(alerts[0].gameObject.activeSelf);
             Assert.Equal("Download failed", alerts[0].transform.Find("Caption").GetComponent<UILabel>().text);
-            Assert.Equal(callersAlert ? 10 : 11, alerts[0].GetComponent<UIPanel>().depth);
+            Assert.Equal(11, alerts[0].GetComponent<UIPanel>().depth);
         }
 
         [Fact]
         public void PackLoadedOnceGoesOnWithoutItsBundleFile()
         {
+            HostPack("pack_1");
             GamePack pack = BootAtPack(1);
-            WriteBundle(pack.PackName);
             List<object[]> calls = new List<object[]>();
             LoadPack("LoadPackFromBonusMenu", pack, calls);
             FramesUntil(() => calls.Count > 0);

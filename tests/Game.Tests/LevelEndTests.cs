@@ -115,5 +115,18 @@ namespace Game.Tests
             Assert.Equal(shown, lockPanel.activeSelf ? lockPanel.name : winPanel.activeSelf ? winPanel.name : SceneManager.GetActiveScene().name);
             Assert.Equal(current, PackConfigManager.Instance.ActualPackIndex + "," + PackConfigManager.Instance.ActualLevelIndex);
         }
+
+        [Fact]
+        public void TheNextLevelInAHostedPackLoadsThroughItsBundle()
+        {
+            HostPack("pack_1");
+            PackConfigManager.Instance.UnlockPack(1);
+
+            Finish(0, PackConfigManager.Instance.GetPackByIndex(0).GetLevelsCount() - 1, "[Next Level]");
+            FramesUntil(() => SceneManager.GetActiveScene().name == "Level4");
+
+            Assert.Contains("pack_1", LoadedPacks);
+            Assert.Equal("1,0", PackConfigManager.Instance.ActualPackIndex + "," + PackConfigManager.Instance.ActualLevelIndex);
+        }
     }
 }

@@ -251,6 +251,29 @@ namespace Game.Tests
             }
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ALevelCardTapInAHostedPackLoadsItsBundleBeforeTheLevelElseShowsTheDownloadError(bool bundle)
+        {
+            HostPack("pack_1", bundle);
+            Boot();
+            GameLevel first = PackConfigManager.Instance.GetPackByIndex(1).GetLevelByIndex(0);
+            first.CurrentLevelState = LevelState.Level_Open;
+            GameManager.Instance.forcedUIStartLevelIndex = PackConfigManager.Instance.GetFullIndex(1, 0);
+            GameObject[] cards = Carousel(false);
+            Host.Frame();
+
+            Tap(cards[0].transform);
+            AlertUIController alert = Object.FindObjectOfType<AlertUIController>();
+            FramesUntil(() => Scene != "" || alert.MenuState != UIMiniMenuState.state_Loading);
+            Host.Frame();
+
+            Assert.Equal(bundle ? first.LevelSceneName : "", Scene);
+            Assert.Equal(bundle, LoadedPacks.Contains("pack_1"));
+            Assert.Equal(bundle ? UIMiniMenuState.state_Loading : UIMiniMenuState.state_DownloadPackError, alert.MenuState);
+        }
+
         [Fact]
         public void InALevelTheHudOpensMenusOverTheHiddenRoomAndClosingShowsItAgain()
         {

@@ -12,7 +12,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The bonus menu scene (three pack tiles, the all-in package, the remove-ads and restore
-    /// buttons, one alert) and the items buy panel, against the store stand-in.
+    /// buttons, one alert) and the items buy panel, against the store stand-in. Pack 3 is hosted,
+    /// with its bundle file saved.
     /// </summary>
     public class StoreTests : GameTest
     {
@@ -27,6 +28,7 @@ namespace Game.Tests
         public StoreTests()
         {
             root = UiRoot();
+            HostPack("pack_3");
             Boot();
             alert = ((GameObject)Object.Instantiate(Resources.Load("Alerts/AlertPrefab", typeof(GameObject)), root.transform)).GetComponent<AlertUIController>();
             menu = Make("BonusMenu", root.transform).AddComponent<BonusMenuController>();
@@ -131,6 +133,20 @@ namespace Game.Tests
             Assert.False(alert.gameObject.activeSelf);
             Assert.Equal("SelectLevelMenu", SceneManager.GetActiveScene().name);
             Assert.Equal(PackConfigManager.Instance.GetFullIndex(1, 0), GameManager.Instance.forcedUIStartLevelIndex);
+        }
+
+        [Fact]
+        public void BuyingAHostedPackLoadsItsBundle()
+        {
+            StandInStore.AllowPurchase("bonuspack3");
+
+            Get<PackUIController>(menu, "pack3Item").gameObject.SendMessage("OnClick");
+            FramesUntil(() => LoadedPacks.Count > 0);
+
+            Assert.Contains("pack_3", LoadedPacks);
+            UILabel[] labels = GameObject.Find("DownloadPack(Clone)").GetComponentsInChildren<UILabel>(true);
+            Assert.Equal(Localization.Get("download") + " " + Localization.Get("pack_3"), labels[0].text + " " + labels[1].text);
+            Assert.Equal(UIMiniMenuState.state_Purchased, alert.MenuState);
         }
 
         [Theory]

@@ -54,6 +54,11 @@ namespace EscapeEngine.UILogic
 				//
 				GameManager.Instance.IsSecretRoom = false;
 
+				if (PackConfigManager.Instance.GetActualPack().IsHostedContent)
+				{
+					DownloadPack.LoadSceneAtPackFromSelectMenu(PackConfigManager.Instance.GetActualPack(), PackConfigManager.Instance.GetActualLevel().LevelSceneName, null, alert);
+					return;
+				}
 				SceneManager.LoadScene(PackConfigManager.Instance.GetActualLevel().LevelSceneName);
 			}
 		}

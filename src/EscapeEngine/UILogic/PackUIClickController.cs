@@ -95,6 +95,11 @@ namespace EscapeEngine.UILogic
             // selection.
             pUIController.SetPackState(UIPackState.pack_Purchased);
             OpenPackAndCheckScene();
+            // Pack1 to Pack4 are pack indexes 1 to 4.
+            if (PackConfigManager.Instance.GetPackByIndex((int)purchaseType).IsHostedContent)
+            {
+                DownloadPack.LoadPackFromBonusMenu(PackConfigManager.Instance.GetPackByIndex((int)purchaseType), null, alert);
+            }
             Debug.Log("Seccess purchase in Pack");
         }
 
