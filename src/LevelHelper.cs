@@ -98,9 +98,11 @@ public class LevelHelper
                 {
                     _nextPack = PackConfigManager.Instance.GetPackByIndex(PackConfigManager.Instance.ActualPackIndex + 1);
                     _nextLevel = nextLevel;
+                    _alertUIController = loadLevelPrefab.GetComponent<AlertUIController>();
                     if (_nextPack.IsHostedContent)
                     {
-                        // The download moves the pack and level indexes and loads the scene.
+                        // The download moves the pack and level indexes and loads the scene; a
+                        // missing bundle turns the loading alert into the download error.
                         LoadSceneAtPackFromGame();
                         return;
                     }

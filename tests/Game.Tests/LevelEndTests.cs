@@ -105,17 +105,22 @@ namespace Game.Tests
             Assert.Equal(current, PackConfigManager.Instance.ActualPackIndex + "," + PackConfigManager.Instance.ActualLevelIndex);
         }
 
-        [Fact]
-        public void TheNextLevelInAHostedPackLoadsThroughItsBundle()
+        [Theory]
+        [InlineData(true, "Level4", "1,0", "")]
+        [InlineData(false, "", "0,7", "state_DownloadPackError")]
+        public void TheNextLevelInAHostedPackLoadsThroughItsBundleElseItsLoadingAlertShowsTheError(bool bundle, string scene, string current, string alerts)
         {
-            HostPack("pack_1");
+            HostPack("pack_1", bundle);
             PackConfigManager.Instance.UnlockPack(1);
 
             Finish(0, PackConfigManager.Instance.GetPackByIndex(0).GetLevelsCount() - 1, "[Next Level]");
-            FramesUntil(() => SceneManager.GetActiveScene().name == "Level4");
+            FramesUntil(() => SceneManager.GetActiveScene().name == "Level4" || Object.FindObjectOfType<AlertUIController>().MenuState == UIMiniMenuState.state_DownloadPackError);
+            Host.Frame();
 
-            Assert.Contains("pack_1", LoadedPacks);
-            Assert.Equal("1,0", PackConfigManager.Instance.ActualPackIndex + "," + PackConfigManager.Instance.ActualLevelIndex);
+            Assert.Equal(scene, SceneManager.GetActiveScene().name);
+            Assert.Equal(bundle, LoadedPacks.Contains("pack_1"));
+            Assert.Equal(current, PackConfigManager.Instance.ActualPackIndex + "," + PackConfigManager.Instance.ActualLevelIndex);
+            Assert.Equal(alerts, string.Join(" ", System.Array.ConvertAll(Object.FindObjectsOfType<AlertUIController>(), a => a.MenuState)));
         }
     }
 }
