@@ -53,6 +53,7 @@ public class GameConstants
 	public const string kGameplayObjectsFolder = "GameplayObjects";
 	public const string kMinigamesFolder = "Minigames";
 	public const string kProfileFolder = "Profile";
+	public const string kLevelFile = "Level.txt";
 	public const string kGameplayObjectName = "Gameplay_Object";
 	public const string kInventoryObjectName = "Inventory_Object";
 	public const string kNodeObjectName = "Node";

@@ -158,10 +158,15 @@ public class LevelHelper
 
     /// <summary>
     /// The index only decides whether the level's saved data is removed, which is checked before
-    /// CompleteLevel opens the next level; CompleteLevel works on the current pack and level.
+    /// CompleteLevel opens the next level; CompleteLevel works on the current pack and level. The
+    /// secret room keeps the pack and level it was entered from, and finishing it changes neither.
     /// </summary>
     public void WinLevel(int index)
     {
+        if (GameManager.Instance.IsSecretRoom)
+        {
+            return;
+        }
         if (CanHandleLevelData(index))
         {
             RemoveLevelData();
@@ -191,17 +196,20 @@ public class LevelHelper
     }
 
     /// <summary>
-    /// Saved data belongs to the last opened level of the current pack; with no pack selected (the
-    /// secret room) there is none.
+    /// Saved data belongs to the last opened level of the current pack; with no pack selected or in
+    /// the secret room there is none.
     /// </summary>
     private bool CanHandleLevelData(int index)
     {
-        return PackConfigManager.Instance.GetActualPack() != null && _levelSettingsHandler.CanHandleLevelDataForLevel(index);
+        return !GameManager.Instance.IsSecretRoom && PackConfigManager.Instance.GetActualPack() != null && _levelSettingsHandler.CanHandleLevelDataForLevel(index);
     }
 
+    /// <summary>
+    /// Restores only a save made in this same pack and level.
+    /// </summary>
     public void TryToRestoreLevelData(int index)
     {
-        if (CanHandleLevelData(index))
+        if (CanHandleLevelData(index) && _levelSettingsHandler.IsDataOfLevel(PackConfigManager.Instance.ActualPackIndex, index))
         {
             RestoreLevelData();
         }
@@ -229,6 +237,7 @@ public class LevelHelper
             _levelSettingsHandler.SaveMinigameData();
             _levelSettingsHandler.SaveGameplayObjectsData();
             _levelSettingsHandler.SaveInventoryData();
+            _levelSettingsHandler.RecordLevelOfData(PackConfigManager.Instance.ActualPackIndex, PackConfigManager.Instance.ActualLevelIndex);
         }
     }
 

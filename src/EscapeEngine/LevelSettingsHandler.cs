@@ -38,6 +38,24 @@ namespace EscapeEngine
             return false;
         }
 
+		/// <summary>
+		/// Beside the save: the pack and level it was made in, as "pack,level".
+		/// </summary>
+		private static string LevelPath
+		{
+			get { return Path.Combine(Application.persistentDataPath, "SavedData/" + GameConstants.kLevelFile); }
+		}
+
+		public bool IsDataOfLevel(int packIndex, int levelIndex)
+		{
+			return File.Exists(LevelPath) && File.ReadAllText(LevelPath) == packIndex + "," + levelIndex;
+		}
+
+		public void RecordLevelOfData(int packIndex, int levelIndex)
+		{
+			File.WriteAllText(LevelPath, packIndex + "," + levelIndex);
+		}
+
 		public void LoadProfileData()
 		{
 			string profilePath = Path.Combine(Application.persistentDataPath, "SavedData/Profile" );
@@ -263,7 +281,7 @@ namespace EscapeEngine
 			{
 				if(!minigamesList[i].IsWin)
 				{
-					GameplayObject[] gameplayObjectsFromWinRule = minigamesList[i].WinRule.GetGameplayObjects();
+					GameplayObject[] gameplayObjectsFromWinRule = minigamesList[i].WinRule.GetGameplayObjects() ?? new GameplayObject[0];
 					for(int j = 0; j < gameplayObjectsFromWinRule.Length; j++)
 					{
 						gameplayObjectsFromWinRule[j].SaveSavedState();

@@ -17,7 +17,7 @@ namespace Game.Tests
     /// <summary>
     /// Level2 as its scene file holds it, IDs included: a box whose tap moves a lamp, takes a key,
     /// removes some junk (each once), uses up a coin and turns the knob of an unsolved dial; a
-    /// solved puzzle.
+    /// solved popup puzzle, still closed; a lever whose rule has no objects.
     /// </summary>
     public class SaveTests : LevelTest
     {
@@ -66,8 +66,10 @@ namespace Game.Tests
             coin = Id(Make("Coin", items, typeof(UISprite), typeof(InventoryObject)).GetComponent<InventoryObject>(), 5);
             GameplayObject[] piece = new GameplayObject[1];
             puzzle = Minigame("Puzzle", at, 10, piece);
+            Set(puzzle, "isPopup", true).gameObject.SetActive(false);
             Minigame("Dial", at, 20, piece);
             knob = piece[0];
+            Set(Id(Location<Puzzle>("Lever", at), 40), "_winRule", ScriptableObject.CreateInstance<EscapeEngine.Minigame.WinRule>());
             box = Id(Piece("Box", room, 0, 0,
                 Op(GameplayEvent.SimpleClick, Id(Act<ChangeGameplayObjectPositionByAction>(a => { a.ActionObject = lamp; a.Position = new Vector2i(50, 0); }), 31), true),
                 Op(GameplayEvent.SimpleClick, Id(Act<AddObjectToInventory>(a => a.ActionObject = key), 32), true),
@@ -93,10 +95,16 @@ namespace Game.Tests
             Host.Frame();
         }
 
+        /// <summary>
+        /// Saved in Level2, then Level2 entered again, or Level4 (its pack's last opened level), or
+        /// the secret room from Level2's items panel, and the puzzle opened.
+        /// </summary>
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void ALevelSavedWhenTheAppPausesOrQuitsComesBackAsSavedWhenItStartsAgain(bool pause)
+        [InlineData(true, 0, 1, "Level2", true)]
+        [InlineData(false, 0, 1, "Level2", true)]
+        [InlineData(true, 1, 0, "Level4", false)]
+        [InlineData(true, 0, 1, "SecretRoom", false)]
+        public void ALevelSavedWhenTheAppPausesOrQuitsComesBackAsSavedOnlyInThatLevel(bool pause, int pack, int levelIndex, string scene, bool restored)
         {
             Enter(LevelState.Level_Complete, LevelState.Level_Open, 1);
             if (pause)
@@ -116,31 +124,46 @@ namespace Game.Tests
                 Build(level2.transform);
                 level2.SetActive(true);
             };
-            SceneManager.LoadScene("Level2");
+            PackConfigManager.Instance.ActualPackIndex = pack;
+            PackConfigManager.Instance.ActualLevelIndex = levelIndex;
+            GameManager.Instance.IsSecretRoom = scene == "SecretRoom";
+            SceneManager.LoadScene(scene);
             Host.Frame();
             Host.Frame();
+            Act<StartMinigameAction>(a => a.MinigameToStart = puzzle).Invoke();
 
-            Assert.Equal(150, lamp.Position.x);
+            Assert.Equal(restored ? 150 : 100, lamp.Position.x);
             Assert.Equal(0, knob.Position.x);
-            Assert.Single(box.OperationsList);
-            Assert.True(junk == null);
-            Assert.Equal(new[] { key }, Inventory.Instance.AddedInventoryObjects);
-            Assert.False(coin.IsVisible);
-            Assert.True(puzzle.IsWin);
+            Assert.Equal(restored ? 1 : 5, box.OperationsList.Length);
+            Assert.Equal(restored, junk == null);
+            Assert.Equal(restored ? new[] { key } : new InventoryObject[0], Inventory.Instance.AddedInventoryObjects);
+            Assert.Equal(!restored, coin.IsVisible);
+            Assert.Equal(restored, puzzle.IsWin);
+
+            // A pause saves the level it is in (Level4 keeps its junk), but nothing in the secret room.
+            Host.Broadcast("OnApplicationPause", true);
+            Assert.Equal(scene == "Level4", File.Exists(Path.Combine(DataFolder, "SavedData/GameplayObjects/GO2.xml")));
         }
 
+        /// <summary>
+        /// Level1 saved, then the end door tapped in Level1, or in the secret room entered from
+        /// Level1's items panel (which keeps Level1 selected).
+        /// </summary>
         [Theory]
-        [InlineData(LevelState.Level_Complete, LevelState.Level_Open, false)]
-        [InlineData(LevelState.Level_Open, LevelState.Level_Close, true)]
-        public void OnlyTheLastOpenedLevelIsSavedAndWinningItRemovesItsSave(LevelState first, LevelState second, bool saved)
+        [InlineData(LevelState.Level_Complete, LevelState.Level_Open, false, false)]
+        [InlineData(LevelState.Level_Open, LevelState.Level_Close, true, false)]
+        [InlineData(LevelState.Level_Open, LevelState.Level_Close, true, true)]
+        public void OnlyTheLastOpenedLevelIsSavedAndWinningItButNotTheSecretRoomRemovesItsSave(LevelState first, LevelState second, bool saved, bool secretRoom)
         {
             Enter(first, second, 0);
             Host.Broadcast("OnApplicationPause", true);
             Assert.Equal(saved, Directory.Exists(Path.Combine(DataFolder, "SavedData/GameplayObjects")));
 
+            GameManager.Instance.IsSecretRoom = secretRoom;
             Tap(Piece("Door", box.GetComponentInParent<GameLocation>(), 300, 0, Op(GameplayEvent.SimpleClick, Act<LoadLevelAction>(a => a.LevelName = "[Next Level]"))));
 
-            Assert.False(Directory.Exists(Path.Combine(DataFolder, "SavedData/GameplayObjects")));
+            Assert.Equal(secretRoom, Directory.Exists(Path.Combine(DataFolder, "SavedData/GameplayObjects")));
+            Assert.Equal(secretRoom ? second : LevelState.Level_Open, PackConfigManager.Instance.GetPackByIndex(0).GetLevelByIndex(1).CurrentLevelState);
         }
     }
 }

@@ -122,9 +122,13 @@ namespace EscapeEngine.Minigame
             // gathered once here; objects added later are not reset.
             _iResettableObjects = this.GetIResettableComponentsInChildren();
 
+            // A win restored before this first Awake (a popup first opened after the level's
+            // restore) survives the reset.
+            bool isWin = _isWin;
             // Reset runs before the subscription below, so EndCheck here only unsubscribes
             // handlers that were never attached.
             ResetMinigame();
+            _isWin = isWin;
 
             // The handler stays attached for the component's lifetime and is removed in OnDestroy;
             // a second Awake would attach it twice.
