@@ -48,9 +48,4 @@ public static class RealTime
     {
         get { return Time.deltaTime; }
     }
-
-    public static float time
-    {
-        get { return Time.realtimeSinceStartup; }
-    }
 }

@@ -1,20 +1,19 @@
 // Stand-in for NGUI's UICamera: the event system on a UI camera. It finds the collider under a
 // pointer by raycasting from the cameras that carry a UICamera and sends NGUI's messages to the
-// hit object with SendMessage: OnPress(bool), OnDrag(Vector2), OnClick(), OnScroll(float).
+// hit object with SendMessage: OnPress(bool), OnDrag(Vector2), OnClick().
 // The engine stand-in has no touch screen, so the host plays the finger through the static
-// Press / Move / Release / Click / Scroll methods (pixel screen coordinates, origin bottom-left).
+// Press / Move / Release / Click methods (pixel screen coordinates, origin bottom-left).
 using UnityEngine;
 
 [RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
     /// <summary>
-    /// When a release sends OnClick: never, always, or only if the touch moved less than the
+    /// When a release sends OnClick: always, or only if the touch moved less than the
     /// click threshold in total.
     /// </summary>
     public enum ClickNotification
     {
-        None,
         Always,
         BasedOnDelta
     }
@@ -157,18 +156,6 @@ public class UICamera : MonoBehaviour
     {
         GameObject hit = Press(screenPos);
         Release();
-        return hit;
-    }
-
-    /// <summary>
-    /// Turns the scroll wheel over screenPos: sends OnScroll(delta) to the object under it and
-    /// returns that object.
-    /// </summary>
-    public static GameObject Scroll(Vector2 screenPos, float delta)
-    {
-        Input.mousePosition = new Vector3(screenPos.x, screenPos.y, 0f);
-        GameObject hit = Raycast(screenPos);
-        Notify(hit, "OnScroll", delta);
         return hit;
     }
 

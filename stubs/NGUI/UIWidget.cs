@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIWidget family: UIWidget (a sized, coloured, depth-sorted rectangle whose
+// Stand-in for NGUI's UIWidget family: UIWidget (a sized, coloured rectangle whose
 // pivot is its centre; enabled means drawn), and the widgets the game uses, UISprite (a sprite of
 // an atlas, by name), UILabel (text) and UITexture (a texture). Nothing is rendered: the state
 // is kept so that scripts, anchors, colliders and the host can read it.
@@ -23,9 +23,6 @@ public class UIWidget : UIRect
 
     [SerializeField]
     protected int mHeight = 100;
-
-    [SerializeField]
-    protected int mDepth;
 
     /// <summary>
     /// Which side leads when the widget keeps its aspect ratio; the other one follows
@@ -52,12 +49,6 @@ public class UIWidget : UIRect
         }
     }
 
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
-
     /// <summary>
     /// In pixels, at least 2. With BasedOnHeight the width follows the height, so a set is
     /// overruled; with BasedOnWidth the height follows.
@@ -79,27 +70,6 @@ public class UIWidget : UIRect
         {
             mHeight = Mathf.Max(MinSize, value);
             ApplyAspect();
-        }
-    }
-
-    /// <summary>
-    /// Drawn: enabled, in an active hierarchy, and not fully transparent (its alpha times the
-    /// alpha of the panels above it).
-    /// </summary>
-    public bool isVisible
-    {
-        get
-        {
-            if (!enabled || !gameObject.activeInHierarchy)
-            {
-                return false;
-            }
-            float a = alpha;
-            foreach (UIPanel panel in GetComponentsInParent<UIPanel>())
-            {
-                a *= panel.alpha;
-            }
-            return a > 0.001f;
         }
     }
 
@@ -204,16 +174,7 @@ public class UIWidget : UIRect
 public class UISprite : UIWidget
 {
     [SerializeField]
-    private UIAtlas mAtlas;
-
-    [SerializeField]
     private string mSpriteName;
-
-    public UIAtlas atlas
-    {
-        get { return mAtlas; }
-        set { mAtlas = value; }
-    }
 
     /// <summary>
     /// Changing the sprite keeps the widget's size, as in NGUI.

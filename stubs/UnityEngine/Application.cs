@@ -11,10 +11,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor,
         OSXPlayer,
-        WindowsPlayer,
-        WindowsEditor,
         IPhonePlayer,
         Android,
         LinuxPlayer,
@@ -33,10 +30,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
-        Space,
-        Return
+        Space
     }
 
     public static class Application
@@ -123,11 +118,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
 
         public static float time { get; private set; }
-
-        public static float realtimeSinceStartup
-        {
-            get { return time; }
-        }
 
         public static int frameCount { get; private set; }
 
@@ -230,11 +220,6 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Console.WriteLine(message);
-        }
-
         public static void LogWarning(object message)
         {
             Console.WriteLine("Warning: " + message);
@@ -245,22 +230,9 @@ namespace UnityEngine
             Console.Error.WriteLine("Error: " + message);
         }
 
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
         public static void LogException(Exception exception)
         {
             Console.Error.WriteLine("Exception: " + exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)

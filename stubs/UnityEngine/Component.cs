@@ -28,12 +28,6 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
         /// <summary>
         /// Components that are not Behaviours count as always enabled for messages.
         /// </summary>
@@ -47,11 +41,6 @@ namespace UnityEngine
             return owner.CompareTag(tag);
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -62,34 +51,14 @@ namespace UnityEngine
             return owner.GetComponents(type);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return owner.GetComponentInChildren(type);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             return owner.GetComponentsInChildren(type, includeInactive);
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return owner.GetComponentsInChildren(type);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -105,26 +74,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return owner.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return owner.GetComponentsInParent<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, value, options);
         }
     }
 
@@ -157,11 +106,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && owner.activeInHierarchy; }
-        }
-
         internal override bool IsEnabledForMessages
         {
             get { return isEnabled; }
@@ -169,20 +113,6 @@ namespace UnityEngine
     }
 
     public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
 
@@ -211,17 +141,14 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal object waitingFor;
         internal int resumeFrame;
-        internal float resumeTime;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
             stack.Push(routine);
         }
     }
@@ -233,57 +160,12 @@ namespace UnityEngine
             return Host.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)Host.Call(this, methodName));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Host.StopCoroutines(this, c => c == routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Host.StopCoroutines(this, c => c.routine == routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Host.StopCoroutines(this, c => true);
-        }
-
         /// <summary>
         /// Calls the method of that name on this script once the delay has passed.
         /// </summary>
         public void Invoke(string methodName, float time)
         {
             Host.Invoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Host.Invoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Host.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Host.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Host.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 

@@ -151,18 +151,6 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.isDestroyed && c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public Component[] GetComponents(Type type)
         {
             return components.FindAll(c => Matches(c, type)).ToArray();
@@ -211,11 +199,6 @@ namespace UnityEngine
             return result.Count > 0 ? result[0] : null;
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
@@ -231,11 +214,6 @@ namespace UnityEngine
             List<Component> result = new List<Component>();
             CollectInChildren(type, includeInactive, result, false);
             return result.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -268,24 +246,9 @@ namespace UnityEngine
             return (T)(object)GetComponentInParent(typeof(T));
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            List<T> result = new List<T>();
-            for (Transform t = ownTransform; t != null; t = t.parent)
-            {
-                result.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return result.ToArray();
-        }
-
         public void SendMessage(string methodName)
         {
             SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
         /// <summary>
@@ -304,14 +267,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object value)
-        {
-            foreach (Component c in GetComponentsInChildren(typeof(Component), true))
-            {
-                Host.Send(c, methodName, value);
             }
         }
 
@@ -353,16 +308,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Host.AllGameObjects().FindAll(go => go.objectTag == tag && go.activeInHierarchy).ToArray();
         }
     }
 }

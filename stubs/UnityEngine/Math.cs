@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's math value types (vectors, quaternions, Mathf, Color, Rect, Bounds, Plane, Ray), written from how the game's scripts use them.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -113,14 +112,6 @@ namespace UnityEngine
 			return a.x * b.x + a.y * b.y + a.z * b.z;
 		}
 
-		public static Vector3 Cross(Vector3 a, Vector3 b)
-		{
-			return new Vector3(
-				a.y * b.z - a.z * b.y,
-				a.z * b.x - a.x * b.z,
-				a.x * b.y - a.y * b.x);
-		}
-
 		public static float Distance(Vector3 a, Vector3 b)
 		{
 			return (a - b).magnitude;
@@ -188,11 +179,6 @@ namespace UnityEngine
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
 
-		public static Vector3 operator *(float d, Vector3 a)
-		{
-			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
 		public static Vector3 operator /(Vector3 a, float d)
 		{
 			return new Vector3(a.x / d, a.y / d, a.z / d);
@@ -229,15 +215,10 @@ namespace UnityEngine
 		{
 			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-		}
 	}
 
 	/// <summary>
-	/// A 2D vector. Converts implicitly to and from Vector3 (z is dropped, or set to 0).
+	/// A 2D vector. Converts implicitly to Vector3 (z set to 0).
 	/// </summary>
 	[Serializable]
 	public struct Vector2
@@ -252,18 +233,10 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
 		public float magnitude
 		{
 			get { return (float)Math.Sqrt((double)x * x + (double)y * y); }
-		}
-
-		public float sqrMagnitude
-		{
-			get { return x * x + y * y; }
 		}
 
 		public Vector2 normalized
@@ -279,16 +252,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static float Dot(Vector2 a, Vector2 b)
-		{
-			return a.x * b.x + a.y * b.y;
-		}
-
-		public static float Distance(Vector2 a, Vector2 b)
-		{
-			return (a - b).magnitude;
-		}
-
 		public static Vector2 operator +(Vector2 a, Vector2 b)
 		{
 			return new Vector2(a.x + b.x, a.y + b.y);
@@ -299,17 +262,7 @@ namespace UnityEngine
 			return new Vector2(a.x - b.x, a.y - b.y);
 		}
 
-		public static Vector2 operator -(Vector2 a)
-		{
-			return new Vector2(-a.x, -a.y);
-		}
-
 		public static Vector2 operator *(Vector2 a, float d)
-		{
-			return new Vector2(a.x * d, a.y * d);
-		}
-
-		public static Vector2 operator *(float d, Vector2 a)
 		{
 			return new Vector2(a.x * d, a.y * d);
 		}
@@ -319,50 +272,9 @@ namespace UnityEngine
 			return new Vector2(a.x / d, a.y / d);
 		}
 
-		public static bool operator ==(Vector2 lhs, Vector2 rhs)
-		{
-			float dx = lhs.x - rhs.x;
-			float dy = lhs.y - rhs.y;
-			return dx * dx + dy * dy < 1e-10f;
-		}
-
-		public static bool operator !=(Vector2 lhs, Vector2 rhs)
-		{
-			return !(lhs == rhs);
-		}
-
-		public static implicit operator Vector2(Vector3 v)
-		{
-			return new Vector2(v.x, v.y);
-		}
-
 		public static implicit operator Vector3(Vector2 v)
 		{
 			return new Vector3(v.x, v.y, 0f);
-		}
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Vector2))
-			{
-				return false;
-			}
-			return Equals((Vector2)other);
-		}
-
-		public bool Equals(Vector2 other)
-		{
-			return x.Equals(other.x) && y.Equals(other.y);
-		}
-
-		public override int GetHashCode()
-		{
-			return x.GetHashCode() ^ (y.GetHashCode() << 2);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 		}
 	}
 
@@ -493,34 +405,6 @@ namespace UnityEngine
 			return (float)degrees;
 		}
 
-		public Quaternion normalized
-		{
-			get
-			{
-				double n = Math.Sqrt((double)x * x + (double)y * y + (double)z * z + (double)w * w);
-				if (n < 1e-15)
-				{
-					return identity;
-				}
-				return new Quaternion((float)(x / n), (float)(y / n), (float)(z / n), (float)(w / n));
-			}
-		}
-
-		/// <summary>
-		/// Rotation of angle degrees around axis (the axis need not be unit length).
-		/// </summary>
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
-		{
-			double len = Math.Sqrt((double)axis.x * axis.x + (double)axis.y * axis.y + (double)axis.z * axis.z);
-			if (len < 1e-15)
-			{
-				return identity;
-			}
-			double half = angle * Math.PI / 360.0;
-			double s = Math.Sin(half) / len;
-			return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
-		}
-
 		public static Quaternion Inverse(Quaternion rotation)
 		{
 			double n = (double)rotation.x * rotation.x + (double)rotation.y * rotation.y
@@ -534,24 +418,6 @@ namespace UnityEngine
 				(float)(-rotation.y / n),
 				(float)(-rotation.z / n),
 				(float)(rotation.w / n));
-		}
-
-		/// <summary>
-		/// Angle in degrees between the two rotations, 0..180.
-		/// </summary>
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			double dot = Math.Abs(Dot(a, b));
-			if (dot > 0.999999)
-			{
-				return 0f;
-			}
-			return (float)(Math.Acos(Math.Min(dot, 1.0)) * 2.0 * 180.0 / Math.PI);
-		}
-
-		private static double Dot(Quaternion a, Quaternion b)
-		{
-			return (double)a.x * b.x + (double)a.y * b.y + (double)a.z * b.z + (double)a.w * b.w;
 		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
@@ -577,43 +443,6 @@ namespace UnityEngine
 				(float)((1.0 - (yy + zz)) * px + (xy - wz) * py + (xz + wy) * pz),
 				(float)((xy + wz) * px + (1.0 - (xx + zz)) * py + (yz - wx) * pz),
 				(float)((xz - wy) * px + (yz + wx) * py + (1.0 - (xx + yy)) * pz));
-		}
-
-		/// <summary>
-		/// True when both describe (nearly) the same rotation; q and -q count as equal.
-		/// </summary>
-		public static bool operator ==(Quaternion lhs, Quaternion rhs)
-		{
-			return Math.Abs(Dot(lhs, rhs)) > 0.999999;
-		}
-
-		public static bool operator !=(Quaternion lhs, Quaternion rhs)
-		{
-			return !(lhs == rhs);
-		}
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Quaternion))
-			{
-				return false;
-			}
-			return Equals((Quaternion)other);
-		}
-
-		public bool Equals(Quaternion other)
-		{
-			return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-		}
-
-		public override int GetHashCode()
-		{
-			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
 		}
 	}
 
@@ -643,19 +472,6 @@ namespace UnityEngine
 		public static float Sign(float f)
 		{
 			return f >= 0f ? 1f : -1f;
-		}
-
-		public static float Clamp(float value, float min, float max)
-		{
-			if (value < min)
-			{
-				value = min;
-			}
-			else if (value > max)
-			{
-				value = max;
-			}
-			return value;
 		}
 
 		public static int Clamp(int value, int min, int max)
@@ -689,11 +505,6 @@ namespace UnityEngine
 			return a < b ? a : b;
 		}
 
-		public static int Min(int a, int b)
-		{
-			return a < b ? a : b;
-		}
-
 		public static float Max(float a, float b)
 		{
 			return a > b ? a : b;
@@ -709,16 +520,6 @@ namespace UnityEngine
 			return (float)Math.Sqrt(f);
 		}
 
-		public static float Sin(float f)
-		{
-			return (float)Math.Sin(f);
-		}
-
-		public static float Cos(float f)
-		{
-			return (float)Math.Cos(f);
-		}
-
 		public static float Tan(float f)
 		{
 			return (float)Math.Tan(f);
@@ -729,22 +530,9 @@ namespace UnityEngine
 			return (float)Math.Atan2(y, x);
 		}
 
-		/// <summary>
-		/// Rounds to the nearest whole number; halves go to the even neighbour.
-		/// </summary>
-		public static float Round(float f)
-		{
-			return (float)Math.Round(f);
-		}
-
 		public static int RoundToInt(float f)
 		{
 			return (int)Math.Round(f);
-		}
-
-		public static int FloorToInt(float f)
-		{
-			return (int)Math.Floor(f);
 		}
 
 		public static int CeilToInt(float f)
@@ -752,31 +540,14 @@ namespace UnityEngine
 			return (int)Math.Ceiling(f);
 		}
 
-		/// <summary>
-		/// Linear interpolation with t clamped to 0..1.
-		/// </summary>
-		public static float Lerp(float a, float b, float t)
-		{
-			return a + (b - a) * Clamp01(t);
-		}
-
 		public static bool Approximately(float a, float b)
 		{
 			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
 		}
-
-		/// <summary>
-		/// Wraps t into 0..length, e.g. Repeat(370, 360) = 10 and Repeat(-10, 360) = 350.
-		/// </summary>
-		public static float Repeat(float t, float length)
-		{
-			return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-		}
 	}
 
 	/// <summary>
-	/// An RGBA colour with components in 0..1. == and != compare all four components with a
-	/// small tolerance (squared difference below 1e-10), as in Unity.
+	/// An RGBA colour with components in 0..1.
 	/// </summary>
 	[Serializable]
 	public struct Color
@@ -803,51 +574,9 @@ namespace UnityEngine
 		}
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
 		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-		public static bool operator ==(Color lhs, Color rhs)
-		{
-			float dr = lhs.r - rhs.r;
-			float dg = lhs.g - rhs.g;
-			float db = lhs.b - rhs.b;
-			float da = lhs.a - rhs.a;
-			return dr * dr + dg * dg + db * db + da * da < 1e-10f;
-		}
-
-		public static bool operator !=(Color lhs, Color rhs)
-		{
-			return !(lhs == rhs);
-		}
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Color))
-			{
-				return false;
-			}
-			return Equals((Color)other);
-		}
-
-		public bool Equals(Color other)
-		{
-			return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-		}
-
-		public override int GetHashCode()
-		{
-			return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	/// <summary>
@@ -874,11 +603,6 @@ namespace UnityEngine
 		public float width { get { return m_Width; } set { m_Width = value; } }
 		public float height { get { return m_Height; } set { m_Height = value; } }
 
-		public float xMin { get { return m_X; } }
-		public float yMin { get { return m_Y; } }
-		public float xMax { get { return m_X + m_Width; } }
-		public float yMax { get { return m_Y + m_Height; } }
-
 		public static bool operator ==(Rect lhs, Rect rhs)
 		{
 			return lhs.m_X == rhs.m_X && lhs.m_Y == rhs.m_Y && lhs.m_Width == rhs.m_Width && lhs.m_Height == rhs.m_Height;
@@ -888,64 +612,14 @@ namespace UnityEngine
 		{
 			return !(lhs == rhs);
 		}
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Rect))
-			{
-				return false;
-			}
-			return Equals((Rect)other);
-		}
-
-		public bool Equals(Rect other)
-		{
-			return m_X.Equals(other.m_X) && m_Y.Equals(other.m_Y) && m_Width.Equals(other.m_Width) && m_Height.Equals(other.m_Height);
-		}
-
-		public override int GetHashCode()
-		{
-			return m_X.GetHashCode() ^ (m_Width.GetHashCode() << 2) ^ (m_Y.GetHashCode() >> 2) ^ (m_Height.GetHashCode() >> 1);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_X, m_Y, m_Width, m_Height);
-		}
 	}
 
 	/// <summary>
-	/// An axis-aligned box given by its centre and its half-size (extents).
+	/// An axis-aligned box.
 	/// </summary>
 	[Serializable]
 	public struct Bounds
 	{
-		private Vector3 m_Center;
-		private Vector3 m_Extents;
-
-		public Bounds(Vector3 center, Vector3 size)
-		{
-			m_Center = center;
-			m_Extents = size * 0.5f;
-		}
-
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-		public Vector3 min { get { return m_Center - m_Extents; } }
-		public Vector3 max { get { return m_Center + m_Extents; } }
-
-		/// <summary>
-		/// True when the point is inside the box or on its surface.
-		/// </summary>
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min;
-			Vector3 hi = max;
-			return point.x >= lo.x && point.x <= hi.x
-				&& point.y >= lo.y && point.y <= hi.y
-				&& point.z >= lo.z && point.z <= hi.z;
-		}
 	}
 
 	/// <summary>
@@ -986,9 +660,6 @@ namespace UnityEngine
 			m_Normal = inNormal.normalized;
 			m_Distance = -Vector3.Dot(m_Normal, inPoint);
 		}
-
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 
 		/// <summary>
 		/// Sets enter to the distance along the ray at which it meets the plane. Returns true only

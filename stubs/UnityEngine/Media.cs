@@ -13,7 +13,6 @@ namespace UnityEngine
         Default = 0,
         Once = 1,
         Loop = 2,
-        PingPong = 4,
         ClampForever = 8
     }
 
@@ -75,7 +74,6 @@ namespace UnityEngine
     {
         public string functionName;
         public float time;
-        public string stringParameter;
         public AnimationState animationState { get; internal set; }
 
         public override string ToString()
@@ -93,7 +91,6 @@ namespace UnityEngine
         internal readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
         internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
 
-        public bool legacy = true;
         public WrapMode wrapMode = WrapMode.Once;
 
         public float length
@@ -119,11 +116,6 @@ namespace UnityEngine
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
             curves[propertyName] = curve;
-        }
-
-        public void AddEvent(AnimationEvent evt)
-        {
-            events.Add(evt);
         }
 
         internal void Apply(Transform target, float time)
@@ -171,18 +163,11 @@ namespace UnityEngine
         public bool enabled;
         public float time;
         public float speed = 1f;
-        public float weight = 1f;
         public WrapMode wrapMode;
 
         public float length
         {
             get { return clip.length; }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
         }
     }
 
@@ -204,22 +189,10 @@ namespace UnityEngine
             get { return states.Exists(s => s.enabled); }
         }
 
-        public bool IsPlaying(string name)
-        {
-            AnimationState state = this[name];
-            return state != null && state.enabled;
-        }
-
         public void AddClip(AnimationClip clip, string newName)
         {
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState { clip = clip, name = newName, wrapMode = wrapMode != WrapMode.Default ? wrapMode : clip.wrapMode });
-        }
-
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState state = this[name];
-            return state == null ? null : state.clip;
         }
 
         public bool Play()
@@ -258,16 +231,6 @@ namespace UnityEngine
         public void Stop()
         {
             foreach (AnimationState state in states)
-            {
-                state.enabled = false;
-                state.time = 0f;
-            }
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState state = this[name];
-            if (state != null)
             {
                 state.enabled = false;
                 state.time = 0f;
@@ -343,7 +306,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
 
         public bool isPlaying { get; private set; }
@@ -359,11 +321,6 @@ namespace UnityEngine
         public void Pause()
         {
             isPlaying = false;
-        }
-
-        public void UnPause()
-        {
-            isPlaying = clip != null;
         }
 
         public void Stop()
@@ -415,11 +372,6 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
-        public bool isStopped
-        {
-            get { return !isPlaying; }
-        }
-
         public bool playOnAwake
         {
             get { return autoPlay; }
@@ -444,11 +396,6 @@ namespace UnityEngine
             isPlaying = true;
             particleCount = emitting ? 1 : 0;
             ForChildren(withChildren, p => p.Play(false));
-        }
-
-        public void Stop()
-        {
-            Stop(true);
         }
 
         public void Stop(bool withChildren)
@@ -499,17 +446,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField]
-        private bool isEnabled = true;
-
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-
-        public bool enabled
-        {
-            get { return isEnabled; }
-            set { isEnabled = value; }
-        }
     }
 
     public class Texture : Object
@@ -607,11 +544,6 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             drawnLabels.Clear();
-        }
-
-        public static void Label(Rect position, string text)
-        {
-            drawnLabels.Add(text);
         }
 
         public static void Label(Rect position, string text, GUIStyle style)

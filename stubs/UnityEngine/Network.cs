@@ -102,16 +102,6 @@ namespace UnityEngine
             get { return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes); }
         }
 
-        public Texture2D texture
-        {
-            get
-            {
-                Texture2D image = new Texture2D(2, 2);
-                image.LoadImage(bytes);
-                return image;
-            }
-        }
-
         public AssetBundle assetBundle
         {
             get
@@ -145,10 +135,6 @@ namespace UnityEngine
         public Object[] LoadAllAssets()
         {
             return new Object[] { new TextAsset(content) { name = name } };
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
         }
     }
 

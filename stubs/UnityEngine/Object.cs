@@ -21,11 +21,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -72,11 +67,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !CompareObjects(a, b);
-        }
-
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
         }
 
         public static void Destroy(Object obj)
@@ -136,11 +126,6 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Host.FindObjects(type, false).ToArray();
-        }
-
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return Host.FindObjects(typeof(T), false).ConvertAll(o => (T)o).ToArray();
@@ -156,19 +141,9 @@ namespace UnityEngine
             return Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate(original, null, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
         }
     }
 
@@ -190,11 +165,6 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent)
         {
             types = new[] { requiredComponent };
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            types = new[] { requiredComponent, requiredComponent2 };
         }
     }
 

@@ -104,8 +104,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
@@ -127,11 +125,6 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray)
-        {
-            return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
             return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
@@ -142,16 +135,6 @@ namespace UnityEngine
             RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
             hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
             return hits.Length > 0;
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)

@@ -24,11 +24,6 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset(string text)
-        {
-            data = System.Text.Encoding.UTF8.GetBytes(text);
-        }
-
         internal TextAsset(byte[] bytes)
         {
             data = bytes;
@@ -37,11 +32,6 @@ namespace UnityEngine
         public string text
         {
             get { return System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
-        }
-
-        public byte[] bytes
-        {
-            get { return data; }
         }
     }
 
@@ -55,11 +45,6 @@ namespace UnityEngine
         public static string Folder
         {
             get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
-        }
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
         }
 
         public static T Load<T>(string path) where T : Object

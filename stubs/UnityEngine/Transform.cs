@@ -20,11 +20,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         /// <summary>
         /// With worldPositionStays the object keeps its world position, rotation and scale;
         /// activation follows the new parent.
@@ -113,25 +108,9 @@ namespace UnityEngine
             set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
         }
 
         public Vector3 forward
@@ -193,16 +172,6 @@ namespace UnityEngine
             siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
         }
 
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         /// <summary>
         /// Finds a child by name, or by a path of names separated by '/'.
         /// </summary>
@@ -227,18 +196,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-            {
-                if (ReferenceEquals(t, other))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         public IEnumerator GetEnumerator()
