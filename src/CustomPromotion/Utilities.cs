@@ -6,8 +6,7 @@ namespace CustomPromotion
     public static class Utilities
     {
         /// <summary>
-        /// Reads the promo XML into name-value pairs: every attribute, and every element that holds
-        /// only text, anywhere in the document.
+        /// Reads the promo XML into name-value pairs: every attribute, anywhere in the document.
         /// </summary>
         public static Dictionary<string, string> GetDictionaryFromXml(string xmlText)
         {
@@ -19,10 +18,6 @@ namespace CustomPromotion
                 foreach (XmlAttribute attribute in element.Attributes)
                 {
                     result[attribute.Name] = attribute.Value;
-                }
-                if (element.HasChildNodes && element.ChildNodes.Count == 1 && element.FirstChild is XmlText)
-                {
-                    result[element.Name] = element.InnerText;
                 }
             }
             return result;

@@ -90,11 +90,6 @@ namespace EscapeEngine
                     }
                 }
             }
-            if (rootLocation == null)
-            {
-                Debug.LogWarning("LocationManager: no root location in the scene");
-                return;
-            }
 
             _locationsStack.Add(rootLocation);
             ShowLocations(new List<Location> { rootLocation });
@@ -108,11 +103,6 @@ namespace EscapeEngine
         /// </summary>
         public void PushLocation(Location location, bool addToLocationsStack, bool removeCurrentLocationFromLocationsStack)
         {
-            if (location == null)
-            {
-                Debug.LogWarning("LocationManager: PushLocation without a location");
-                return;
-            }
             Location previous = currentLocation;
             if (location == previous)
             {
@@ -150,8 +140,7 @@ namespace EscapeEngine
                 return;
             }
             var history = new List<Location>(_locationsStack);
-            while (history.Count > 0 &&
-                   (history[history.Count - 1] == current || history[history.Count - 1] == null))
+            while (history.Count > 0 && history[history.Count - 1] == current)
             {
                 history.RemoveAt(history.Count - 1);
             }
@@ -210,10 +199,6 @@ namespace EscapeEngine
         /// </summary>
         private static void EnterLocation(Location location)
         {
-            if (location == null)
-            {
-                return;
-            }
             if (!location.IsPopup)
             {
                 location.IsActive = true;
@@ -228,10 +213,6 @@ namespace EscapeEngine
         /// </summary>
         private void LeaveLocation(Location location)
         {
-            if (location == null)
-            {
-                return;
-            }
             foreach (Minigame.Minigame minigame in location.GetComponentsInChildren<Minigame.Minigame>())
             {
                 if (minigame != location && !minigame.IsPopup && !_shownLocations.Contains(minigame))

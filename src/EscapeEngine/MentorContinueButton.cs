@@ -26,10 +26,7 @@ namespace EscapeEngine
         /// </summary>
         public void SetSameValue(MentorContinueButton other)
         {
-            if (other != null)
-            {
-                other.gameObject.SetActive(gameObject.activeSelf);
-            }
+            other.gameObject.SetActive(gameObject.activeSelf);
         }
 
         private void OnClick()

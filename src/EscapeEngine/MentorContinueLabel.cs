@@ -12,20 +12,12 @@ namespace EscapeEngine
             gameObject.SetActive(true);
         }
 
-        public void Deactivate()
-        {
-            gameObject.SetActive(false);
-        }
-
         /// <summary>
         /// Copies this label's shown state onto other (the right copy onto the left one).
         /// </summary>
         public void SetSameValue(MentorContinueLabel other)
         {
-            if (other != null)
-            {
-                other.gameObject.SetActive(gameObject.activeSelf);
-            }
+            other.gameObject.SetActive(gameObject.activeSelf);
         }
     }
 }

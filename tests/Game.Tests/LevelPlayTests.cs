@@ -259,7 +259,6 @@ namespace Game.Tests
 
             int id = a.ID.ID;
             Assert.Equal(id, a.ID.ID);
-            Assert.Equal(hide.ID.ID, hide.ID.ID);
             Assert.Equal(3, new HashSet<int> { id, b.ID.ID, hide.ID.ID }.Count);
             Assert.Equal("[Gameplay] A", a.ID.Name);
             Assert.Equal("[Location] Room", room.ID.Name);
