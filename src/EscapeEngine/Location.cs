@@ -125,9 +125,32 @@ namespace EscapeEngine
         }
 
         /// <summary>
+        /// Runs an operation's action, here and in Minigame. The match is on the exact type, so
+        /// subclasses of these actions take the generic branch: ExchangePosition gets the selected
+        /// object, the add actions get this GameObject, the rest no data.
+        /// </summary>
+        protected void InvokeOperationAction(GameplayAction action)
+        {
+            var actionType = action.GetType();
+            if (actionType == typeof(ExchangePosition))
+            {
+                InvokeMinigameActionAction(action, null, SelectedObject);
+            }
+            else if (actionType == typeof(AddObjectToInventory) ||
+                     actionType == typeof(RemoveObjectAndAddObjectToInventory))
+            {
+                Inventory.Instance.NeedSorting = false;
+                InvokeMinigameActionAction(action, gameObject);
+            }
+            else
+            {
+                InvokeMinigameActionAction(action);
+            }
+        }
+
+        /// <summary>
         /// Runs every operation of the event in list order, whatever the actions return, then drops
-        /// the run-once ones, as Minigame does with its own list. Actions that need the clicked
-        /// object get the location's GameObject, and ExchangePosition gets the selected object.
+        /// the run-once ones, as Minigame does with its own list.
         /// </summary>
         private void ProcessOperations(LocationEvent locationEvent)
         {
@@ -137,22 +160,7 @@ namespace EscapeEngine
             {
                 if (operation.LocationEvent != locationEvent)
                     continue;
-                GameplayAction action = operation.LocationAction;
-                var actionType = action.GetType();
-                if (actionType == typeof(ExchangePosition))
-                {
-                    InvokeMinigameActionAction(action, null, SelectedObject);
-                }
-                else if (actionType == typeof(AddObjectToInventory) ||
-                         actionType == typeof(RemoveObjectAndAddObjectToInventory))
-                {
-                    Inventory.Instance.NeedSorting = false;
-                    InvokeMinigameActionAction(action, gameObject);
-                }
-                else
-                {
-                    InvokeMinigameActionAction(action);
-                }
+                InvokeOperationAction(operation.LocationAction);
             }
 
             for (int i = _locationOperations.Count - 1; i >= 0; --i)
