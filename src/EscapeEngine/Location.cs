@@ -125,32 +125,9 @@ namespace EscapeEngine
         }
 
         /// <summary>
-        /// Runs an operation's action, here and in Minigame. The match is on the exact type, so
-        /// subclasses of these actions take the generic branch: ExchangePosition gets the selected
-        /// object, the add actions get this GameObject, the rest no data.
-        /// </summary>
-        protected void InvokeOperationAction(GameplayAction action)
-        {
-            var actionType = action.GetType();
-            if (actionType == typeof(ExchangePosition))
-            {
-                InvokeMinigameActionAction(action, null, SelectedObject);
-            }
-            else if (actionType == typeof(AddObjectToInventory) ||
-                     actionType == typeof(RemoveObjectAndAddObjectToInventory))
-            {
-                Inventory.Instance.NeedSorting = false;
-                InvokeMinigameActionAction(action, gameObject);
-            }
-            else
-            {
-                InvokeMinigameActionAction(action);
-            }
-        }
-
-        /// <summary>
         /// Runs every operation of the event in list order, whatever the actions return, then drops
-        /// the run-once ones, as Minigame does with its own list.
+        /// the run-once ones, as Minigame does with its own list. Actions that need the clicked
+        /// object get the location's GameObject, and ExchangePosition gets the selected object.
         /// </summary>
         private void ProcessOperations(LocationEvent locationEvent)
         {
@@ -160,7 +137,22 @@ namespace EscapeEngine
             {
                 if (operation.LocationEvent != locationEvent)
                     continue;
-                InvokeOperationAction(operation.LocationAction);
+                GameplayAction action = operation.LocationAction;
+                var actionType = action.GetType();
+                if (actionType == typeof(ExchangePosition))
+                {
+                    InvokeMinigameActionAction(action, null, SelectedObject);
+                }
+                else if (actionType == typeof(AddObjectToInventory) ||
+                         actionType == typeof(RemoveObjectAndAddObjectToInventory))
+                {
+                    Inventory.Instance.NeedSorting = false;
+                    InvokeMinigameActionAction(action, gameObject);
+                }
+                else
+                {
+                    InvokeMinigameActionAction(action);
+                }
             }
 
             for (int i = _locationOperations.Count - 1; i >= 0; --i)

@@ -284,7 +284,29 @@ namespace EscapeEngine.Minigame
                 var minigameOperation = _minigameOperations[i];
                 if (minigameOperation.MinigameEvent == minigameEvent)
                 {
-                    InvokeOperationAction(minigameOperation.MinigameAction);
+                    // The match is on the exact type, so subclasses of these actions take the
+                    // generic branch.
+                    var minigameActionType = minigameOperation.MinigameAction.GetType();
+                    if (minigameActionType == typeof(ExchangePosition))
+                    {
+                        // ExchangePosition receives the selected object rather than this game
+                        // object.
+                        InvokeMinigameActionAction(minigameOperation.MinigameAction, null, SelectedObject);
+                    }
+                    else if (minigameActionType == typeof(AddObjectToInventory))
+                    {
+                        Inventory.Instance.NeedSorting = false;
+                        InvokeMinigameActionAction(minigameOperation.MinigameAction, gameObject);
+                    }
+                    else if (minigameActionType == typeof(RemoveObjectAndAddObjectToInventory))
+                    {
+                        Inventory.Instance.NeedSorting = false;
+                        InvokeMinigameActionAction(minigameOperation.MinigameAction, gameObject);
+                    }
+                    else
+                    {
+                        InvokeMinigameActionAction(minigameOperation.MinigameAction);
+                    }
                 }
             }
 
