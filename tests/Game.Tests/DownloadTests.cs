@@ -301,7 +301,7 @@ namespace Game.Tests
             Host.Frame();
 
             Assert.Null(calls[1][3]);
-            Assert.Equal("Level4", SceneManager.GetActiveScene().name);
+            Assert.Equal("Level9", SceneManager.GetActiveScene().name);
             Assert.Empty(Resources.FindObjectsOfTypeAll<AlertUIController>());
         }
 

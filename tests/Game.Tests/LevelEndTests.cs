@@ -66,29 +66,29 @@ namespace Game.Tests
             Finish(0, 3, "[Next Level]");
             Host.Frame();
 
-            Assert.Equal("Level_Complete Level_Open", SavedState("Level12") + " " + SavedState("Level13"));
+            Assert.Equal("Level_Complete Level_Open", SavedState("Level4") + " " + SavedState("Level5"));
             Assert.True(ratePanel.activeSelf);
             Assert.Contains("lastratelevel=\"3\"", ReadSaved("UserSettings/UserPrefs.xml"));
-            Assert.NotEqual("Level13", SceneManager.GetActiveScene().name);
+            Assert.NotEqual("Level5", SceneManager.GetActiveScene().name);
 
             ratePanel.GetComponent<RateMenuController>().OnSkipButtonClick();
             Assert.Equal(UIMiniMenuState.state_Loading, Object.FindObjectOfType<AlertUIController>().MenuState);
             Host.Frame();
 
-            Assert.Equal("Level13", SceneManager.GetActiveScene().name);
+            Assert.Equal("Level5", SceneManager.GetActiveScene().name);
             Assert.Equal(4, PackConfigManager.Instance.ActualLevelIndex);
         }
 
         [Theory]
-        [InlineData(0, 3, 0, "[Next Level]", "Level13", false, "0,4")]
-        [InlineData(0, 4, 0, "[Next Level]", "Level14", true, "0,5")]
-        [InlineData(1, 0, 1, "[Next Level]", "Level5", true, "1,1")]
-        [InlineData(0, 7, 1, "[Next Level]", "Level4", true, "1,0")]
+        [InlineData(0, 3, 0, "[Next Level]", "Level5", false, "0,4")]
+        [InlineData(0, 4, 0, "[Next Level]", "Level6", true, "0,5")]
+        [InlineData(1, 0, 1, "[Next Level]", "Level10", true, "1,1")]
+        [InlineData(0, 7, 1, "[Next Level]", "Level9", true, "1,0")]
         [InlineData(0, 7, 0, "[Next Level]", "LockNextLevelMenu", false, "0,7")]
         [InlineData(4, 1, 4, "[Next Level]", "WinGameMenu", false, "4,1")]
         [InlineData(0, 0, 0, "[Win all Game]", "WinGameMenu", false, "0,0")]
-        [InlineData(0, 2, 1, "Level4", "Level4", false, "1,0")]
-        [InlineData(0, 0, 0, "Level4", "LockNextLevelMenu", false, "0,0")]
+        [InlineData(0, 2, 1, "Level9", "Level9", false, "1,0")]
+        [InlineData(0, 0, 0, "Level9", "LockNextLevelMenu", false, "0,0")]
         [InlineData(0, 0, 0, "Level3", "StartMenu", false, "0,0")]
         public void TheNextLevelChoiceLoadsTheLevelOrOpensThePanelItNeeds(int pack, int levelIndex, int openPack, string levelName, string shown, bool ad, string current)
         {
@@ -106,7 +106,7 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(true, "Level4", "1,0", "")]
+        [InlineData(true, "Level9", "1,0", "")]
         [InlineData(false, "", "0,7", "state_DownloadPackError")]
         public void TheNextLevelInAHostedPackLoadsThroughItsBundleElseItsLoadingAlertShowsTheError(bool bundle, string scene, string current, string alerts)
         {
@@ -114,7 +114,7 @@ namespace Game.Tests
             PackConfigManager.Instance.UnlockPack(1);
 
             Finish(0, PackConfigManager.Instance.GetPackByIndex(0).GetLevelsCount() - 1, "[Next Level]");
-            FramesUntil(() => SceneManager.GetActiveScene().name == "Level4" || Object.FindObjectOfType<AlertUIController>().MenuState == UIMiniMenuState.state_DownloadPackError);
+            FramesUntil(() => SceneManager.GetActiveScene().name == "Level9" || Object.FindObjectOfType<AlertUIController>().MenuState == UIMiniMenuState.state_DownloadPackError);
             Host.Frame();
 
             Assert.Equal(scene, SceneManager.GetActiveScene().name);

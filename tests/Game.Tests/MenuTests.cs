@@ -194,16 +194,16 @@ namespace Game.Tests
             Assert.Equal("False True", Arrows());
             menu.OnRightButtonClick();
             menu.OnRightButtonClick();
-            Assert.Equal(new[] { "Level3 close_level_tile - Room 3", "Level12 close_level_tile lock Room 12", "Level13 close_level_tile - Room 13" }, cards.Take(3).Select(Shown));
+            Assert.Equal(new[] { "Level3 close_level_tile - Room 3", "Level4 close_level_tile lock Room 4", "Level5 close_level_tile - Room 5" }, cards.Take(3).Select(Shown));
             Assert.Equal("True True", Arrows());
             for (int i = 0; i < 12; i++)
             {
                 menu.OnRightButtonClick();
             }
-            Assert.Equal("Level11 close_level_tile lock Room 11", Shown(cards[2]));
+            Assert.Equal("Level16 close_level_tile lock Room 16", Shown(cards[2]));
             Assert.Equal("True False", Arrows());
             menu.OnLeftButtonClick();
-            Assert.Equal("Level10 close_level_tile lock Room 10", Shown(cards[2]));
+            Assert.Equal("Level15 close_level_tile lock Room 15", Shown(cards[2]));
         }
 
         [Theory]
@@ -228,7 +228,7 @@ namespace Game.Tests
         [Theory]
         [InlineData(LevelState.Level_Lock, "BonusMenu", "SelectLevelMenu")]
         [InlineData(LevelState.Level_Close, "", "StartMenu")]
-        [InlineData(LevelState.Level_Hidden, "Level4", "StartMenu")]
+        [InlineData(LevelState.Level_Hidden, "Level9", "StartMenu")]
         public void ALevelCardTapGoesWhereItsStateSays(LevelState state, string scene, string bonusBack)
         {
             Boot();
@@ -239,12 +239,12 @@ namespace Game.Tests
 
             Tap(cards[0].transform);
             AlertUIController alert = Object.FindObjectOfType<AlertUIController>();
-            Assert.Equal(scene == "Level4" ? "Loading..." : null, alert == null ? null : Get<UILabel>(alert, "resultCaption").text);
+            Assert.Equal(scene == "Level9" ? "Loading..." : null, alert == null ? null : Get<UILabel>(alert, "resultCaption").text);
             Host.Frame();
 
             Assert.Equal(scene, Scene);
             Assert.Equal(bonusBack, GameManager.Instance.lastTransition[TransitionMenuType.transition_Bonus]);
-            if (scene == "Level4")
+            if (scene == "Level9")
             {
                 Assert.Equal("1 0", PackConfigManager.Instance.ActualPackIndex + " " + PackConfigManager.Instance.ActualLevelIndex);
                 Assert.Contains("savedlevelindex=\"0\"", ReadSaved("UserSettings/UserData.xml"));
@@ -353,8 +353,8 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(false, 1, 1, 9, "walk05")]
-        [InlineData(true, 0, -1, 16, "walk12")]
+        [InlineData(false, 1, 1, 9, "walk10")]
+        [InlineData(true, 0, -1, 16, "walk17")]
         public void TheHintVideoOpensTheWalkthroughOfTheLevelOrSecretRoomAndReturnsToHelp(bool secretRoom, int pack, int levelIndex, int video, string link)
         {
             LevelMenus();
@@ -374,7 +374,7 @@ namespace Game.Tests
 
         [Theory]
         [InlineData(0, 0, "Level1 base_level_tile - Room 1", "walk01")]
-        [InlineData(14, 2, "SecretRoom close_level_tile lock Secret room", "walk12")]
+        [InlineData(14, 2, "SecretRoom close_level_tile lock Secret room", "walk17")]
         public void AWalkthroughTileOpensItsVideoAndTheMenuComesBack(int pages, int card, string shown, string link)
         {
             Boot();

@@ -96,13 +96,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Saved in Level2, then Level2 entered again, or Level4 (its pack's last opened level), or
+        /// Saved in Level2, then Level2 entered again, or Level9 (its pack's last opened level), or
         /// the secret room from Level2's items panel, and the puzzle opened.
         /// </summary>
         [Theory]
         [InlineData(true, 0, 1, "Level2", true)]
         [InlineData(false, 0, 1, "Level2", true)]
-        [InlineData(true, 1, 0, "Level4", false)]
+        [InlineData(true, 1, 0, "Level9", false)]
         [InlineData(true, 0, 1, "SecretRoom", false)]
         public void ALevelSavedWhenTheAppPausesOrQuitsComesBackAsSavedOnlyInThatLevel(bool pause, int pack, int levelIndex, string scene, bool restored)
         {
@@ -140,9 +140,9 @@ namespace Game.Tests
             Assert.Equal(!restored, coin.IsVisible);
             Assert.Equal(restored, puzzle.IsWin);
 
-            // A pause saves the level it is in (Level4 keeps its junk), but nothing in the secret room.
+            // A pause saves the level it is in (Level9 keeps its junk), but nothing in the secret room.
             Host.Broadcast("OnApplicationPause", true);
-            Assert.Equal(scene == "Level4", File.Exists(Path.Combine(DataFolder, "SavedData/GameplayObjects/GO2.xml")));
+            Assert.Equal(scene == "Level9", File.Exists(Path.Combine(DataFolder, "SavedData/GameplayObjects/GO2.xml")));
         }
 
         /// <summary>
