@@ -51,9 +51,8 @@ namespace EscapeEngine
 		        return;
 	        }
 
-	        // Throws if ActionObject was never assigned, since Equals is called on a null
-	        // reference.
-	        if (!ActionObject.Equals(null))
+	        // An action with no target, which Invoke tolerates, removes nothing.
+	        if (ActionObject != null && !ActionObject.Equals(null))
 	        {
 				ItemSettings itemSettings = (ItemSettings)SettingsSystem.UserSettings.Get(typeof(ItemSettings));
 				// Removes the object on load if this item was already taken, or if the stored item
@@ -79,7 +78,7 @@ namespace EscapeEngine
 
         private void RemoveObject()
         {
-            if (!ActionObject.Equals(null))
+            if (ActionObject != null && !ActionObject.Equals(null))
             {
                 ActionObject.Remove();
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -38,21 +39,22 @@ namespace EscapeEngine
 		}
 
 		/// <summary>
-		/// float.Parse uses the current culture. A comma-decimal locale can misread "0.5".
+		/// The XML holds dot-decimal times, so they are read in the invariant culture whatever the
+		/// device's locale.
 		/// </summary>
 		public float GetAnimationToInventoryTime()
 		{
-			return float.Parse(animationToInventoryTime);
+			return float.Parse(animationToInventoryTime, CultureInfo.InvariantCulture);
 		}
 
 		public float GetAnimationInInventoryTime()
 		{
-			return float.Parse(animationInInventoryTime);
+			return float.Parse(animationInInventoryTime, CultureInfo.InvariantCulture);
 		}
 
 		public float GetSpecialSignAnimationTime()
 		{
-			return float.Parse(specialSignAnimationTime);
+			return float.Parse(specialSignAnimationTime, CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -62,7 +62,7 @@ namespace EscapeEngine
             {
                 // Ray height runs from -size/2 to +size/2 and is scaled by 0.98 so the outermost
                 // rays stay just inside the corners and skip surfaces the box only grazes.
-                Vector3 rayPos = startPos + new Vector3(_localBoxColliderSize.x / 2f - _xInternalOffset, (_raycastStep.y * i - _localBoxColliderSize.y / 2f) * _scaleRaycastBoxColliderSize, 0f);
+                Vector3 rayPos = startPos + (Vector3)_localBoxColliderCenter + new Vector3(_localBoxColliderSize.x / 2f - _xInternalOffset, (_raycastStep.y * i - _localBoxColliderSize.y / 2f) * _scaleRaycastBoxColliderSize, 0f);
                 if (PhysicsExtentions.Raycast(_transform, rayPos, Vector3.right, out hits[i], rayDistance + _xInternalOffset, _layerMask, Color.red))
                 {
                     distance = hits[i].distance;
@@ -85,7 +85,7 @@ namespace EscapeEngine
             float d = float.PositiveInfinity;
             for (int i = 0; i <= _raycastCount; ++i)
             {
-                Vector3 rayPos = startPos + new Vector3(-_localBoxColliderSize.x / 2f + _xInternalOffset, (_raycastStep.y * i - _localBoxColliderSize.y / 2f) * _scaleRaycastBoxColliderSize, 0f);
+                Vector3 rayPos = startPos + (Vector3)_localBoxColliderCenter + new Vector3(-_localBoxColliderSize.x / 2f + _xInternalOffset, (_raycastStep.y * i - _localBoxColliderSize.y / 2f) * _scaleRaycastBoxColliderSize, 0f);
                 if (PhysicsExtentions.Raycast(_transform, rayPos, -Vector3.right, out hits[i], rayDistance + _xInternalOffset, _layerMask, Color.green))
                 {
                     distance = hits[i].distance;
@@ -106,7 +106,7 @@ namespace EscapeEngine
             float d = float.PositiveInfinity;
             for (int i = 0; i <= _raycastCount; ++i)
             {
-                Vector3 rayPos = startPos + new Vector3((_raycastStep.x * i - _localBoxColliderSize.x / 2f) * _scaleRaycastBoxColliderSize, _localBoxColliderSize.y / 2f - _yInternalOffset, 0f);
+                Vector3 rayPos = startPos + (Vector3)_localBoxColliderCenter + new Vector3((_raycastStep.x * i - _localBoxColliderSize.x / 2f) * _scaleRaycastBoxColliderSize, _localBoxColliderSize.y / 2f - _yInternalOffset, 0f);
                 if (PhysicsExtentions.Raycast(_transform, rayPos, Vector3.up, out hits[i], rayDistance + _yInternalOffset, _layerMask, Color.green))
                 {
                     distance = hits[i].distance;
@@ -127,7 +127,7 @@ namespace EscapeEngine
             float d = float.PositiveInfinity;
             for (int i = 0; i <= _raycastCount; ++i)
             {
-                Vector3 rayPos = startPos + new Vector3((_raycastStep.x * i - _localBoxColliderSize.x / 2f) * _scaleRaycastBoxColliderSize, -_localBoxColliderSize.y / 2f + _yInternalOffset, 0f);
+                Vector3 rayPos = startPos + (Vector3)_localBoxColliderCenter + new Vector3((_raycastStep.x * i - _localBoxColliderSize.x / 2f) * _scaleRaycastBoxColliderSize, -_localBoxColliderSize.y / 2f + _yInternalOffset, 0f);
                 if (PhysicsExtentions.Raycast(_transform, rayPos, -Vector3.up, out hits[i], rayDistance + _yInternalOffset, _layerMask, Color.red))
                 {
                     distance = hits[i].distance;
@@ -144,6 +144,7 @@ namespace EscapeEngine
 
         void OnDisable(){
             mStarted = false;
+            mPressed = false;
         }
 
         /// <summary>

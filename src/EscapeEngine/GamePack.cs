@@ -81,8 +81,13 @@ namespace EscapeEngine
 				}
 				reader.ReadEndElement();
 				
-				// The second ReadEndElement closes the Pack element itself. This only runs on the
-				// non-empty branch.
+				// The second ReadEndElement closes the Pack element itself.
+				reader.ReadEndElement();
+			}
+			else
+			{
+				// An empty list has no end tag: step past it, then close the Pack element.
+				reader.Read();
 				reader.ReadEndElement();
 			}
 		}

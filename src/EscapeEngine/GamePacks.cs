@@ -21,17 +21,19 @@ namespace EscapeEngine
 		public void ReadXml(XmlReader reader)
 		{
 		    // This steps inside Packs. Each Deserialize then consumes one Pack until the closing
-		    // tag.
+		    // tag; an empty Packs element has neither.
+		    bool isEmpty = reader.IsEmptyElement;
 		    reader.ReadStartElement();
 			
 			Packs = new List<GamePack>();
 			XmlSerializer gamePackSer = new XmlSerializer(typeof(GamePack));
-			while(reader.NodeType != XmlNodeType.EndElement)
+			while(!isEmpty && reader.NodeType != XmlNodeType.EndElement)
 			{
 				Packs.Add((GamePack)gamePackSer.Deserialize(reader));	
 			}
 
-			reader.ReadEndElement();
+			if(!isEmpty)
+				reader.ReadEndElement();
 		}
 		
 		/// <summary>

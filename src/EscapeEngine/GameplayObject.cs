@@ -582,8 +582,8 @@ namespace EscapeEngine
                     _animationIsPlaying = true;
                     if ((AnimationNotifyOnBeginFrame) || (AnimationNotifyEveryFrame))
                     {
-                        // _oldPosition and _oldRotation are only set in Awake, so every event
-                        // reports change since startup, not since the last frame.
+                        // _oldPosition and _oldRotation hold the last frame's values, so every
+                        // event reports the change since then.
                         OnPositionChanged(Position, _oldPosition);
                         OnRotationChanged(Rotation, _oldRotation);
                     }
@@ -607,6 +607,8 @@ namespace EscapeEngine
                         OnRotationChanged(Rotation, _oldRotation);
                     }
                 }
+                _oldPosition = Position;
+                _oldRotation = Rotation;
             }
         }
 

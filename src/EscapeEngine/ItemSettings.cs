@@ -13,12 +13,11 @@ namespace EscapeEngine
     public class ItemSettings : IXmlSerializable
     {
         private int _itemsCount;
-        private List<int> itemIDList;
+        private List<int> itemIDList = new List<int>();
+        // Built once: a serializer with its own root is not cached by the framework.
+        private static readonly XmlSerializer itemsSer = new XmlSerializer(typeof(string), new XmlRootAttribute("ItemID"));
         public int ItemsCount { get { return _itemsCount; } set { _itemsCount = value; } }
 
-        /// <summary>
-        /// This throws if called before ReadXml, since the ID list is only created there.
-        /// </summary>
         public bool Contains(int id)
         {
             return itemIDList.Contains(id);
@@ -56,7 +55,6 @@ namespace EscapeEngine
             itemIDList = new List<int>();
             // Each ID is stored as string text in an ItemID element. Non-numeric text throws in
             // int.Parse.
-            XmlSerializer itemsSer = new XmlSerializer(typeof(string), new XmlRootAttribute("ItemID"));
             while (reader.NodeType != XmlNodeType.EndElement)
             {
                 string id = itemsSer.Deserialize(reader) as string;
@@ -71,7 +69,6 @@ namespace EscapeEngine
             // ItemsCount is written as given and is not checked against the number of IDs.
             writer.WriteAttributeString("itemsCount", ItemsCount.ToString());
             writer.WriteStartElement("CollectedIDs");
-            XmlSerializer itemsSer = new XmlSerializer(typeof(string), new XmlRootAttribute("ItemID"));
             for (int i = 0; i < itemIDList.Count; i++)
             {
                 itemsSer.Serialize(writer, itemIDList[i].ToString());

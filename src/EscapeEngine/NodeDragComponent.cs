@@ -64,6 +64,7 @@ namespace EscapeEngine
 
         void OnDisable(){
             mStarted = false;
+            mPressed = false;
         }
         #endregion
         private nTransform _nTransform;

@@ -14,7 +14,7 @@ namespace EscapeEngine{
 			if(ActionObject == null || ActionObject.Equals(null) || !ActionObject.HasAnimationComponent)
 				return true;
 			Animation anim = ActionObject.GetComponent<Animation>();
-			Debug.Log (string.Format("ACTION! PauseResumeAnimationAction: {0} : {1}", ActionObject.ID.Name, anim.clip.name));
+			Debug.Log (string.Format("ACTION! PauseResumeAnimationAction: {0} : {1}", ActionObject.ID.Name, anim.clip != null ? anim.clip.name : null));
 			// Toggles each state, so calling twice resumes; states already disabled become
 			// enabled.
 			foreach (AnimationState state in anim) {

@@ -68,10 +68,10 @@ namespace EscapeEngine
                     if (_oldRot_z == float.MaxValue){
                         _oldRot_z = r;
                     }
-                    // When the sign of the angle flips across ±180° or 0°, the previous sample is
-                    // mirrored to the current sign before the difference is taken. Example: going
-                    // from 179 to -179 makes old -179, so the delta is 0, not -358.
-                    _oldRot_z *= Mathf.Sign(_oldRot_z) * Mathf.Sign(r);
+                    // The previous sample is moved by whole turns next to the current one before
+                    // the difference is taken. Example: going from 179 to -179 makes old -181, so
+                    // the delta is 2, not -358; going from 5 to -5 gives -10.
+                    _oldRot_z = r - Mathf.DeltaAngle(_oldRot_z, r);
                     _startDeltaRotation += (r - _oldRot_z) * rotateCoef;
                     // Rotation is applied as the start rotation plus the accumulated delta,
                     // truncated to int.

@@ -19,24 +19,26 @@ namespace EscapeEngine
 
 		/// <summary>
 		/// Expects a wrapper element holding only WalkthroughLink children; the loop stops at the
-		/// wrapper's end tag, so an empty wrapper yields an empty list.
+		/// wrapper's end tag, so an empty wrapper, with or without an end tag, yields an empty list.
 		/// </summary>
 		public void ReadXml(XmlReader reader)
 		{
+			bool isEmpty = reader.IsEmptyElement;
 			reader.ReadStartElement();
 
 			Links = new List<string>();
 
 			var serializer = new XmlSerializer( typeof(string), new XmlRootAttribute("WalkthroughLink"));
 
-			while(reader.NodeType != XmlNodeType.EndElement)
+			while(!isEmpty && reader.NodeType != XmlNodeType.EndElement)
 			{
 				// Each Deserialize call consumes one WalkthroughLink element and leaves the reader
 				// at the next sibling or the end tag.
 				Links.Add((string)serializer.Deserialize (reader));
 			}
 
-			reader.ReadEndElement();
+			if(!isEmpty)
+				reader.ReadEndElement();
 		}
 
 		public void WriteXml(XmlWriter writer)

@@ -474,6 +474,23 @@ namespace UnityEngine
 			return f >= 0f ? 1f : -1f;
 		}
 
+		/// <summary>
+		/// The shortest turn from current to target in degrees, in -180..180.
+		/// </summary>
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = (float)((target - current) % 360.0);
+			if (delta > 180f)
+			{
+				delta -= 360f;
+			}
+			else if (delta < -180f)
+			{
+				delta += 360f;
+			}
+			return delta;
+		}
+
 		public static int Clamp(int value, int min, int max)
 		{
 			if (value < min)

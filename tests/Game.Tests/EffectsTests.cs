@@ -147,8 +147,14 @@ namespace Game.Tests
             GameplayObject pause = Trigger(Act<PauseResumeAnimationAction>(a => a.ActionObject = drawer));
             GameplayObject stop = Trigger(Act<StopAnimationAction>(a => a.ActionObject = drawer));
             Play();
-            int raised = 0;
-            drawer.PositionChanged += (o, e) => raised++;
+            int raised = 0, last = 0;
+            bool fromLastFrame = true;
+            drawer.PositionChanged += (o, e) =>
+            {
+                raised++;
+                fromLastFrame &= e.OldPosition.x == last;
+                last = e.NewPosition.x;
+            };
 
             Tap(play);
             Host.Run(0.2f);
@@ -171,6 +177,7 @@ namespace Game.Tests
             Host.Run(0.5f);
             Assert.Equal(stopped, drawer.transform.localPosition.x);
             Assert.False(drawer.AnimationIsPlaying);
+            Assert.True(fromLastFrame);
         }
     }
 }

@@ -507,6 +507,7 @@ namespace Game.Tests
             }
 
             GameManager.Instance.GameMenuController.OpenMenu("LockNextLevelMenu", false);
+            Assert.Equal("LockNextLevelMenu", Visible());
             Assert.Equal(Localization.Get(text), panels["LockNextLevelMenu"].GetComponentInChildren<UILabel>().text);
             panels["LockNextLevelMenu"].SendMessage("OnSkipButtonClick");
             Host.Frame();

@@ -133,8 +133,13 @@ namespace Game.Tests
             Assert.Equal(new Vector3(190f, -32f, 0f), piece.transform.localPosition, Near);
         }
 
-        [Fact]
-        public void DraggingRoundARotatablePieceTurnsIt()
+        /// <summary>
+        /// A quarter turn from the right to the top, and a turn down across the horizontal line.
+        /// </summary>
+        [Theory]
+        [InlineData(690f, 360f, 640f, 400f, 90)]
+        [InlineData(690f, 400f, 690f, 320f, -77)]
+        public void DraggingRoundARotatablePieceTurnsIt(float fromX, float fromY, float toX, float toY, int rotation)
         {
             Puzzle game = Game(false);
             GameplayObject piece = Piece("Wheel", game);
@@ -142,12 +147,12 @@ namespace Game.Tests
             Set(game, "_winRule", Rule<RotationRule>(r => r.RotationBlocks = new[] { new RotationBlock { gameplayObject = piece, angles = new[] { 90 } } }));
             Play();
 
-            UICamera.Press(new Vector2(680f, 360f));
-            UICamera.Move(new Vector2(690f, 360f));
-            UICamera.Move(new Vector2(640f, 400f));
+            UICamera.Press(new Vector2(fromX - 10f, fromY));
+            UICamera.Move(new Vector2(fromX, fromY));
+            UICamera.Move(new Vector2(toX, toY));
             UICamera.Release();
 
-            Assert.Equal(90, piece.Rotation);
+            Assert.Equal(rotation, piece.Rotation);
         }
 
         [Fact]

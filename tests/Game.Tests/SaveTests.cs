@@ -165,5 +165,24 @@ namespace Game.Tests
             Assert.Equal(secretRoom, Directory.Exists(Path.Combine(DataFolder, "SavedData/GameplayObjects")));
             Assert.Equal(secretRoom ? second : LevelState.Level_Open, PackConfigManager.Instance.GetPackByIndex(0).GetLevelByIndex(1).CurrentLevelState);
         }
+
+        /// <summary>
+        /// Saved lists left empty, which the serializer writes as self-closing elements, load back.
+        /// </summary>
+        [Theory]
+        [InlineData("<Packs />", 0)]
+        [InlineData("<Packs><Pack packNameKey=\"pack_1\" isPackOpen=\"True\"><PackLevelsList /></Pack><Pack packNameKey=\"pack_2\" isPackOpen=\"False\"><PackLevelsList /></Pack></Packs>", 2)]
+        public void SettingsSavedWithEmptyListsLoadBack(string packConfig, int packs)
+        {
+            Directory.CreateDirectory(Path.Combine(DataFolder, "UserSettings"));
+            Directory.CreateDirectory(Path.Combine(DataFolder, "ApplicationSettings"));
+            File.WriteAllText(Path.Combine(DataFolder, "UserSettings", "PackConfig.xml"), packConfig);
+            File.WriteAllText(Path.Combine(DataFolder, "ApplicationSettings", "WalkthroughLinks.xml"), "<WalkthroughLinks />");
+
+            GamePacks loaded = (GamePacks)SettingsSystem.UserSettings.Get(typeof(GamePacks));
+            Assert.Equal(packs, loaded.Packs.Count);
+            Assert.All(loaded.Packs, pack => Assert.Equal(0, pack.GetLevelsCount()));
+            Assert.Empty(((WalkthroughLinks)SettingsSystem.ApplicationSettings.Get(typeof(WalkthroughLinks))).Links);
+        }
     }
 }

@@ -78,7 +78,8 @@ namespace Game.Tests
             }
             tile.caption = Label("Caption", go);
             PackUIClickController click = go.AddComponent<PackUIClickController>();
-            click.bonusMenu = menu;
+            // The bonus menu is optional on a tile; Pack1's stands without one.
+            click.bonusMenu = type == PurchaseIDType.Pack1 ? null : menu;
             click.pUIController = tile;
             click.alert = alert;
             return tile;
@@ -173,6 +174,7 @@ namespace Game.Tests
             Assert.Equal(shown, alert.MenuState);
             Assert.Equal(text, Get<UILabel>(alert, "text").text);
             Assert.Equal(saved, Saved());
+            Assert.Equal(saved[0] == '1' ? UIPackState.pack_Purchased : UIPackState.pack_Lock, pack1.GetPackState());
             Assert.Equal(saved[3] == '1' ? UIPackState.pack_Purchased : UIPackState.pack_Lock, Get<PackUIController>(menu, "pack4Item").GetPackState());
         }
 

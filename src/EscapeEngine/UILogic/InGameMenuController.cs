@@ -91,8 +91,8 @@ namespace EscapeEngine.UILogic
                 currentMenu = newPanelMenu;
             }
             NGUITools.SetActive(menuDic[newPanelMenu].gameObject, true);
-            // Turns the background back on when it is off, so OpenMenu with false for
-            // showStandardBackground still ends with it visible.
+            // Turns the background back on when it is off; OpenMenu with false for
+            // showStandardBackground hides it again afterwards.
             if (backgroundPanel.gameObject.activeSelf == false)
             {
                 NGUITools.SetActive(backgroundPanel.gameObject, true);
@@ -109,8 +109,8 @@ namespace EscapeEngine.UILogic
         public void OpenMenu(string startPanelMenu, bool showStandardBackground)
         {
             locationManager.currentLocation.gameObject.SetActive(false);
-            NGUITools.SetActive(backgroundPanel.gameObject, showStandardBackground);
             this.MakeTransition(startPanelMenu);
+            NGUITools.SetActive(backgroundPanel.gameObject, showStandardBackground);
         }
 
         /// <summary>

@@ -115,6 +115,8 @@ namespace EscapeEngine.UILogic
 		{
 			_inventory.AddedObject -= AddedObjectToInventory;
 			_inventory.RemovedObject -= RemovedObjectFromInventory;
+			foreach (InventoryObject item in _inventory.AddedInventoryObjects)
+				item.SelectionChanged -= SelectObjectInInventory;
 			// cellList stays null when no cell builder was assigned.
 			if (cellList != null)
 			{

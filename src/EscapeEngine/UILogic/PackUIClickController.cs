@@ -65,6 +65,7 @@ namespace EscapeEngine.UILogic
             if (GameManager.Instance.IsProductPurchased(purchaseType))
             {
                 alert.SetAlertState(UIMiniMenuState.state_Close);
+                pUIController.SetPackState(UIPackState.pack_Purchased);
                 PackConfigManager.Instance.UnlockPack(purchaseType);
                 // The bonus menu is optional in the inspector, so it is null-checked.
                 if (bonusMenu != null)

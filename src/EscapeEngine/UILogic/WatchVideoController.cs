@@ -114,9 +114,8 @@ namespace EscapeEngine.UILogic
         //
 		void Update()
 		{
-			// GetKey fires on every frame the key is held, on all platforms, so ReturnToLastMenu
-			// can run more than once.
-			if (Input.GetKey(KeyCode.Escape))
+			// GetKeyDown fires once per press, on all platforms.
+			if (Input.GetKeyDown(KeyCode.Escape))
 			{
                 Debug.Log("Back button");
 				ReturnToLastMenu();
