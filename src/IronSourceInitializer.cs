@@ -69,11 +69,11 @@ public class IronSourceInitializer : MonoBehaviour
 			IronSource.Agent.init(actualAppKey);
 
 			Debug.Log ("IronSourceInitializer.InitIronSourceWhenAvailable IronSource.Agent has initialized.");
-		} catch {
+		} catch (System.Exception e) {
 
-			// On any init exception a fresh coroutine retries from the availability check, while
-			// this one still goes on to load and show the banner.
-			InitIronSource (settings);
+			// On an init exception the error is logged and no banner is loaded or shown.
+			Debug.LogError ("IronSourceInitializer.InitIronSourceWhenAvailable IronSource init failed: " + e);
+			yield break;
 		}
 
 		// Standard 320x50 banner anchored to the bottom of the screen.

@@ -55,7 +55,7 @@ public class Language : IXmlSerializable
     public void WriteXml(XmlWriter writer)
     {
         // The serializer has already opened the Language element, so attributes written here land
-        // on it.
+        // on it, and it closes the element itself.
         writer.WriteAttributeString("language", language);
 
         XmlSerializer serializer = new XmlSerializer(typeof(BaseButtonConfig));
@@ -69,7 +69,5 @@ public class Language : IXmlSerializable
 
         XmlSerializer serializer4 = new XmlSerializer(typeof(BigButtonConfig));
         serializer4.Serialize(writer, bigButtonConfig);
-
-        writer.WriteEndElement();
     }
 }

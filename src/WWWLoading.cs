@@ -6,7 +6,7 @@ using System.Collections;
 
 /// <summary>
 /// One-shot loader. CreateLoading makes a GameObject kept across scene loads, and DownloadObject
-/// destroys it after the callback.
+/// or DownloadBytes destroys it after the callback.
 /// </summary>
 public class WWWLoading : MonoBehaviour 
 {
@@ -77,7 +77,7 @@ public class WWWLoading : MonoBehaviour
     }
 
     /// <summary>
-    /// Downloads on a background thread with WebClient and retries every 100 ms until data arrives.
+    /// Downloads on a background thread with WebClient; on an error the bytes handed back are null.
     /// The coroutine polls once per frame, then calls back on the main thread.
     /// </summary>
     IEnumerator DownloadCoroutine(string link, Action<byte[], string> callBack)
@@ -100,8 +100,8 @@ public class WWWLoading : MonoBehaviour
                     }
                     catch (Exception)
                     {
-                        isLoaded = false;
-                        Thread.Sleep(100);
+                        loadedData = null;
+                        isLoaded = true;
                     }
                     
                 }
@@ -116,8 +116,11 @@ public class WWWLoading : MonoBehaviour
         {
             yield return 0;
         }
+        // Once the thread has ended, its writes to loadedData are seen here.
+        thread.Join();
         
         callBack(loadedData, _key);
+        Destroy(gameObject);
         
         yield return 0;
     }

@@ -53,6 +53,11 @@ namespace CustomPromotion
 
             System.Action<byte[], string> callbackHandler = (loadedBytes, imKey) =>
             {
+                if (loadedBytes == null)
+                {
+                    Debug.LogError("FeatureInfo.LoadDefaultParamethersFromXml image from url [" + ImageUrl + "] was not loaded.");
+                    return;
+                }
                 Debug.Log("Image was loaded.");          
                 
                 Image = new Texture2D(1, 1);                                        
@@ -118,13 +123,13 @@ namespace CustomPromotion
         public string MainMenuFeatureImage = "test";
                     
         [XmlAttribute("mangFeat_link_amz")]
-        public static string MainMenuFeatureAmzLink = "test";
+        public string MainMenuFeatureAmzLink = "test";
 
         [XmlAttribute("mangFeat_link_and")]
-        public static string MainMenuFeatureAndLink = "test";
+        public string MainMenuFeatureAndLink = "test";
 
         [XmlAttribute("mangFeat_link_ios")]
-        public static string MainMenuFeatureIOsLink = "test";
+        public string MainMenuFeatureIOsLink = "test";
 
 
 
@@ -136,13 +141,13 @@ namespace CustomPromotion
 
 
         [XmlAttribute("mang1Feat_link_amz")]
-        public static string MoreGamesFirstFeatureAmzLink = "test";
+        public string MoreGamesFirstFeatureAmzLink = "test";
 
         [XmlAttribute("mang1Feat_link_and")]
-        public static string MoreGamesFirstFeatureAndLink = "test";
+        public string MoreGamesFirstFeatureAndLink = "test";
 
         [XmlAttribute("mang1Feat_link_ios")]
-        public static string MoreGamesFirstFeatureIOsLink = "test";
+        public string MoreGamesFirstFeatureIOsLink = "test";
 
 
 
@@ -154,13 +159,13 @@ namespace CustomPromotion
          
         
         [XmlAttribute("mang2Feat_link_amz")]
-        public static string MoreGamesSecondFeatureAmzLink = "test";
+        public string MoreGamesSecondFeatureAmzLink = "test";
 
         [XmlAttribute("mang2Feat_link_and")]
-        public static string MoreGamesSecondFeatureAndLink = "test";
+        public string MoreGamesSecondFeatureAndLink = "test";
 
         [XmlAttribute("mang2Feat_link_ios")]
-        public static string MoreGamesSecondFeatureIOsLink = "test";
+        public string MoreGamesSecondFeatureIOsLink = "test";
  
         public static Parameters Load(string path)
         {

@@ -234,6 +234,31 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void DownloadBytesHandsBackNullWithItsKeyWhenTheLinkIsMissing()
+        {
+            using (Server server = new Server())
+            {
+                bool called = false;
+                byte[] bytes = { 1 };
+                string bytesKey = null;
+                WWWLoading.CreateLoading().DownloadBytes(server.Root + "missing.png", (b, key) => { called = true; bytes = b; bytesKey = key; }, "raw");
+                FramesUntil(() => called);
+
+                Assert.Null(bytes);
+                Assert.Equal("raw", bytesKey);
+            }
+        }
+
+        [Fact]
+        public void PromoParametersReadTheStoreLinks()
+        {
+            Parameters parameters = Parameters.LoadFromText("<Parameters mangFeat_link_and=\"" + StoreLink + "\" mang2Feat_link_ios=\"ios\" />");
+
+            Assert.Equal(StoreLink, parameters.MainMenuFeatureAndLink);
+            Assert.Equal("ios", parameters.MoreGamesSecondFeatureIOsLink);
+        }
+
         /// <summary>
         /// Calls a DownloadPack entry point (the game's, bonus menu's or level select's) for the
         /// pack, with its first level's scene; the callback's arguments go to calls.

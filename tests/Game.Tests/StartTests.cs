@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Xml.Serialization;
 using EscapeEngine;
 using EscapeEngine.UILogic;
 using UnityEngine;
@@ -103,6 +105,19 @@ namespace Game.Tests
             Input.SetKey(KeyCode.Escape, true);
             Host.Frame();
             Assert.True(Application.isQuitting);
+        }
+
+        [Fact]
+        public void TheFontConfigSavesAndReadsBackEveryLanguage()
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(FontConfig));
+            StringWriter saved = new StringWriter();
+            serializer.Serialize(saved, SettingsSystem.ApplicationSettings.Get(typeof(FontConfig)));
+
+            List<Language> languages = Get<List<Language>>(serializer.Deserialize(new StringReader(saved.ToString())), "languages");
+            Assert.Equal(9, languages.Count);
+            Assert.Equal("Spanish", Get<string>(languages[8], "language"));
+            Assert.Equal(240, languages[8].UISpecialButton2Config.GetBackgroundWidth());
         }
     }
 }
