@@ -14,6 +14,8 @@ public static class InternetReachability
 		}
 		GameObject gameObject = new GameObject("InternetReachabilityHelper");
 		InternetReachability._helper = gameObject.AddComponent<InternetReachabilityHelper>();
+		// Stays off until Activate has stored its delay.
+		InternetReachability._helper.enabled = false;
 		InternetReachability._helper.InternetAvailable = new Action(InternetReachability.InternetAvailable);
 		InternetReachability._helper.InternetIsNotAvailable = new Action(InternetReachability.InternetIsNotAvailable);
 		UnityEngine.Object.DontDestroyOnLoad(gameObject);

@@ -27,7 +27,7 @@ public class UiTapHidder : MonoBehaviour
 		isHidden = isHidden && !menuObject.activeInHierarchy;
 
 		// Particles restart only on the frame the controller turns on.
-		if(isHidden && !thisParticleController.enabled)
+		if(isHidden && targetSprite.enabled && !thisParticleController.enabled)
 		{
 			ParticleSystem particle = thisParticleController.GetComponent<ParticleSystem>();
 			particle.Play(true);

@@ -72,7 +72,7 @@ namespace Utilities.GOID
 
                 if (index != lastIndex)
                 {
-                    idIDContainderList.RemoveAt(lastIndex);
+                    idIDContainderList.RemoveAt(index);
                     id = -1;                    
                     Debug.Log(string.Format("duplicate found for obj {0}", obj));                    
                 }
