@@ -80,16 +80,15 @@ namespace EscapeEngine
 					levelList.Add((GameLevel)levelSer.Deserialize(reader));
 				}
 				reader.ReadEndElement();
-				
-				// The second ReadEndElement closes the Pack element itself.
-				reader.ReadEndElement();
 			}
 			else
 			{
-				// An empty list has no end tag: step past it, then close the Pack element.
+				// An empty list has no end tag: step past it.
 				reader.Read();
-				reader.ReadEndElement();
 			}
+			
+			// The second ReadEndElement closes the Pack element itself.
+			reader.ReadEndElement();
 		}
 		
 		public void WriteXml(XmlWriter writer)
