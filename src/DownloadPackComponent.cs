@@ -98,6 +98,8 @@ class DownloadPackComponent : MonoBehaviour
 			if (_downloadPackDone != null)
 				_downloadPackDone(this, pack, _loadSceneAtPackFrom, _download.error);
 			
+			_download.Dispose();
+			_download = null;
 			yield break;
 		}
 		_uiContainer.SetActive(false);
@@ -109,6 +111,8 @@ class DownloadPackComponent : MonoBehaviour
 			
 			_loadedGamePack.Add(pack);
 		}
+		_download.Dispose();
+		_download = null;
 		
 		switch (_loadSceneAtPackFrom)
 		{
