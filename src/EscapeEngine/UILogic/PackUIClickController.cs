@@ -97,9 +97,10 @@ namespace EscapeEngine.UILogic
             pUIController.SetPackState(UIPackState.pack_Purchased);
             OpenPackAndCheckScene();
             // Pack1 to Pack4 are pack indexes 1 to 4.
-            if (PackConfigManager.Instance.GetPackByIndex((int)purchaseType).IsHostedContent)
+            GamePack pack = PackConfigManager.Instance.GetPackByIndex((int)purchaseType);
+            if (pack.IsHostedContent)
             {
-                DownloadPack.LoadPackFromBonusMenu(PackConfigManager.Instance.GetPackByIndex((int)purchaseType), null, alert);
+                DownloadPack.LoadPackFromBonusMenu(pack, null, alert);
             }
             Debug.Log("Seccess purchase in Pack");
         }
