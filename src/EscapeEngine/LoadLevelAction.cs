@@ -23,7 +23,7 @@ namespace EscapeEngine
                 // Secret rooms do not update the last rated level index.
                 if (!GameManager.Instance.IsSecretRoom && GameManager.Instance.NeedRate)
                     UIGamePlayPanelControllerWithRate.LastRatedLevel = PackConfigManager.Instance.ActualLevelIndex;
-                GameManager.Instance.lastTransition[TransitionMenuType.transition_Rate] = "RateMeInScene";
+                GameManager.Instance.lastTransition[TransitionMenuType.transition_Rate] = GameConstants.FlagRateMeInScene;
                 // Loading is deferred and passed as the callback that runs once the rate window
                 // closes.
                 GameManager.Instance.GameMenuController.OpenRateMeWindow(BaseLevelLoading);

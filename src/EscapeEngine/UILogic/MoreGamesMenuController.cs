@@ -26,7 +26,7 @@ namespace EscapeEngine.UILogic
             {
                 // "[Exit scene]" marks a menu opened over a game scene, so Back closes the menu
                 // instead of going to a scene.
-                if (GameManager.Instance.lastTransition[TransitionMenuType.transition_MoreGamesAndroid].Equals("[Exit scene]"))
+                if (GameManager.Instance.lastTransition[TransitionMenuType.transition_MoreGamesAndroid].Equals(GameConstants.SceneExitFlag))
                 {
                     GameManager.Instance.GameMenuController.CloseMenu();
                 }

@@ -66,7 +66,7 @@ namespace EscapeEngine.UILogic
                 {
                     GameManager.Instance.GameMenuController.CloseMenu();
                 }
-                else if (GameManager.Instance.lastTransition[TransitionMenuType.transition_Rate].Equals("RateMeInScene"))
+                else if (GameManager.Instance.lastTransition[TransitionMenuType.transition_Rate].Equals(GameConstants.FlagRateMeInScene))
                 {
                     GameManager.Instance.GameMenuController.CloseRateMeMenu();
                 }

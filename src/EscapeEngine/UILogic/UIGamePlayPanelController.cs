@@ -53,7 +53,7 @@ namespace EscapeEngine.UILogic
             if (GameManager.Instance.GameMenuController != null)
             {
                 // Records the exit marker before the menu opens.
-                GameManager.Instance.lastTransition[TransitionMenuType.transition_MoreGamesAndroid] = "[Exit scene]";
+                GameManager.Instance.lastTransition[TransitionMenuType.transition_MoreGamesAndroid] = GameConstants.SceneExitFlag;
                 GameManager.Instance.GameMenuController.OpenMenu("MoreGamesMenu");
             }
             else
