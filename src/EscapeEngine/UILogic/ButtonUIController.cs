@@ -45,7 +45,7 @@ namespace EscapeEngine.UILogic
 		void Start ()
 		{
 			// Button text
-			UILabel		tempText = GetComponentInChildren<UILabel>();
+			UILabel		buttonLabel = GetComponentInChildren<UILabel>();
 			// Button background: fall back to the first child sprite if not assigned
 			if (background == null)
 			{
@@ -92,7 +92,7 @@ namespace EscapeEngine.UILogic
 				buttonHeight = languageData.UIBaseButtonConfig.GetBackgroundHeight();
 				shiftDistance = languageData.UIBaseButtonConfig.GetShiftDistance();
 			}
-			tempText.fontSize = fontSize;
+			buttonLabel.fontSize = fontSize;
 
 			// The collider takes the full configured size before the side caps are subtracted, so
 			// the tap area covers the caps too.

@@ -42,14 +42,14 @@ namespace EscapeEngine.UILogic
             topCaption.Update();
 
             // Treats 640 as the reference height; for example a 320-high background gives 0.5.
-            scaleFactor = (float)backgroundPanel.height / 640.0f;
+            scaleFactor = backgroundPanel.height / 640.0f;
 
             Vector3 topPosition = topCaption.transform.localPosition + Vector3.down * ((float)topCaption.height / 2 + startDYspace * scaleFactor);
             topPosition.x = 0;
             GameObject _cell;
             for (int i = 0; i < cellCount; ++i)
             {
-                _cell = (GameObject)Instantiate(cellPrefab);
+                _cell = Instantiate(cellPrefab);
                 _cell.transform.parent = this.gameObject.transform;
                 _cell.transform.localScale = cellPrefab.transform.localScale;
                 _cell.transform.localRotation = cellPrefab.transform.localRotation;
@@ -62,7 +62,7 @@ namespace EscapeEngine.UILogic
                     _sprite.width = maxCellWidth;
                 }
                 // The division happens before the +1; with 540 and 6 cells this gives 91.
-                _sprite.height = (int)((float)cellActiveSpace / cellCount + 1);
+                _sprite.height = (int)(cellActiveSpace / cellCount + 1);
                 // With height 91 and offset 0, cell 0 is 45 below the top and cell 1 is 136 below
                 // it (integer halving).
                 _cell.transform.localPosition = topPosition + Vector3.down * (_sprite.height / 2 + i * (_sprite.height + cellDYOffset));

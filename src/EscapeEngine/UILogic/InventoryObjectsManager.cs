@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -38,24 +37,24 @@ namespace EscapeEngine.UILogic
 
 		private void AddedObjectToInventory(InventoryObject item)
 		{
-			Debug.Log((object)"add object to visual inventory");
+			Debug.Log("add object to visual inventory");
 			// An item is placed only when a free cell exists and it is not already shown, so a
 			// full inventory or a repeated add does nothing.
 			if (IsEmptyCellInList() && !IsObjectInList(item))
 			{
 				int firstEmptyCellIndex = GetFirstEmptyCellIndex();
-				float num = 0f;
+				float animationTime = 0f;
 				// With sorting on, the cells are compacted once the fly-in animation finishes;
 				// otherwise the item just lands in the first free cell.
 				if (_inventory.NeedSorting)
 				{
-					num = ((AppSettings)SettingsSystem.ApplicationSettings.Get((Type)typeof(AppSettings))).GetAnimationInInventoryTime();
-					cellList[firstEmptyCellIndex].PutObjectInCell(item, _inventory.GetSelectedObjectWithAddToInventoryAction(), num, (Action)SortInventoryObjects);
+					animationTime = ((AppSettings)SettingsSystem.ApplicationSettings.Get(typeof(AppSettings))).GetAnimationInInventoryTime();
+					cellList[firstEmptyCellIndex].PutObjectInCell(item, _inventory.GetSelectedObjectWithAddToInventoryAction(), animationTime, SortInventoryObjects);
 				}
 				else
 				{
-					num = ((AppSettings)SettingsSystem.ApplicationSettings.Get((Type)typeof(AppSettings))).GetAnimationToInventoryTime();
-					cellList[firstEmptyCellIndex].PutObjectInCell(item, _inventory.GetSelectedObjectWithAddToInventoryAction(), num, null);
+					animationTime = ((AppSettings)SettingsSystem.ApplicationSettings.Get(typeof(AppSettings))).GetAnimationToInventoryTime();
+					cellList[firstEmptyCellIndex].PutObjectInCell(item, _inventory.GetSelectedObjectWithAddToInventoryAction(), animationTime, null);
 				}
 				item.SelectionChanged += SelectObjectInInventory;
 			}
@@ -107,7 +106,7 @@ namespace EscapeEngine.UILogic
 			}
 			else
 			{
-				Debug.Log((object)"Incorrent cell index");
+				Debug.Log("Incorrent cell index");
 			}
 		}
 
@@ -149,7 +148,7 @@ namespace EscapeEngine.UILogic
 					return i;
 				}
 			}
-			Debug.Log((object)"Empty cell was not founded");
+			Debug.Log("Empty cell was not founded");
 			// Returns -1 when every cell is full; callers check IsEmptyCellInList first.
 			return -1;
 		}
@@ -164,12 +163,12 @@ namespace EscapeEngine.UILogic
 
 		public void SortInventoryObjects()
 		{
-			Debug.Log((object)"SORT");
-			int cellsInInventoryCount = ((AppSettings)SettingsSystem.ApplicationSettings.Get((Type)typeof(AppSettings))).GetCellsInInventoryCount();
-			int num = _inventory.AddedInventoryObjects.Length;
+			Debug.Log("SORT");
+			int cellsInInventoryCount = ((AppSettings)SettingsSystem.ApplicationSettings.Get(typeof(AppSettings))).GetCellsInInventoryCount();
+			int addedObjectsCount = _inventory.AddedInventoryObjects.Length;
 			// Nothing to compact when there are no items or every cell would be filled. For
 			// example, with 6 cells and 6 items it returns at once.
-			if (num == 0 || num >= cellsInInventoryCount || !IsEmptyCellInList())
+			if (addedObjectsCount == 0 || addedObjectsCount >= cellsInInventoryCount || !IsEmptyCellInList())
 			{
 				return;
 			}
@@ -200,11 +199,11 @@ namespace EscapeEngine.UILogic
 			if (cellIndex != 0 && !cellList[cellIndex - 1].IsCellFull() && cellList[cellIndex].IsCellFull())
 			{
 				InventoryObject objectFromCell = cellList[cellIndex].GetObjectFromCell();
-				if (!(objectFromCell == null))
+				if (objectFromCell != null)
 				{
 					cellList[cellIndex].RemoveInventoryObjectInformation();
 					cellList[cellIndex].SetCellState(UICellItemController.CellVisualState.cell_empty);
-					float animationInInventoryTime = ((AppSettings)SettingsSystem.ApplicationSettings.Get((Type)typeof(AppSettings))).GetAnimationInInventoryTime();
+					float animationInInventoryTime = ((AppSettings)SettingsSystem.ApplicationSettings.Get(typeof(AppSettings))).GetAnimationInInventoryTime();
 					if (!lastIndex)
 					{
 						// The source cell's object is handed over as the animation start point
@@ -254,7 +253,7 @@ namespace EscapeEngine.UILogic
 					return i;
 				}
 			}
-			Debug.Log((object)"Object not found in cell list");
+			Debug.Log("Object not found in cell list");
 			return -1;
 		}
 	}

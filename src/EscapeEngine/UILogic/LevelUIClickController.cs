@@ -43,11 +43,11 @@ namespace EscapeEngine.UILogic
 				// index here.
 				PackConfigManager.Instance.SetActualIndexByFull(index);
 				//
-				GameObject windowPrefab = Instantiate(Resources.Load(GameConstants.AlertPrefabName, typeof(GameObject))) as GameObject;
+				GameObject alertWindow = Instantiate(Resources.Load(GameConstants.AlertPrefabName, typeof(GameObject))) as GameObject;
 				// Adding Using Component
-				windowPrefab.AddComponent<EscapeEngine.UILogic.LoadingScreenController>();
+				alertWindow.AddComponent<LoadingScreenController>();
 				// 
-				AlertUIController alert = windowPrefab.GetComponent<AlertUIController>();
+				AlertUIController alert = alertWindow.GetComponent<AlertUIController>();
 				// The loading screen shows while the level scene loads. IsSecretRoom is cleared so
 				// that the win screen treats this as a normal level.
 				alert.SetAlertState(UIMiniMenuState.state_Loading);

@@ -169,18 +169,18 @@ namespace EscapeEngine.UILogic
 		void OnPress(bool isPress)
 		{
 			//
-			Color aColor = new Color(0.7176471f, 0.6392157f, 0.48235294f);
+			Color pressColor = new Color(0.7176471f, 0.6392157f, 0.48235294f);
 			//
 			if (isPress)
 			{
 				// The pressed tint covers only the frame and caption frame sprites. The image,
 				// caption and sign keep their color, and release always resets to white.
-				this.frame_tile.color = aColor;
-				this.frame_left.color = aColor;
-				this.frame_right.color = aColor;
-				this.caption_frame_tile.color = aColor;
-				this.caption_frame_left.color = aColor;
-				this.caption_frame_right.color = aColor;
+				this.frame_tile.color = pressColor;
+				this.frame_left.color = pressColor;
+				this.frame_right.color = pressColor;
+				this.caption_frame_tile.color = pressColor;
+				this.caption_frame_left.color = pressColor;
+				this.caption_frame_right.color = pressColor;
 			}
 			else
 			{

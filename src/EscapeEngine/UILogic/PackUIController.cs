@@ -65,9 +65,7 @@ namespace EscapeEngine.UILogic
 
             Debug.Log(string.Format("PackUIController SetPackState {0}:{1}", newState, purchaseType));
 
-            UILabel textElement = caption;
-
-            Vector3 textPosition = textElement.transform.localPosition;
+            Vector3 textPosition = caption.transform.localPosition;
 
             UIButton buttonElement = this.gameObject.GetComponent<UIButton>();
 

@@ -159,9 +159,7 @@ namespace EscapeEngine.UILogic
 				break;
 			}
 			
-			string backgroundImage = lvlGame.LevelSceneName;
-			
-			currentLevelController.SetBackgroundImage(backgroundImage, true);
+			currentLevelController.SetBackgroundImage(lvlGame.LevelSceneName, true);
 			currentLevelController.SetLevelCaption(Localization.Get(lvlGame.LevelName));
 		}
 
@@ -202,11 +200,11 @@ namespace EscapeEngine.UILogic
 			if(leftTime <= 0f)
 			{
 				isMove = false;
-				GameObject tempObject;
+				GameObject outgoingPrefab;
 
 				if(isMoveLeft)
 				{
-					tempObject = prefabLevelList[0];
+					outgoingPrefab = prefabLevelList[0];
 
 					for(int i = 0; i < prefabLevelList.Length - 1; i++)
 					{
@@ -214,11 +212,11 @@ namespace EscapeEngine.UILogic
 					}
 
 					prefabLevelList[prefabLevelList.Length - 1] = additionalLevelPrefab;
-					additionalLevelPrefab = tempObject;
+					additionalLevelPrefab = outgoingPrefab;
 				}
 				else
 				{
-					tempObject = prefabLevelList[prefabLevelList.Length - 1];
+					outgoingPrefab = prefabLevelList[prefabLevelList.Length - 1];
 					
 					for(int i = prefabLevelList.Length - 1; i > 0; i--)
 					{
@@ -226,7 +224,7 @@ namespace EscapeEngine.UILogic
 					}
 
 					prefabLevelList[0] = additionalLevelPrefab;
-					additionalLevelPrefab = tempObject;
+					additionalLevelPrefab = outgoingPrefab;
 				}
 
 				// Slots start at minXPosition and step by the spacing; the last card goes to

@@ -14,7 +14,7 @@ namespace EscapeEngine.UILogic
 			else if (PackConfigManager.Instance.ActualPackIndex < 0 || PackConfigManager.Instance.ActualLevelIndex < 0)
 			{
 				GetComponent<UILabel>().text = "Inventory";
-				Debug.Log((object)"Inventory");
+				Debug.Log("Inventory");
 			}
 			else
 			{

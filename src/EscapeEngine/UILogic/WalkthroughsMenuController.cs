@@ -130,7 +130,7 @@ namespace EscapeEngine.UILogic
 			{
 				// MovePrefabsToSide ignores the request while a slide is running. CheckButtons
 				// then reflects the unchanged index.
-				walkUIController.MovePrefabsToSide(walkUIController.StartPrefabIndex - 1, bMoveToLeft:false);
+				walkUIController.MovePrefabsToSide(walkUIController.StartPrefabIndex - 1, false);
 				//
 				CheckButtons();
 			}
@@ -144,7 +144,7 @@ namespace EscapeEngine.UILogic
 			GameManager.Instance.AudioManager.PlaySound("Tap the screen");
 			if (walkUIController != null)
 			{
-				walkUIController.MovePrefabsToSide(walkUIController.StartPrefabIndex + 1, bMoveToLeft:true);
+				walkUIController.MovePrefabsToSide(walkUIController.StartPrefabIndex + 1, true);
 				//
 				CheckButtons();
 			}

@@ -170,9 +170,7 @@ namespace EscapeEngine.UILogic
 				}
 
 
-				string szSceneName = gameLevelInfo.LevelSceneName;
-
-				walkUIController.SetBackgroundImage(szSceneName, bSizeAsInPrefab: true);
+				walkUIController.SetBackgroundImage(gameLevelInfo.LevelSceneName, true);
 				walkUIController.SetCaption(Localization.Get(gameLevelInfo.LevelName));
 			}
 			else
@@ -187,7 +185,7 @@ namespace EscapeEngine.UILogic
 					walkUIController.SetWalkthroughsState(UIWalkthroughsState.walkthroughs_Lock);
 				}
 
-				walkUIController.SetBackgroundImage("SecretRoom", bSizeAsInPrefab: true);
+				walkUIController.SetBackgroundImage("SecretRoom", true);
 				walkUIController.SetCaption(Localization.Get("secretRoom"));
 			}
 		}
@@ -225,7 +223,7 @@ namespace EscapeEngine.UILogic
 			{
 				isMove = false;
 
-				GameObject leftPrefab;
+				GameObject outgoingPrefab;
 				Vector3 startPosition;
 				//
 				if (isMoveLeft)
@@ -233,23 +231,23 @@ namespace EscapeEngine.UILogic
 					// Rotate the array. When moving left, the first tile has left the screen, the
 					// others shift down, the spare becomes the last tile and the outgoing tile
 					// becomes the new spare.
-					leftPrefab = prefabLevelList[0];
+					outgoingPrefab = prefabLevelList[0];
 					for(int i = 0; i < prefabLevelList.Length - 1; i++) 
 					{
 						prefabLevelList[i] = prefabLevelList[i + 1];
 					}
 					prefabLevelList[prefabLevelList.Length - 1] = additionalLevelPrefab;
-					additionalLevelPrefab = leftPrefab;
+					additionalLevelPrefab = outgoingPrefab;
 				}
 				else
 				{
-					leftPrefab = prefabLevelList[prefabLevelList.Length - 1];
+					outgoingPrefab = prefabLevelList[prefabLevelList.Length - 1];
 					for(int i = prefabLevelList.Length - 1; i > 0; i--) 
 					{
 						prefabLevelList[i] = prefabLevelList[i - 1];
 					}
 					prefabLevelList[0] = additionalLevelPrefab;
-					additionalLevelPrefab = leftPrefab;
+					additionalLevelPrefab = outgoingPrefab;
 				}
 
 				// Snap the tiles to exact slots: minXPosition plus multiples of the spacing, with

@@ -11,7 +11,7 @@ namespace EscapeEngine.UILogic
 		private GameManager manager;
 		//
 		[SerializeField]
-		public UILabel mentorText = default (UILabel);
+		public UILabel mentorText;
 
 		//
 		//					   Methods						   //
@@ -97,11 +97,11 @@ namespace EscapeEngine.UILogic
 			if (manager.IsItemCollected)
 			{
 				// ItemCollection -> SecretRoom ONCE
-				GameObject windowPrefab = Instantiate(Resources.Load(GameConstants.AlertPrefabName, typeof(GameObject))) as GameObject;
+				GameObject alertWindow = Instantiate(Resources.Load(GameConstants.AlertPrefabName, typeof(GameObject))) as GameObject;
 				// Adding Using Component
-				windowPrefab.AddComponent<EscapeEngine.UILogic.LoadingScreenController>();
+				alertWindow.AddComponent<LoadingScreenController>();
 				// 
-				AlertUIController alert = windowPrefab.GetComponent<AlertUIController>();
+				AlertUIController alert = alertWindow.GetComponent<AlertUIController>();
 				alert.SetAlertState(UIMiniMenuState.state_Loading);
 
 				// Force Secret Room
