@@ -137,7 +137,7 @@ namespace EscapeEngine
 			Camera cam = GameObject.Find("UI Root").GetComponentInChildren<Camera>();
 			// The target point lies 50 pixels in from the top-left corner of the UI camera's
 			// screen.
-			Vector3 endPos = cam.ScreenToWorldPoint(new Vector3(50f, (float)cam.pixelHeight - 50f, 0f));
+			Vector3 endPos = cam.ScreenToWorldPoint(new Vector3(50f, cam.pixelHeight - 50f, 0f));
 			
 			Debug.Log("AddItemAndRemoveObject.StartMoveAnimation point 3");
 			float time = ((AppSettings)SettingsSystem.ApplicationSettings.Get(typeof(AppSettings))).GetSpecialSignAnimationTime();

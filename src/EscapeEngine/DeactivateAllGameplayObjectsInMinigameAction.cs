@@ -16,11 +16,11 @@ namespace EscapeEngine
         public override bool Invoke()
         {
             Debug.Log("ACTION! DeactivateAllGameplayObjectsInMinigameAction: " + this.Minigame.ID.Name);
-            foreach (GameplayObject current in this.Minigame.GetGameplayObjects())
+            foreach (GameplayObject member in this.Minigame.GetGameplayObjects())
             {
-                if (current != null && !current.Equals(null))
+                if (member != null && !member.Equals(null))
                 {
-                    current.IsActive = false;
+                    member.IsActive = false;
                 }
             }
 

@@ -15,7 +15,7 @@ namespace EscapeEngine
 		#region IXmlSerializable implementation
 		public XmlSchema GetSchema()
 		{
-			return (null);
+			return null;
 		}
 		
 		public void ReadXml(XmlReader reader)

@@ -325,15 +325,15 @@ namespace EscapeEngine
             bool isSomethingApplied = false;
             // The held inventory item is tried alone; the location's selected object only when no
             // item is held.
-            InventoryObject securedInventoryObject = Inventory.Instance.SelectedObject;
-            if (securedInventoryObject != null)
-                isSomethingApplied = ProcessOperations(securedInventoryObject);
+            InventoryObject selectedInventoryObject = Inventory.Instance.SelectedObject;
+            if (selectedInventoryObject != null)
+                isSomethingApplied = ProcessOperations(selectedInventoryObject);
             // _myLocation is set in Awake from a parent Location, so an object outside any
             // Location fails here.
-            GameplayObject securedGameplayObject = _myLocation.SelectedObject;
-            if (securedInventoryObject == null && securedGameplayObject != null)
-                isSomethingApplied = ProcessOperations(securedGameplayObject);
-            if (securedInventoryObject == null && securedGameplayObject == null)
+            GameplayObject selectedGameplayObject = _myLocation.SelectedObject;
+            if (selectedInventoryObject == null && selectedGameplayObject != null)
+                isSomethingApplied = ProcessOperations(selectedGameplayObject);
+            if (selectedInventoryObject == null && selectedGameplayObject == null)
             {
                 // SimpleClick runs first, then FirstClick or NotFirstClick, so each click
                 // processes two event kinds.
@@ -354,7 +354,7 @@ namespace EscapeEngine
             // Equals(null) catches the case where an operation above destroyed this object;
             // touching IsSelected on it would throw. With a location selection, ProcessOperations
             // has already moved or cleared it, or it stays while an item is held.
-            if ((!this.Equals(null))&&(!isSomethingApplied) && (securedGameplayObject == null))
+            if ((!this.Equals(null))&&(!isSomethingApplied) && (selectedGameplayObject == null))
             {
                 IsSelected = !IsSelected;
             }
@@ -369,13 +369,13 @@ namespace EscapeEngine
             {
                 // The local position is kept before the move so the event reports old and new
                 // values in the same local space.
-                Vector3 secureGlobalPosition = transform.position;
-                var secureLocalPosition = transform.localPosition;
+                Vector3 oldGlobalPosition = transform.position;
+                var oldLocalPosition = transform.localPosition;
                 transform.position = gameplayObject.transform.position;
                 // Going through GlobalPosition makes the other object raise its own
                 // PositionChanged.
-                gameplayObject.GlobalPosition = secureGlobalPosition;
-                OnPositionChanged(transform.localPosition, secureLocalPosition);
+                gameplayObject.GlobalPosition = oldGlobalPosition;
+                OnPositionChanged(transform.localPosition, oldLocalPosition);
             }
         }
 
@@ -393,7 +393,7 @@ namespace EscapeEngine
                 {
                     var oldLocalPosition = transform.localPosition;
                     // Only x and y are replaced; z is kept so the draw depth stays the same.
-                    transform.localPosition = new Vector3((float) value.x, (float) value.y, transform.localPosition.z);
+                    transform.localPosition = new Vector3(value.x, value.y, transform.localPosition.z);
                     OnPositionChanged(value, oldLocalPosition);
                 }
             }
@@ -485,7 +485,7 @@ namespace EscapeEngine
             // Awake, not the one at the last save.
             _savedState = new GameplayObjectSavedState(this);
             _hasAnimationComponent = HasAnimationComponent;
-            _effect = (transform).GetComponentInChildren<OnSelectEffect>();
+            _effect = transform.GetComponentInChildren<OnSelectEffect>();
             if (_effect != null)
                 _isSelectable = true;
             // Init and the first selection event run only in play mode, because the class also
@@ -553,10 +553,9 @@ namespace EscapeEngine
         private void CorrectGameplayObjectPositionAndRotationProperties()
         {
             Vector3 localPosition = _transform.localPosition;
-            var position = new Vector2i((int) localPosition.x, (int) localPosition.y);
             // Setting Position and Rotation rounds them down to whole pixels and degrees and
             // raises change events.
-            Position = position;
+            Position = new Vector2i((int) localPosition.x, (int) localPosition.y);
             Vector3 localRotation = _transform.localRotation.eulerAngles;
             Rotation = (int) localRotation.z;
             // When correction is on, the rounded values are kept; when off, the exact transform is
@@ -709,17 +708,17 @@ namespace EscapeEngine
         public void Restore(IXmlSerialization settings)
         {
             // settings must be a GameplayObjectSerialization, or the cast throws.
-            var secureSettings = (GameplayObjectSerialization) settings;
-            Position = secureSettings.position;
-            Rotation = secureSettings.rotation;
-            _isClicked = secureSettings.isClicked;
+            var serialization = (GameplayObjectSerialization) settings;
+            Position = serialization.position;
+            Rotation = serialization.rotation;
+            _isClicked = serialization.isClicked;
             // IsActive is set through the collider-based setter, so restoring active state can add
             // a collider.
-            IsActive = secureSettings.isActive;
-            IsVisible = secureSettings.isVisible;
+            IsActive = serialization.isActive;
+            IsVisible = serialization.isVisible;
             // Operations whose action ID is missing from the saved list count as finished and are
             // removed.
-            RemoveFinishedOperations(secureSettings.operationsIds);
+            RemoveFinishedOperations(serialization.operationsIds);
         }
 
     }

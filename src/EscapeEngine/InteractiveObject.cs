@@ -315,13 +315,13 @@ namespace EscapeEngine
         /// </summary>
         public List<int> GetOperationsIDs()
         {
-            var secureList = new List<int>();
+            var operationIds = new List<int>();
             for (int i = 0; i < operationsList.Count; i++)
             {
                 // Each GameplayAction is expected to have an ID.
-                secureList.Add(operationsList[i].GameAction.ID.ID);
+                operationIds.Add(operationsList[i].GameAction.ID.ID);
             }
-            return secureList;
+            return operationIds;
         }
 
         /// <summary>

@@ -84,8 +84,8 @@ namespace EscapeEngine
         public bool IsInventoryFull()
         {
             // The capacity comes from AppSettings; only added objects count toward it.
-            var secureSettings = (AppSettings) SettingsSystem.ApplicationSettings.Get(typeof (AppSettings));
-            int inventoryCount = secureSettings.GetCellsInInventoryCount();
+            var appSettings = (AppSettings) SettingsSystem.ApplicationSettings.Get(typeof (AppSettings));
+            int inventoryCount = appSettings.GetCellsInInventoryCount();
             // Full means the count has reached capacity, for example 6 of 6 cells.
             if ((_addedInventoryObjects!= null) && (_addedInventoryObjects.Count >= inventoryCount))
             {
@@ -198,13 +198,13 @@ namespace EscapeEngine
         /// <summary>
         ///  Удаление выбранного предмета из инвентаря
         /// </summary>
-        /// <param name="obj">Удаляемый объект</param>
-        private void ItemRemoving(InteractiveObject obj)
+        /// <param name="item">Удаляемый объект</param>
+        private void ItemRemoving(InteractiveObject item)
         {
             // Called before Destroy, so the object is first taken out of added items and then
             // dropped from all items, and cannot be found again.
-            RemoveObject(obj as InventoryObject);
-            _inventoryObjects.Remove(obj as InventoryObject);
+            RemoveObject(item as InventoryObject);
+            _inventoryObjects.Remove(item as InventoryObject);
         }
 
         /// <summary>

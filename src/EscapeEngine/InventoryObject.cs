@@ -70,9 +70,9 @@ namespace EscapeEngine
             // size; UIWidget is always present because the base class requires it.
             if (AutoSizeScale)
             {
-                var sp = GetComponent<UIWidget>();
-                sp.width = 75;
-                sp.height = 75;
+                var widget = GetComponent<UIWidget>();
+                widget.width = 75;
+                widget.height = 75;
             }
         }
 
@@ -81,16 +81,16 @@ namespace EscapeEngine
         /// </summary>
         public override void OnClick()
         {
-            var secureInventoryItem = Inventory.Instance.SelectedObject;
+            var selectedItem = Inventory.Instance.SelectedObject;
             // Equals(null) catches an item that has been destroyed but is still referenced.
-            if ((secureInventoryItem != null) && (!secureInventoryItem.Equals(null)))
+            if ((selectedItem != null) && (!selectedItem.Equals(null)))
             {
-                ProcessOperations(secureInventoryItem);
+                ProcessOperations(selectedItem);
                 // Checked again because the operations may have destroyed the item or changed the
                 // selection.
-                if ((secureInventoryItem != null) && (!secureInventoryItem.Equals(null)) && (secureInventoryItem == this))
+                if ((selectedItem != null) && (!selectedItem.Equals(null)) && (selectedItem == this))
                 {
-                    secureInventoryItem.IsSelected = false;
+                    selectedItem.IsSelected = false;
                 }
                 // While another item is selected, a click only combines the two and never raises
                 // the click events for this item.
@@ -149,10 +149,10 @@ namespace EscapeEngine
         /// </summary>
         public void Restore(IXmlSerialization settings)
         {
-            var secureSettings = (InventoryObjectSerialization) settings;
-            _isClicked = secureSettings.isClicked;
-            IsActive = secureSettings.isActive;
-            IsVisible = secureSettings.isVisible;
+            var serialization = (InventoryObjectSerialization) settings;
+            _isClicked = serialization.isClicked;
+            IsActive = serialization.isActive;
+            IsVisible = serialization.isVisible;
         }
 
         #endregion
