@@ -4,14 +4,14 @@ public class AnchorsUpdater : MonoBehaviour
 {
 	private void Awake()
 	{
-		UIPanel component = base.gameObject.GetComponent<UIPanel>();
-		if (!(component == null) && !component.Equals(null))
+		UIPanel panel = gameObject.GetComponent<UIPanel>();
+		if (panel != null && !panel.Equals(null))
 		{
 			// Updates before and after re-anchoring so the panel uses the new anchor positions
 			// during Awake.
-			component.Update();
-			component.UpdateAnchors();
-			component.Update();
+			panel.Update();
+			panel.UpdateAnchors();
+			panel.Update();
 		}
 	}
 }

@@ -19,13 +19,13 @@ public static class BlackoutController
 			{
 				// Parented under the first child of "UI Root" and anchored to the root so it
 				// covers the screen.
-				GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load("UI/BlackoutPanel", typeof(GameObject)));
-				_blackoutSprite = gameObject.GetComponentInChildren<UISprite>();
-				GameObject gameObject2 = GameObject.Find("UI Root");
-				gameObject.transform.parent = gameObject2.transform.GetChild(0);
+				GameObject blackoutPanel = (GameObject)Object.Instantiate(Resources.Load("UI/BlackoutPanel", typeof(GameObject)));
+				_blackoutSprite = blackoutPanel.GetComponentInChildren<UISprite>();
+				GameObject uiRoot = GameObject.Find("UI Root");
+				blackoutPanel.transform.parent = uiRoot.transform.GetChild(0);
 				_blackoutSprite.transform.localPosition = Vector3.zero;
-				gameObject.transform.localPosition = Vector3.zero;
-				_blackoutSprite.SetAnchor(gameObject2, 0, 0, 0, 0);
+				blackoutPanel.transform.localPosition = Vector3.zero;
+				_blackoutSprite.SetAnchor(uiRoot, 0, 0, 0, 0);
 			}
 			return _blackoutSprite;
 		}

@@ -3,7 +3,7 @@ using UnityEngine;
 class BuildDateComponent : MonoBehaviour
 {
 	private EscapeEngine.BuildDate _buildDate;
-	private GUIStyle _st;
+	private GUIStyle _style;
 
 	private void Awake()
 	{
@@ -16,13 +16,13 @@ class BuildDateComponent : MonoBehaviour
 			Destroy(this);
 		}
 		
-		_st = new GUIStyle();
-		_st.fontSize = 20;
-		_st.normal.textColor = Color.white;
+		_style = new GUIStyle();
+		_style.fontSize = 20;
+		_style.normal.textColor = Color.white;
 	}
 	
 	private void OnGUI ()
 	{
-		GUI.Label(new Rect(20f,Screen.height-35, 200, 80), _buildDate.Date, _st);
+		GUI.Label(new Rect(20f,Screen.height-35, 200, 80), _buildDate.Date, _style);
 	}
 }

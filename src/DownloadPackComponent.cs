@@ -83,8 +83,7 @@ class DownloadPackComponent : MonoBehaviour
 				// one so it draws over panels at the prefab's depth.
 				GameObject alert = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(GameConstants.AlertPrefabName, typeof(GameObject))) as GameObject;
 				alert.AddComponent<LoadingScreenController>();
-				AlertUIController alertController = alert.GetComponent<AlertUIController>();
-				alertController.SetAlertState(UIMiniMenuState.state_DownloadPackError);
+				alert.GetComponent<AlertUIController>().SetAlertState(UIMiniMenuState.state_DownloadPackError);
                 alert.GetComponent<UIPanel>().depth += 1;
 			}
 			else

@@ -30,12 +30,12 @@ public class DownloadStatusUIController : MonoBehaviour
 		switch (currentStatus)
 		{
 		case DownloadStatus.state_Default:
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			break;
 		case DownloadStatus.state_Pause:
-			if (!base.gameObject.activeSelf)
+			if (!gameObject.activeSelf)
 			{
-				base.gameObject.SetActive(true);
+				gameObject.SetActive(true);
 			}
 			// Paused shows the play icon, while downloading shows the pause icon.
 			iconStatus.spriteName = "download_play";
@@ -45,9 +45,9 @@ public class DownloadStatusUIController : MonoBehaviour
 			failLabel.enabled = false;
 			break;
 		case DownloadStatus.state_Download:
-			if (!base.gameObject.activeSelf)
+			if (!gameObject.activeSelf)
 			{
-				base.gameObject.SetActive(true);
+				gameObject.SetActive(true);
 			}
 			iconStatus.spriteName = "download_pause";
 			caption.text = Localization.Get("downloading");
@@ -56,9 +56,9 @@ public class DownloadStatusUIController : MonoBehaviour
 			failLabel.enabled = false;
 			break;
 		case DownloadStatus.state_Retry:
-			if (!base.gameObject.activeSelf)
+			if (!gameObject.activeSelf)
 			{
-				base.gameObject.SetActive(true);
+				gameObject.SetActive(true);
 			}
 			iconStatus.spriteName = "download_retry";
 			// The caption text is set but hidden here. Only the fail label is visible.

@@ -23,13 +23,13 @@ public class FontConfig : IXmlSerializable
         // Assumes the root has children; the loop stops only on an end element.
         reader.ReadStartElement();
         languages = new List<Language>();
-        XmlSerializer serializer2 = new XmlSerializer(typeof(Language));
+        XmlSerializer serializer = new XmlSerializer(typeof(Language));
 
         // Every child must be a Language element, because each pass hands the reader to the
         // Language deserializer.
         while (reader.NodeType != XmlNodeType.EndElement)
         {
-            languages.Add((Language)serializer2.Deserialize(reader));
+            languages.Add((Language)serializer.Deserialize(reader));
             
         }
 
@@ -40,11 +40,11 @@ public class FontConfig : IXmlSerializable
     {
         
 
-        XmlSerializer serializer2 = new XmlSerializer(typeof(Language));
+        XmlSerializer serializer = new XmlSerializer(typeof(Language));
 
         foreach (var item in languages)
         {
-            serializer2.Serialize(writer, item);
+            serializer.Serialize(writer, item);
         }
     }
 

@@ -7,6 +7,6 @@ public class FullInventoryMentorController : MonoBehaviour
 	/// </summary>
 	private void OnClick()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }

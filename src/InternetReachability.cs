@@ -12,13 +12,13 @@ public static class InternetReachability
 		{
 			return;
 		}
-		GameObject gameObject = new GameObject("InternetReachabilityHelper");
-		InternetReachability._helper = gameObject.AddComponent<InternetReachabilityHelper>();
+		GameObject helperObject = new GameObject("InternetReachabilityHelper");
+		InternetReachability._helper = helperObject.AddComponent<InternetReachabilityHelper>();
 		// Stays off until Activate has stored its delay.
 		InternetReachability._helper.enabled = false;
-		InternetReachability._helper.InternetAvailable = new Action(InternetReachability.InternetAvailable);
-		InternetReachability._helper.InternetIsNotAvailable = new Action(InternetReachability.InternetIsNotAvailable);
-		UnityEngine.Object.DontDestroyOnLoad(gameObject);
+		InternetReachability._helper.InternetAvailable = InternetReachability.InternetAvailable;
+		InternetReachability._helper.InternetIsNotAvailable = InternetReachability.InternetIsNotAvailable;
+		UnityEngine.Object.DontDestroyOnLoad(helperObject);
 	}
 	public static void Activate(float delay = 0f)
 	{
@@ -43,11 +43,7 @@ public static class InternetReachability
 		// Disabling first disposes the pings, so each activation reports exactly one result before
 		// subscribers run.
 		InternetReachability._helper.enabled = false;
-		Action<bool> internetReachabilityChange = InternetReachability.InternetReachabilityChange;
-		if (internetReachabilityChange != null)
-		{
-			internetReachabilityChange(available);
-		}
+		InternetReachability.InternetReachabilityChange?.Invoke(available);
 	}
 	public const float WAIT_TIME = 30f;
 	private static InternetReachabilityHelper _helper;

@@ -8,16 +8,16 @@ public class InternetReachabilityHelper : MonoBehaviour
 	private void Start()
 	{
 		NetworkReachability internetReachability = Application.internetReachability;
-		bool flag;
+		bool hasNetwork;
 		if (internetReachability != NetworkReachability.ReachableViaCarrierDataNetwork && internetReachability != NetworkReachability.ReachableViaLocalAreaNetwork)
 		{
-			flag = false;
+			hasNetwork = false;
 		}
 		else
 		{
-			flag = true;
+			hasNetwork = true;
 		}
-		if (!flag)
+		if (!hasNetwork)
 		{
 			this.InternetIsNotAvailable();
 			return;
@@ -69,7 +69,7 @@ public class InternetReachabilityHelper : MonoBehaviour
 			this.InternetIsNotAvailable();
 			return;
 		}
-		else if (Time.time - this.pingStartTime > 2f)
+		else if (Time.time - this.pingStartTime > waitingTime)
 		{
 			this.InternetIsNotAvailable();
 		}
@@ -88,10 +88,10 @@ public class InternetReachabilityHelper : MonoBehaviour
 		public int time { get; private set; }
 		public MultiPing(params string[] pingAddress)
 		{
-			this.ping = new Ping[pingAddress.Length];
-			for (int i = 0; i < this.ping.Length; i++)
+			this.pings = new Ping[pingAddress.Length];
+			for (int i = 0; i < this.pings.Length; i++)
 			{
-				this.ping[i] = new Ping(pingAddress[i]);
+				this.pings[i] = new Ping(pingAddress[i]);
 			}
 		}
 		/// <summary>
@@ -102,9 +102,9 @@ public class InternetReachabilityHelper : MonoBehaviour
 		{
 			this.isDone = false;
 			this.time = -1;
-			for (int i = 0; i < this.ping.Length; i++)
+			for (int i = 0; i < this.pings.Length; i++)
 			{
-				Ping ping = this.ping[i];
+				Ping ping = this.pings[i];
 				if (ping.isDone && ping.time >= 0)
 				{
 					this.isDone = true;
@@ -115,11 +115,11 @@ public class InternetReachabilityHelper : MonoBehaviour
 		}
 		public void Dispose()
 		{
-			for (int i = 0; i < this.ping.Length; i++)
+			for (int i = 0; i < this.pings.Length; i++)
 			{
-				this.ping[i].DestroyPing();
+				this.pings[i].DestroyPing();
 			}
 		}
-		private Ping[] ping;
+		private Ping[] pings;
 	}
 }

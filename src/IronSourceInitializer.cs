@@ -51,7 +51,7 @@ public class IronSourceInitializer : MonoBehaviour
 		// Must be set before init so the SDK is configured with client-side callbacks.
 		IronSourceConfig.Instance.setClientSideCallbacks (true);
 
-		var appKey = IronSource.Agent.getAdvertiserId();
+		var advertiserId = IronSource.Agent.getAdvertiserId();
 		IronSource.Agent.validateIntegration();
 		
 		Debug.Log ("IronSourceInitializer.InitIronSourceWhenAvailable integration validation is done.");

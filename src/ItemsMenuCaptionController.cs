@@ -10,11 +10,11 @@ public class ItemsMenuCaptionController : MonoBehaviour
 	{
 		if (GameManager.Instance.IsItemCollected)
 		{
-			base.gameObject.GetComponent<UILabel>().text = Localization.Get("items_collected");
+			gameObject.GetComponent<UILabel>().text = Localization.Get("items_collected");
 		}
 		else
 		{
-			base.gameObject.GetComponent<UILabel>().text = Localization.Get("buy_to_unlock");
+			gameObject.GetComponent<UILabel>().text = Localization.Get("buy_to_unlock");
 		}
 	}
 }

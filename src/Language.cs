@@ -37,37 +37,37 @@ public class Language : IXmlSerializable
         // The four configs are read in document order, BaseButton, SpecialButton1, SpecialButton2
         // and then BigButton, each starting where the previous one left the reader; reordering the
         // elements in the file breaks the read.
-        XmlSerializer serializer = new XmlSerializer(typeof(BaseButtonConfig));
-        baseButtonConfig = (BaseButtonConfig)serializer.Deserialize(reader);
+        XmlSerializer baseButtonSerializer = new XmlSerializer(typeof(BaseButtonConfig));
+        baseButtonConfig = (BaseButtonConfig)baseButtonSerializer.Deserialize(reader);
 
-        XmlSerializer serializer2 = new XmlSerializer(typeof(SpecialButton1Config));
-        specialButton1Config = (SpecialButton1Config)serializer2.Deserialize(reader);
+        XmlSerializer specialButton1Serializer = new XmlSerializer(typeof(SpecialButton1Config));
+        specialButton1Config = (SpecialButton1Config)specialButton1Serializer.Deserialize(reader);
 
-        XmlSerializer serializer3 = new XmlSerializer(typeof(SpecialButton2Config));
-        specialButton2Config = (SpecialButton2Config)serializer3.Deserialize(reader);
+        XmlSerializer specialButton2Serializer = new XmlSerializer(typeof(SpecialButton2Config));
+        specialButton2Config = (SpecialButton2Config)specialButton2Serializer.Deserialize(reader);
 
-        XmlSerializer serializer4 = new XmlSerializer(typeof(BigButtonConfig));
-        bigButtonConfig = (BigButtonConfig)serializer4.Deserialize(reader);
+        XmlSerializer bigButtonSerializer = new XmlSerializer(typeof(BigButtonConfig));
+        bigButtonConfig = (BigButtonConfig)bigButtonSerializer.Deserialize(reader);
         // Leaves the reader on the next Language or the end of the list.
         reader.ReadEndElement();
     }
 
     public void WriteXml(XmlWriter writer)
     {
-        // The serializer has already opened the Language element, so attributes written here land
+        // The baseButtonSerializer has already opened the Language element, so attributes written here land
         // on it, and it closes the element itself.
         writer.WriteAttributeString("language", language);
 
-        XmlSerializer serializer = new XmlSerializer(typeof(BaseButtonConfig));
-        serializer.Serialize(writer, baseButtonConfig);
+        XmlSerializer baseButtonSerializer = new XmlSerializer(typeof(BaseButtonConfig));
+        baseButtonSerializer.Serialize(writer, baseButtonConfig);
 
-        XmlSerializer serializer2 = new XmlSerializer(typeof(SpecialButton1Config));
-        serializer2.Serialize(writer, specialButton1Config);
+        XmlSerializer specialButton1Serializer = new XmlSerializer(typeof(SpecialButton1Config));
+        specialButton1Serializer.Serialize(writer, specialButton1Config);
 
-        XmlSerializer serializer3 = new XmlSerializer(typeof(SpecialButton2Config));
-        serializer3.Serialize(writer, specialButton2Config);
+        XmlSerializer specialButton2Serializer = new XmlSerializer(typeof(SpecialButton2Config));
+        specialButton2Serializer.Serialize(writer, specialButton2Config);
 
-        XmlSerializer serializer4 = new XmlSerializer(typeof(BigButtonConfig));
-        serializer4.Serialize(writer, bigButtonConfig);
+        XmlSerializer bigButtonSerializer = new XmlSerializer(typeof(BigButtonConfig));
+        bigButtonSerializer.Serialize(writer, bigButtonConfig);
     }
 }

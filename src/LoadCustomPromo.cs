@@ -1,4 +1,3 @@
-using System;
 using CustomPromotion;
 using UnityEngine;
 public class LoadCustomPromo : MonoBehaviour
@@ -14,11 +13,7 @@ public class LoadCustomPromo : MonoBehaviour
 	private void SetupDefaultInfo()
 	{
 		Debug.Log("LoadMainPromo.SetupDefaultInfo");
-		Action<FeatureInfo> action = delegate(FeatureInfo loadedInfo)
-		{
-			this.FearureLoaded(loadedInfo);
-		};
-		base.StartCoroutine(PromotionManager.LoadDefaultInfoForServer(action, 10f));
+		StartCoroutine(PromotionManager.LoadDefaultInfoForServer(FearureLoaded, 10f));
 	}
 	/// <summary>
 	/// Runs when the server promo has loaded; until then _info stays null and OpenUrl refuses.
@@ -29,11 +24,11 @@ public class LoadCustomPromo : MonoBehaviour
 		this._info = info;
 		Debug.Log("LoadCustomPromo.FearureLoaded set image texture.");
 		this.texture.mainTexture = info.Image;
-		Vector2 vector = new Vector2((float)info.Image.width, (float)info.Image.height);
+		Vector2 imageSize = new Vector2(info.Image.width, info.Image.height);
 		// Aspect is width over height, e.g. 1024x512 gives 2.
-		float num = vector.x / vector.y;
-		Debug.Log("LoadCustomPromo.FearureLoaded image aspect is " + num.ToString());
-		this.texture.aspectRatio = num;
+		float aspect = imageSize.x / imageSize.y;
+		Debug.Log("LoadCustomPromo.FearureLoaded image aspect is " + aspect.ToString());
+		this.texture.aspectRatio = aspect;
 		// A one-pixel change forces the widget to recompute its dependent side from the new aspect
 		// ratio.
 		if (this.texture.keepAspectRatio == UIWidget.AspectRatioSource.BasedOnWidth)

@@ -1,4 +1,3 @@
-using System;
 using CustomPromotion;
 using UnityEngine;
 public class LoadMainPromo : MonoBehaviour
@@ -14,11 +13,7 @@ public class LoadMainPromo : MonoBehaviour
 	private void SetupDefaultInfo()
 	{
 		Debug.Log("LoadMainPromo.SetupDefaultInfo");
-		Action<FeatureInfo> action = delegate(FeatureInfo loadedInfo)
-		{
-			this.FearureLoaded(loadedInfo);
-		};
-		base.StartCoroutine(PromotionManager.LoadDefaultInfoForServer(action, 10f));
+		StartCoroutine(PromotionManager.LoadDefaultInfoForServer(FearureLoaded, 10f));
 	}
 	/// <summary>
 	/// Called when the server promo arrives; before that OpenUrl has no link and does nothing.
@@ -29,11 +24,11 @@ public class LoadMainPromo : MonoBehaviour
 		this._info = info;
 		Debug.Log("LoadCustomPromo.FearureLoaded set image texture.");
 		this.texture.mainTexture = info.Image;
-		Vector2 vector = new Vector2((float)info.Image.width, (float)info.Image.height);
+		Vector2 imageSize = new Vector2(info.Image.width, info.Image.height);
 		// Width over height; a 600x300 banner gives 2.
-		float num = vector.x / vector.y;
-		Debug.Log("LoadCustomPromo.FearureLoaded image aspect is " + num.ToString());
-		this.texture.aspectRatio = num;
+		float aspect = imageSize.x / imageSize.y;
+		Debug.Log("LoadCustomPromo.FearureLoaded image aspect is " + aspect.ToString());
+		this.texture.aspectRatio = aspect;
 		// Nudging the free side by one pixel makes the widget re-apply the aspect to its other
 		// side.
 		if (this.texture.keepAspectRatio == UIWidget.AspectRatioSource.BasedOnWidth)

@@ -10,6 +10,6 @@ public class MentorHiderController : MonoBehaviour
 	{
 		GameManager.Instance.AudioManager.PlaySound("Tap the screen");
 		MentorController.HideGameMentor();
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }

@@ -7,9 +7,9 @@ public class MentorImageController : MonoBehaviour
 	/// </summary>
 	public void AttachImageToAdBanner(GameObject adsBanner)
 	{
-		UISprite component = base.gameObject.GetComponent<UISprite>();
-		component.bottomAnchor.target = adsBanner.transform;
-		component.topAnchor.target = adsBanner.transform;
-		component.UpdateAnchors();
+		UISprite sprite = gameObject.GetComponent<UISprite>();
+		sprite.bottomAnchor.target = adsBanner.transform;
+		sprite.topAnchor.target = adsBanner.transform;
+		sprite.UpdateAnchors();
 	}
 }

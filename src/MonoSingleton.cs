@@ -11,8 +11,8 @@ public abstract class MonoSingleton : MonoBehaviour
 
 		if (instance == null)
 		{
-			var obj = new GameObject(targetType.ToString(), targetType);
-			instance = obj.GetComponent(targetType) as MonoSingleton;
+			var singletonObject = new GameObject(targetType.ToString(), targetType);
+			instance = singletonObject.GetComponent(targetType) as MonoSingleton;
 		}
 
 		return instance;

@@ -71,6 +71,6 @@ public class MoveHelper : MonoBehaviour
 				resultAction();
 			}
 		}
-		base.gameObject.transform.position = currentPosition;
+		gameObject.transform.position = currentPosition;
 	}
 }

@@ -27,26 +27,26 @@ public class ParticleController : MonoBehaviour
 
 	private void Awake()
 	{
-		base.gameObject.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingOrder = (int)currentLayer;
+		gameObject.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingOrder = (int)currentLayer;
 	}
 
 	private void OnDisable()
 	{
-		ParticleSystem component = base.gameObject.GetComponent<ParticleSystem>();
+		ParticleSystem particles = gameObject.GetComponent<ParticleSystem>();
 		// Destroy takes priority over hide. With both false, disabling leaves the particles
 		// untouched.
 		if (removeWhenDisable)
 		{
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 		else if (hideWhenDisable)
 		{
-			component.Stop(withChildren: true);
+			particles.Stop(true);
 			// Stops playback, blocks auto-play and emission, and clears live particles so nothing
 			// reappears on re-enable.
-			component.playOnAwake = false;
-			component.enableEmission = false;
-			component.Clear();
+			particles.playOnAwake = false;
+			particles.enableEmission = false;
+			particles.Clear();
 		}
 	}
 }

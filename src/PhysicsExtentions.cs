@@ -16,12 +16,12 @@ public static class PhysicsExtentions
         // children still count.
         var dist = float.PositiveInfinity;
 
-        var rays = Physics.RaycastAll(origin, direction, distance, layerMask);
+        var hits = Physics.RaycastAll(origin, direction, distance, layerMask);
         hitInfo = new RaycastHit();
 
-        for (int i = 0; i < rays.Length; i++)
+        for (int i = 0; i < hits.Length; i++)
         {
-            hit = rays[i];
+            hit = hits[i];
             if (hit.transform != ignoreObjTransform && dist > hit.distance)
             {
                 dist = hit.distance;

@@ -63,17 +63,17 @@ public class UIChangeLocationButtonController : MonoBehaviour
 		Debug.Log("OnClick");
 		if (_locationManager.currentLocation != null)
 		{
-			LocationTransitionController component = _locationManager.currentLocation.gameObject.GetComponent<LocationTransitionController>();
-			if (component != null && buttonType == ChangeLocationButtonType.LeftButton && component.IsLeftButtonUsed() && component.GetLeftButtonTransition() != null)
+			LocationTransitionController transitionController = _locationManager.currentLocation.gameObject.GetComponent<LocationTransitionController>();
+			if (transitionController != null && buttonType == ChangeLocationButtonType.LeftButton && transitionController.IsLeftButtonUsed() && transitionController.GetLeftButtonTransition() != null)
 			{
 				GameManager.Instance.AudioManager.PlaySound("Tap the screen");
-				_locationManager.PushLocation(component.GetLeftButtonTransition().GetComponent<GameLocation>(), true, false);
+				_locationManager.PushLocation(transitionController.GetLeftButtonTransition().GetComponent<GameLocation>(), true, false);
 				return;
 			}
-			if (component != null && buttonType == ChangeLocationButtonType.RightButton && component.IsRightButtonUsed() && component.GetRightButtonTransition() != null)
+			if (transitionController != null && buttonType == ChangeLocationButtonType.RightButton && transitionController.IsRightButtonUsed() && transitionController.GetRightButtonTransition() != null)
 			{
 				GameManager.Instance.AudioManager.PlaySound("Tap the screen");
-				_locationManager.PushLocation(component.GetRightButtonTransition().GetComponent<GameLocation>(), true, false);
+				_locationManager.PushLocation(transitionController.GetRightButtonTransition().GetComponent<GameLocation>(), true, false);
 				return;
 			}
 		}
@@ -93,17 +93,17 @@ public class UIChangeLocationButtonController : MonoBehaviour
 		}
 		if (buttonType == ChangeLocationButtonType.RightButton)
 		{
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 			return;
 		}
 		if (location.IsRoot)
 		{
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 			return;
 		}
-		if (!base.gameObject.activeSelf)
+		if (!gameObject.activeSelf)
 		{
-			base.gameObject.SetActive(value: true);
+			gameObject.SetActive(true);
 		}
 	}
 
@@ -117,35 +117,35 @@ public class UIChangeLocationButtonController : MonoBehaviour
 		{
 			return;
 		}
-		LocationTransitionController component = location.gameObject.GetComponent<LocationTransitionController>();
-		if (component != null)
+		LocationTransitionController transitionController = location.gameObject.GetComponent<LocationTransitionController>();
+		if (transitionController != null)
 		{
 			if (buttonType == ChangeLocationButtonType.LeftButton)
 			{
-				if (component.IsLeftButtonUsed())
+				if (transitionController.IsLeftButtonUsed())
 				{
-					base.gameObject.SetActive(value: true);
+					gameObject.SetActive(true);
 				}
 				else
 				{
-					base.gameObject.SetActive(value: false);
+					gameObject.SetActive(false);
 				}
 			}
 			if (buttonType == ChangeLocationButtonType.RightButton)
 			{
-				if (component.IsRightButtonUsed())
+				if (transitionController.IsRightButtonUsed())
 				{
-					base.gameObject.SetActive(value: true);
+					gameObject.SetActive(true);
 				}
 				else
 				{
-					base.gameObject.SetActive(value: false);
+					gameObject.SetActive(false);
 				}
 			}
 		}
 		else
 		{
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 		}
 	}
 
@@ -168,17 +168,17 @@ public class UIChangeLocationButtonController : MonoBehaviour
 	/// </summary>
 	private void CheckAdDY()
 	{
-		UIWidget component = base.gameObject.GetComponent<UIWidget>();
-		UISprite componentInChildren = component.gameObject.GetComponentInChildren<UISprite>();
+		UIWidget widget = gameObject.GetComponent<UIWidget>();
+		UISprite childSprite = widget.gameObject.GetComponentInChildren<UISprite>();
 		if (GameManager.Instance.bIsAdsEnabled)
 		{
-			component.bottomAnchor.absolute = 10;
-			component.topAnchor.absolute = component.bottomAnchor.absolute + componentInChildren.height;
+			widget.bottomAnchor.absolute = 10;
+			widget.topAnchor.absolute = widget.bottomAnchor.absolute + childSprite.height;
 		}
-		else if (base.gameObject.activeSelf)
+		else if (gameObject.activeSelf)
 		{
-			component.bottomAnchor.absolute = 10;
-			component.topAnchor.absolute = component.bottomAnchor.absolute + componentInChildren.height;
+			widget.bottomAnchor.absolute = 10;
+			widget.topAnchor.absolute = widget.bottomAnchor.absolute + childSprite.height;
 		}
 	}
 }

@@ -20,17 +20,17 @@ public class UILayerController : MonoBehaviour
 
 	private void Start()
 	{
-		UIPanel component = base.gameObject.GetComponent<UIPanel>();
-		if (component != null && !component.Equals(null))
+		UIPanel panel = gameObject.GetComponent<UIPanel>();
+		if (panel != null && !panel.Equals(null))
 		{
 			// The enum index is the sorting order (baseLayer 0, UILayer 8), so reordering members
 			// changes draw order.
-			component.sortingOrder = (int)currentLayer;
+			panel.sortingOrder = (int)currentLayer;
 		}
 		else
 		{
 			// Without a UIPanel, the object must carry a ParticleSystem with a renderer.
-			base.gameObject.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingOrder = (int)currentLayer;
+			gameObject.GetComponent<ParticleSystem>().GetComponent<Renderer>().sortingOrder = (int)currentLayer;
 		}
 	}
 }

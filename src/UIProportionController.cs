@@ -18,15 +18,15 @@ public class UIProportionController : MonoBehaviour
 
 	private void Awake()
 	{
-		UIRoot component = base.gameObject.GetComponent<UIRoot>();
-		component.scalingStyle = UIRoot.Scaling.FixedSize;
+		UIRoot root = gameObject.GetComponent<UIRoot>();
+		root.scalingStyle = UIRoot.Scaling.FixedSize;
 		if (currentUIResolution == ResolutionType.resolutionByWidthHeight)
 		{
-			SetResolutionByWidthHeight(component);
+			SetResolutionByWidthHeight(root);
 		}
 		else
 		{
-			SetResolutionByWidthOnly(component);
+			SetResolutionByWidthOnly(root);
 		}
 		// Refreshes the start panel so it lays out with the new root size.
 		if (startPanel != null)
@@ -45,15 +45,15 @@ public class UIProportionController : MonoBehaviour
 		// fits. A 4:3 screen gives 3/4 * 960 = 720.
 		if ((float)Screen.width / (float)Screen.height < baseWidth / baseHeight)
 		{
-			float num = (float)Screen.height / (float)Screen.width * baseWidth;
-			root.manualHeight = (int)num;
+			float manualHeight = (float)Screen.height / (float)Screen.width * baseWidth;
+			root.manualHeight = (int)manualHeight;
 		}
 	}
 
 	private void SetResolutionByWidthOnly(UIRoot root)
 	{
 		// Always keeps the virtual width at baseWidth. A 16:9 screen gives 9/16 * 960 = 540.
-		float num = (float)Screen.height / (float)Screen.width * baseWidth;
-		root.manualHeight = (int)num;
+		float manualHeight = (float)Screen.height / (float)Screen.width * baseWidth;
+		root.manualHeight = (int)manualHeight;
 	}
 }

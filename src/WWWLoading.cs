@@ -91,11 +91,11 @@ public class WWWLoading : MonoBehaviour
             Debug.Log("WWWLoading.DownloadCoroutine loading from link [" + link +  "] starded.");
             while(!isLoaded)
             {
-                using (var cl = new WebClient())
+                using (var client = new WebClient())
                 {
                     try
                     {
-                        loadedData = cl.DownloadData(new Uri(link));
+                        loadedData = client.DownloadData(new Uri(link));
                         isLoaded = true;
                     }
                     catch (Exception)

@@ -8,9 +8,9 @@ namespace EscapeEngine.UILogic
 		{
 			// Moves under whichever camera FindObjectOfType returns, 50 units above its centre, at
 			// unit scale.
-			base.transform.parent = Object.FindObjectOfType<Camera>().transform;
-			base.transform.localPosition = Vector3.zero + Vector3.up * 50f;
-			base.transform.localScale = Vector3.one;
+			transform.parent = Object.FindObjectOfType<Camera>().transform;
+			transform.localPosition = Vector3.zero + Vector3.up * 50f;
+			transform.localScale = Vector3.one;
 		}
 	}
 }
