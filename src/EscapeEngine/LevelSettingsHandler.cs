@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using EscapeEngine.Math;
 
-using Utilities.GOID;
 
 namespace EscapeEngine
 {
@@ -70,37 +69,36 @@ namespace EscapeEngine
 			string minigamesPath = Path.Combine(Application.persistentDataPath, "SavedData/Minigames");
 			if(Directory.Exists(minigamesPath))
 			{
-				string[] filesInDirecotry = Directory.GetFiles(minigamesPath, "*.xml", SearchOption.TopDirectoryOnly);
+				string[] filesInDirectory = Directory.GetFiles(minigamesPath, "*.xml", SearchOption.TopDirectoryOnly);
 
 				// FindObjectsOfTypeAll also returns inactive objects, so minigames turned off in
 				// the scene can still be restored.
-				Minigame.Minigame[] minigames = (Minigame.Minigame[])UnityEngine.Resources. FindObjectsOfTypeAll(typeof (Minigame.Minigame));
+				Minigame.Minigame[] minigames = (Minigame.Minigame[])Resources.FindObjectsOfTypeAll(typeof (Minigame.Minigame));
 				List<Minigame.Minigame> minigamesList = new List<Minigame.Minigame>(minigames);
-				List<Minigame.Minigame> minigamesToDestroy = new List<Minigame.Minigame>();
+				List<Minigame.Minigame> restoredMinigames = new List<Minigame.Minigame>();
 
 				// Each file restores at most the first minigame with a matching ID. A file with no
 				// match is ignored.
-				for(int i = 0; i < filesInDirecotry.Length; i++)
+				for(int i = 0; i < filesInDirectory.Length; i++)
 				{
 					MinigameSerialization open = new MinigameSerialization();
-					open.ReadFile(filesInDirecotry[i]);
+					open.ReadFile(filesInDirectory[i]);
 
 					for(int j = 0; j < minigamesList.Count; j++)
 					{
-						GOID minigameID = minigamesList[j].ID;
-						if(minigameID.ID == open.ID)
+						if(minigamesList[j].ID.ID == open.ID)
 						{
 							//restore his state
 							minigamesList[j].Restore(open);
-							minigamesToDestroy.Add(minigamesList[j]);
+							restoredMinigames.Add(minigamesList[j]);
 							break;
 						}
 					}
 				}
 				//remove restored objects from list
-				for(int k = 0; k < minigamesToDestroy.Count; k++)
+				for(int k = 0; k < restoredMinigames.Count; k++)
 				{
-					minigamesList.Remove(minigamesToDestroy[k]);
+					minigamesList.Remove(restoredMinigames[k]);
 				}
 
 				//Destroy not restored Minigames
@@ -121,35 +119,34 @@ namespace EscapeEngine
 			string gameplayObjectsPath = Path.Combine(Application.persistentDataPath, "SavedData/GameplayObjects");
 			if(Directory.Exists(gameplayObjectsPath))
 			{
-				string[] filesInProfilePath = Directory.GetFiles(gameplayObjectsPath, "*.xml", SearchOption.TopDirectoryOnly);
+				string[] filesInDirectory = Directory.GetFiles(gameplayObjectsPath, "*.xml", SearchOption.TopDirectoryOnly);
 
 				// The same match-restore-destroy pass as for minigames. Objects with no saved file
 				// are removed from the scene.
-				GameplayObject[] gameplayObjects = (GameplayObject[])UnityEngine.Resources. FindObjectsOfTypeAll(typeof (GameplayObject));
+				GameplayObject[] gameplayObjects = (GameplayObject[])Resources.FindObjectsOfTypeAll(typeof (GameplayObject));
 				List<GameplayObject> gamePlayObjectsList = new List<GameplayObject>(gameplayObjects);
-				List<GameplayObject> gamePlayObjectsToDestroy = new List<GameplayObject>();
+				List<GameplayObject> restoredGameplayObjects = new List<GameplayObject>();
 
-				for(int i = 0; i < filesInProfilePath.Length; i++)
+				for(int i = 0; i < filesInDirectory.Length; i++)
 				{
 					GameplayObjectSerialization open = new GameplayObjectSerialization();
-					open.ReadFile(filesInProfilePath[i]);
+					open.ReadFile(filesInDirectory[i]);
 
 					for(int j = 0; j < gamePlayObjectsList.Count; j++)
 					{
-						GOID gameplayObjectID = gamePlayObjectsList[j].ID;
-						if(gameplayObjectID.ID == open.ID)
+						if(gamePlayObjectsList[j].ID.ID == open.ID)
 						{
 							//restore his state
 							gamePlayObjectsList[j].Restore(open);
-							gamePlayObjectsToDestroy.Add(gamePlayObjectsList[j]);
+							restoredGameplayObjects.Add(gamePlayObjectsList[j]);
 							break;
 						}
 					}
 				}
 				//remove restored objects from list
-				for(int k = 0; k < gamePlayObjectsToDestroy.Count; k++)
+				for(int k = 0; k < restoredGameplayObjects.Count; k++)
 				{
-					gamePlayObjectsList.Remove(gamePlayObjectsToDestroy[k]);
+					gamePlayObjectsList.Remove(restoredGameplayObjects[k]);
 				}
 
 				//Destroy not restored GameplayObjects
@@ -207,36 +204,35 @@ namespace EscapeEngine
 		/// </summary>
 		protected void LoadInventoryObjectsData()
 		{
-			List<InventoryObject> addedInventoryObjects = new List<InventoryObject>();
+			List<InventoryObject> restoredInventoryObjects = new List<InventoryObject>();
 			string inventoryObjectsPath = Path.Combine(Application.persistentDataPath, "SavedData/InventoryObjects");
 			if(Directory.Exists(inventoryObjectsPath))
 			{
-				string[] filesInDirecotry = Directory.GetFiles(inventoryObjectsPath, "*.xml", SearchOption.TopDirectoryOnly);
+				string[] filesInDirectory = Directory.GetFiles(inventoryObjectsPath, "*.xml", SearchOption.TopDirectoryOnly);
 				
-				InventoryObject[] inventoryObjects = (InventoryObject[])UnityEngine.Resources.FindObjectsOfTypeAll(typeof(InventoryObject));
+				InventoryObject[] inventoryObjects = (InventoryObject[])Resources.FindObjectsOfTypeAll(typeof(InventoryObject));
 				List<InventoryObject> inventoryObjectList = new List<InventoryObject>(inventoryObjects);
 				
-				for(int i = 0; i < filesInDirecotry.Length; i++)
+				for(int i = 0; i < filesInDirectory.Length; i++)
 				{
 					InventoryObjectSerialization open = new InventoryObjectSerialization();
-					open.ReadFile(filesInDirecotry[i]);
+					open.ReadFile(filesInDirectory[i]);
 					
 					for(int j = 0; j < inventoryObjectList.Count; j++)
 					{
-						GOID inventoryObjectID = inventoryObjectList[j].ID;
-						if(inventoryObjectID.ID == open.ID)
+						if(inventoryObjectList[j].ID.ID == open.ID)
 						{
 							//restore his state
 							inventoryObjectList[j].Restore(open);
-							addedInventoryObjects.Add(inventoryObjectList[j]);
+							restoredInventoryObjects.Add(inventoryObjectList[j]);
 							break;
 						}
 					}
 				}
 				//remove restored InventoryObjects from list
-				for(int k = 0; k < addedInventoryObjects.Count; k++)
+				for(int k = 0; k < restoredInventoryObjects.Count; k++)
 				{
-					inventoryObjectList.Remove(addedInventoryObjects[k]);
+					inventoryObjectList.Remove(restoredInventoryObjects[k]);
 				}
 
 				//Remove not restored InventoryObjects
@@ -259,7 +255,7 @@ namespace EscapeEngine
 
 		public void SaveMinigameData()
 		{
-			Minigame.Minigame[] minigames = (Minigame.Minigame[])UnityEngine.Resources. FindObjectsOfTypeAll(typeof (Minigame.Minigame));
+			Minigame.Minigame[] minigames = (Minigame.Minigame[])Resources.FindObjectsOfTypeAll(typeof (Minigame.Minigame));
 			foreach(Minigame.Minigame minigame in minigames)
 			{
 				minigame.Save();
@@ -268,9 +264,9 @@ namespace EscapeEngine
 		
 		public void SaveGameplayObjectsData()
 		{
-			GameplayObject[] gamePlayObjects = (GameplayObject[])UnityEngine.Resources. FindObjectsOfTypeAll(typeof (GameplayObject));
+			GameplayObject[] gamePlayObjects = (GameplayObject[])Resources.FindObjectsOfTypeAll(typeof (GameplayObject));
 			Debug.Log("objects count = " + gamePlayObjects.Length);
-			Minigame.Minigame[] minigames = (Minigame.Minigame[])UnityEngine.Resources. FindObjectsOfTypeAll(typeof (Minigame.Minigame));
+			Minigame.Minigame[] minigames = (Minigame.Minigame[])Resources.FindObjectsOfTypeAll(typeof (Minigame.Minigame));
 
 			List<Minigame.Minigame> minigamesList = new List<Minigame.Minigame>(minigames);
 			List<int> idsOfObjectsWhenGameWin = new List<int>();
@@ -325,10 +321,10 @@ namespace EscapeEngine
 		
 		protected void SaveInventoryObjectsData()
 		{
-			InventoryObject[] objects = (InventoryObject[])UnityEngine.Resources. FindObjectsOfTypeAll(typeof (InventoryObject));
-			foreach(var obj in objects)
+			InventoryObject[] objects = (InventoryObject[])Resources.FindObjectsOfTypeAll(typeof (InventoryObject));
+			foreach(var inventoryObject in objects)
 			{
-				obj.Save();
+				inventoryObject.Save();
 			}
 		}
 
@@ -338,21 +334,21 @@ namespace EscapeEngine
 		/// </summary>
 		public void RemoveFilesOfContainingFolder(string pathFolder)
 		{
-			string minigamesPath = Path.Combine(Application.persistentDataPath, "SavedData/" + pathFolder);
-			if(Directory.Exists(minigamesPath))
+			string folderPath = Path.Combine(Application.persistentDataPath, "SavedData/" + pathFolder);
+			if(Directory.Exists(folderPath))
 			{
-				string[] filesInDirecotry = Directory.GetFiles(minigamesPath, "*.xml", SearchOption.TopDirectoryOnly);
+				string[] filesInDirectory = Directory.GetFiles(folderPath, "*.xml", SearchOption.TopDirectoryOnly);
 				
-				for(int i = 0; i < filesInDirecotry.Length; i++)
+				for(int i = 0; i < filesInDirectory.Length; i++)
 				{
-					File.Delete(filesInDirecotry[i]);
+					File.Delete(filesInDirectory[i]);
 				}
 
-				Directory.Delete(minigamesPath);
+				Directory.Delete(folderPath);
 			}
 			else
 			{
-				Debug.Log("path = " + minigamesPath + " do not exist!");
+				Debug.Log("path = " + folderPath + " do not exist!");
 			}
 		}
 

@@ -46,10 +46,10 @@ namespace EscapeEngine
 
             // "[Win all Game]" and "[Next Level]" are reserved names; any other value must be a
             // scene name known to the pack config.
-            if (LevelName.Equals("[Win all Game]"))
+            if (LevelName.Equals(GameConstants.SceneCompleteGameFlag))
                 WinGameHandler();
             else
-            if (LevelName.Equals("[Next Level]"))
+            if (LevelName.Equals(GameConstants.SceneNextLevelFlag))
             {
                 GameManager.Instance.LevelHelper.LoadNextLevel(WinGameHandler, LockPackHandler, FailHandler, loadScreenPrefab);
             }

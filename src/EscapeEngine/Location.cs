@@ -117,7 +117,7 @@ namespace EscapeEngine
         /// Without data the action's Invoke() runs, otherwise Invoke(data); a single null argument
         /// counts as no data.
         /// </summary>
-        protected bool InvokeMinigameActionAction(GameplayAction action, params object[] data)
+        protected bool InvokeAction(GameplayAction action, params object[] data)
         {
             if (data == null || data.Length == 0)
                 return action.Invoke();
@@ -141,17 +141,17 @@ namespace EscapeEngine
                 var actionType = action.GetType();
                 if (actionType == typeof(ExchangePosition))
                 {
-                    InvokeMinigameActionAction(action, null, SelectedObject);
+                    InvokeAction(action, null, SelectedObject);
                 }
                 else if (actionType == typeof(AddObjectToInventory) ||
                          actionType == typeof(RemoveObjectAndAddObjectToInventory))
                 {
                     Inventory.Instance.NeedSorting = false;
-                    InvokeMinigameActionAction(action, gameObject);
+                    InvokeAction(action, gameObject);
                 }
                 else
                 {
-                    InvokeMinigameActionAction(action);
+                    InvokeAction(action);
                 }
             }
 

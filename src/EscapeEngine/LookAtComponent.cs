@@ -19,11 +19,11 @@ namespace EscapeEngine
             if (rotateTarget != null)
             {
                 Vector3 worldDirection = rotateTarget.position - _transform.position;
-                float r = Mathf.Atan2(worldDirection.y, worldDirection.x) * Mathf.Rad2Deg;
+                float angle = Mathf.Atan2(worldDirection.y, worldDirection.x) * Mathf.Rad2Deg;
                 // Atan2 is measured from +X; subtracting 90 makes 0 mean the object's up axis
                 // points at the target. The result is cast to int, so rotation snaps to whole
                 // degrees.
-                _gameplayObject.Rotation = (int)(r - 90);
+                _gameplayObject.Rotation = (int)(angle - 90);
             }
         }
     }

@@ -18,7 +18,7 @@ namespace EscapeEngine
 			get{
 				if(_mentorController == null)
 				{
-					GameObject gameObj = GameObject.FindGameObjectWithTag(TagConstants.kMentorPanel) as GameObject;
+					GameObject gameObj = GameObject.FindGameObjectWithTag(TagConstants.kMentorPanel);
 					if (gameObj!=null)
 					{
 						_mentorController = gameObj.GetComponent<MentorController>();
@@ -106,7 +106,7 @@ namespace EscapeEngine
 			
 			if (continueLeftMentorButton != null)
 			{
-				continueLeftMentorButton.OnMentorContinueButtonClickEvent += HandleOnMentorContinueButtonClickEvent; ;
+				continueLeftMentorButton.OnMentorContinueButtonClickEvent += HandleOnMentorContinueButtonClickEvent;
 			}
 			
 			lockScreen.OnMentorLockScreenClickEvent += HandleOnMentorLockScreenClickEvent;
@@ -134,7 +134,7 @@ namespace EscapeEngine
 			
 			if (continueLeftMentorButton != null)
 			{
-				continueLeftMentorButton.OnMentorContinueButtonClickEvent -= HandleOnMentorContinueButtonClickEvent; ;
+				continueLeftMentorButton.OnMentorContinueButtonClickEvent -= HandleOnMentorContinueButtonClickEvent;
 			}
 		}
 		
@@ -222,8 +222,7 @@ namespace EscapeEngine
 		/// </summary>
 		private void SwitchToTextPart(int textPartIndex){
 			if(textPartIndex < _instructions.Length){
-				string newText = _instructions[textPartIndex];
-				mentorTextLabel.text = newText;
+				mentorTextLabel.text = _instructions[textPartIndex];
 				if (textPartIndex != 0)
 				{
 					GameManager.Instance.AudioManager.PlaySound("Tap the screen");

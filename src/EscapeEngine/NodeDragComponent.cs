@@ -151,9 +151,9 @@ namespace EscapeEngine
                                 continue;
 
                             var dir = linkedNode.transform.position - _nTransform.CurrentNode.transform.position;
-                            var a = Vector3.Angle(v, dir);
-                            if (minAngle > a){
-                                minAngle = a;
+                            var angle = Vector3.Angle(v, dir);
+                            if (minAngle > angle){
+                                minAngle = angle;
                                 minAngleNodeOnConnector = linkedNode;
                             }
                         }

@@ -10,7 +10,7 @@ namespace EscapeEngine{
 		public override bool Invoke ()
 		{
 			Debug.Log ("ACTION! PauseResumeAnimationInMinigameAction: " + Minigame.ID.Name);
-			foreach(GameplayObject member in (Minigame as Minigame.Minigame).GetGameplayObjects()) {
+			foreach(GameplayObject member in Minigame.GetGameplayObjects()) {
 				// Objects without an Animation component are skipped; each state's enabled flag is
 				// flipped.
 				if(member != null && !member.Equals(null) && member.HasAnimationComponent){

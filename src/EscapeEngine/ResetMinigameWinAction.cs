@@ -36,15 +36,15 @@ namespace EscapeEngine{
                 List<Minigame.Minigame> MinigameList = new List<Minigame.Minigame>();
                 // Collects each member's parent minigame once, so a minigame with several members
                 // in the group is reset only once. Every member needs a parent.
-                foreach (GameplayObject v in ActionGroup.Members.Where(t => MinigameList.Contains(t.transform.parent.GetComponent<Minigame.Minigame>()) == false))
+                foreach (GameplayObject member in ActionGroup.Members.Where(t => MinigameList.Contains(t.transform.parent.GetComponent<Minigame.Minigame>()) == false))
                 {
-                    MinigameList.Add(v.transform.parent.GetComponent<Minigame.Minigame>());
+                    MinigameList.Add(member.transform.parent.GetComponent<Minigame.Minigame>());
                 }
 
-                foreach (Minigame.Minigame obj in MinigameList)
+                foreach (Minigame.Minigame minigame in MinigameList)
                 {
                     // Resets happen after collection so no minigame is reset twice.
-                    obj.ResetMinigame();
+                    minigame.ResetMinigame();
                 }
                 Debug.Log("My :: ResetMinigameWinAction :: " + MinigameList.Count);
             }

@@ -57,28 +57,27 @@ namespace EscapeEngine
                 Ray ray = UICamera.currentCamera.ScreenPointToRay(UICamera.currentTouch.pos);
                 float dist = 0f;
                 if (mPlane.Raycast(ray, out dist)) {
-                    float r;
+                    float angle;
 
                     // The angle comes from the mouse position, not the touch position, so on touch
                     // input the rotation follows Input.mousePosition.
                     var dir = camera.ScreenToWorldPoint(Input.mousePosition) - _transform.position;
                     dir.Normalize();
 
-                    r = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+                    angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
                     if (_oldRot_z == float.MaxValue){
-                        _oldRot_z = r;
+                        _oldRot_z = angle;
                     }
                     // The previous sample is moved by whole turns next to the current one before
                     // the difference is taken. Example: going from 179 to -179 makes old -181, so
                     // the delta is 2, not -358; going from 5 to -5 gives -10.
-                    _oldRot_z = r - Mathf.DeltaAngle(_oldRot_z, r);
-                    _startDeltaRotation += (r - _oldRot_z) * rotateCoef;
+                    _oldRot_z = angle - Mathf.DeltaAngle(_oldRot_z, angle);
+                    _startDeltaRotation += (angle - _oldRot_z) * rotateCoef;
                     // Rotation is applied as the start rotation plus the accumulated delta,
                     // truncated to int.
-                    int rot = _startRotation + (int)_startDeltaRotation;
-                    _gameplayObject.Rotation = rot;
+                    _gameplayObject.Rotation = _startRotation + (int)_startDeltaRotation;
 
-                    _oldRot_z = r;
+                    _oldRot_z = angle;
                 }
             }
         }

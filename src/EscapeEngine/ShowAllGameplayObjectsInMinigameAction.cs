@@ -11,7 +11,7 @@ namespace EscapeEngine{
 		{
 			Debug.Log ("ACTION! ShowAllGameplayObjectsInMinigameAction: " + Minigame.ID.Name);
 			// Sets IsVisible on every live object of the minigame, skipping destroyed ones.
-			foreach(GameplayObject member in (Minigame as Minigame.Minigame).GetGameplayObjects()) {
+			foreach(GameplayObject member in Minigame.GetGameplayObjects()) {
 				if(member == null || member.Equals(null))
 					continue;
 				member.IsVisible = true;

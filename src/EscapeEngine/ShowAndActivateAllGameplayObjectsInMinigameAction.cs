@@ -11,7 +11,7 @@ namespace EscapeEngine{
 		{
 			Debug.Log ("ACTION! ShowAndActivateAllGameplayObjectsInMinigameAction: " + Minigame.ID.Name);
 			// Sets both IsVisible and IsActive on every live object of the minigame.
-			foreach(GameplayObject member in (Minigame as Minigame.Minigame).GetGameplayObjects()) {
+			foreach(GameplayObject member in Minigame.GetGameplayObjects()) {
 				if(member == null || member.Equals(null))
 					continue;
 				member.IsVisible = true;

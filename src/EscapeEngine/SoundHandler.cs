@@ -56,9 +56,9 @@ namespace EscapeEngine
                 // deltaTime reaches 2.5.
                 if (timeCounter >= clipLength)
                 {
-                    // Despite the name, this only resets state and raises the event; the
+                    // This only resets state and raises the event; the
                     // GameObject stays alive.
-                    DestroySelf();
+                    FinishPlayback();
                 }
             }
         }
@@ -100,7 +100,7 @@ namespace EscapeEngine
                 return;
             }
             audio.Stop();
-            DestroySelf();
+            FinishPlayback();
         }
 
         public void Resume()
@@ -110,7 +110,7 @@ namespace EscapeEngine
             Play();
         }
 
-        private void DestroySelf()
+        private void FinishPlayback()
         {
             isAudioPlaying = false;
             // Reset so a later Play times the clip again from zero.

@@ -22,7 +22,7 @@ namespace EscapeEngine
 			if(actionObject != null && !actionObject.Equals(null)){
 				// Loads the prefab from Resources/Particles/ by name; the prefab must carry a
 				// ParticleSystem.
-				ParticleSystem particle =  ((GameObject)MonoBehaviour.Instantiate(Resources.Load<GameObject>("Particles/" + particleName))).GetComponent<ParticleSystem>();
+				ParticleSystem particle =  MonoBehaviour.Instantiate(Resources.Load<GameObject>("Particles/" + particleName)).GetComponent<ParticleSystem>();
 				if(moveWithActionObject){
 					// Parented to the object it follows it; otherwise it sits beside it as a
 					// sibling. Either way it is placed 1 unit toward the camera on z.

@@ -20,7 +20,7 @@ namespace EscapeEngine
 
             // Only reached when the object is live and reports an animation component, so the
             // lookup below is expected to succeed.
-            global::UnityEngine.Animation animationComponent = ActionObject.GetComponent<global::UnityEngine.Animation>();
+            Animation animationComponent = ActionObject.GetComponent<Animation>();
             Debug.Log(string.Format("ACTION! StopAnimationAction: {0} : {1}", ActionObject.ID.Name, animationComponent.clip.name));
 			animationComponent.Stop();
 

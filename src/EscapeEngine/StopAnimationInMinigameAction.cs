@@ -22,15 +22,14 @@ namespace EscapeEngine
             Debug.Log("ACTION! StopAnimationInMinigameAction: " + Minigame.ID.Name);
             // Each object is checked on its own. One destroyed or non-animated child is skipped
             // and does not stop the rest.
-            GameplayObject[] gameplayObjects = Minigame.GetGameplayObjects();
-            foreach (GameplayObject gameplayObject in gameplayObjects)
+            foreach (GameplayObject gameplayObject in Minigame.GetGameplayObjects())
             {
                 if (gameplayObject == null || gameplayObject.Equals(null) || !gameplayObject.HasAnimationComponent)
                 {
                     continue;
                 }
 
-                gameplayObject.GetComponent<global::UnityEngine.Animation>().Stop();
+                gameplayObject.GetComponent<Animation>().Stop();
             }
 
             return true;

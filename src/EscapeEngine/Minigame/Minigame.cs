@@ -70,12 +70,12 @@ namespace EscapeEngine.Minigame
         /// <returns>Массив ссылок на все объекты типа GameplayObject внутри мини-игры.</returns>
         public GameplayObject[] GetGameplayObjects()
         {
-            if (_gameplayObject == null)
+            if (_gameplayObjects == null)
             {
-                _gameplayObject = GetComponentsInChildren<GameplayObject>(true);
+                _gameplayObjects = GetComponentsInChildren<GameplayObject>(true);
             }
 
-            return _gameplayObject;
+            return _gameplayObjects;
         }
 
         #region Fielded
@@ -98,7 +98,7 @@ namespace EscapeEngine.Minigame
         /// <summary>
         /// Список <see cref="GameplayObject"/> объектов.
         /// </summary>
-        private GameplayObject[] _gameplayObject;
+        private GameplayObject[] _gameplayObjects;
 
         #endregion Fielded
 
@@ -291,21 +291,21 @@ namespace EscapeEngine.Minigame
                     {
                         // ExchangePosition receives the selected object rather than this game
                         // object.
-                        InvokeMinigameActionAction(minigameOperation.MinigameAction, null, SelectedObject);
+                        InvokeAction(minigameOperation.MinigameAction, null, SelectedObject);
                     }
                     else if (minigameActionType == typeof(AddObjectToInventory))
                     {
                         Inventory.Instance.NeedSorting = false;
-                        InvokeMinigameActionAction(minigameOperation.MinigameAction, gameObject);
+                        InvokeAction(minigameOperation.MinigameAction, gameObject);
                     }
                     else if (minigameActionType == typeof(RemoveObjectAndAddObjectToInventory))
                     {
                         Inventory.Instance.NeedSorting = false;
-                        InvokeMinigameActionAction(minigameOperation.MinigameAction, gameObject);
+                        InvokeAction(minigameOperation.MinigameAction, gameObject);
                     }
                     else
                     {
-                        InvokeMinigameActionAction(minigameOperation.MinigameAction);
+                        InvokeAction(minigameOperation.MinigameAction);
                     }
                 }
             }

@@ -20,11 +20,11 @@ namespace EscapeEngine.Minigame
             _winRule = minigame.WinRule;
             // Resets only the resettable components of gameplay objects, not every resettable
             // child of the puzzle.
-            GameplayObject[] gameplayObject = minigame.GetGameplayObjects();
+            GameplayObject[] gameplayObjects = minigame.GetGameplayObjects();
             List<IResettable> iResettable = new List<IResettable>();
-            foreach (var gameplay in gameplayObject)
+            foreach (var gameplayObject in gameplayObjects)
             {
-                iResettable.AddRange(gameplay.GetIResettableComponents());
+                iResettable.AddRange(gameplayObject.GetIResettableComponents());
             }
 
             _iResettableObjects = iResettable.ToArray();

@@ -79,32 +79,32 @@ namespace EscapeEngine.Minigame.WinRules.RotationRule
                 bool isAngle = false;
                 foreach (int angle in block.angles)
                 {
-                    var obj = block.gameplayObject;
-                    if (obj.HasAnimationComponent)
+                    var gameplayObject = block.gameplayObject;
+                    if (gameplayObject.HasAnimationComponent)
                     {
-                        bool isPlay = obj.AnimationIsPlaying;
+                        bool isPlay = gameplayObject.AnimationIsPlaying;
 
-                        if (obj.AnimationNotifyEveryFrame)
+                        if (gameplayObject.AnimationNotifyEveryFrame)
                         {
                             // Animated objects are checked only under one of the notify flags; if
                             // none applies, the angle does not match.
-                            if (block.delta == 0 ? obj.Rotation == angle : Mathf.Abs(obj.Rotation - angle) <= block.delta)
+                            if (block.delta == 0 ? gameplayObject.Rotation == angle : Mathf.Abs(gameplayObject.Rotation - angle) <= block.delta)
                             {
                                 isAngle = true;
                                 break;
                             }
                         }
-                        else if (!isPlay && obj.AnimationNotifyOnEndFrame)
+                        else if (!isPlay && gameplayObject.AnimationNotifyOnEndFrame)
                         {
-                            if (block.delta == 0 ? obj.Rotation == angle : Mathf.Abs(obj.Rotation - angle) <= block.delta)
+                            if (block.delta == 0 ? gameplayObject.Rotation == angle : Mathf.Abs(gameplayObject.Rotation - angle) <= block.delta)
                             {
                                 isAngle = true;
                                 break;
                             }
                         }
-                        else if (obj.AnimationNotifyOnBeginFrame)
+                        else if (gameplayObject.AnimationNotifyOnBeginFrame)
                         {
-                            if (block.delta == 0 ? obj.Rotation == angle : Mathf.Abs(obj.Rotation - angle) <= block.delta)
+                            if (block.delta == 0 ? gameplayObject.Rotation == angle : Mathf.Abs(gameplayObject.Rotation - angle) <= block.delta)
                             {
                                 isAngle = true;
                                 break;

@@ -28,7 +28,7 @@ namespace EscapeEngine.Minigame.WinRules.StateRule
         public int skipFirstFailEvent = 0;
 
         private int nextCheckIndex = 0;
-        private int firstFailEvent;
+        private int skippedFailEvents;
 
         /// <summary>
         /// Метод, который вызывается при получении уведомления об измении параметром правила.
@@ -36,7 +36,7 @@ namespace EscapeEngine.Minigame.WinRules.StateRule
         public override void StartCheck()
         {
             nextCheckIndex = 0;
-            firstFailEvent = 0;
+            skippedFailEvents = 0;
             // Every block object must be non-null, or subscription throws.
             foreach (var state in StateBlocks)
             {
@@ -117,19 +117,19 @@ namespace EscapeEngine.Minigame.WinRules.StateRule
             if (nextCheckIndex != index)
             {
                 // имутируем первый переход оюъекат, если объект сдвинулся не правильно.
-                if (skipFirstFailEvent > 0 && firstFailEvent == 0)
+                if (skipFirstFailEvent > 0 && skippedFailEvents == 0)
                 {
-                    firstFailEvent++;
-                    if (firstFailEvent + nextCheckIndex >= StateBlocks.Length)
+                    skippedFailEvents++;
+                    if (skippedFailEvents + nextCheckIndex >= StateBlocks.Length)
                     {
                         OnCheckWinCompleted(false);
                         return;
                     }
                 }
-                else if (skipFirstFailEvent > firstFailEvent)
+                else if (skipFirstFailEvent > skippedFailEvents)
                 {
-                    firstFailEvent++;
-                    if (firstFailEvent + nextCheckIndex >= StateBlocks.Length)
+                    skippedFailEvents++;
+                    if (skippedFailEvents + nextCheckIndex >= StateBlocks.Length)
                     {
                         OnCheckWinCompleted(false);
                         return;

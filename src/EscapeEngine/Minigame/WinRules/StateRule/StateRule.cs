@@ -58,7 +58,7 @@ namespace EscapeEngine.Minigame.WinRules.StateRule
             CheckWin();
         }
 
-        private void GameplayObjectIsActiveChanged(InteractiveObject sender, bool isVisible)
+        private void GameplayObjectIsActiveChanged(InteractiveObject sender, bool isActive)
         {
             Debug.Log("CheckWin: " + sender.ID.Name);
             CheckWin();
