@@ -54,7 +54,7 @@ public class Language : IXmlSerializable
 
     public void WriteXml(XmlWriter writer)
     {
-        // The baseButtonSerializer has already opened the Language element, so attributes written here land
+        // The serializer has already opened the Language element, so attributes written here land
         // on it, and it closes the element itself.
         writer.WriteAttributeString("language", language);
 
